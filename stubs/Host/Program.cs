@@ -1,0 +1,87 @@
+// Stands in for the Unity player: builds what the boot scene holds (the main camera, the console text,
+// the UI root), runs frames at 30 a second and takes typed commands from standard input, one a line:
+// click <path>, type <path> <text>, key <KeyCode>, wait <seconds>, show, quit.
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Threading;
+using UnityEngine;
+
+static class Program
+{
+	static GameObject m_ui;
+
+	static void Main() {
+		GameObject cam = new GameObject("Main Camera", typeof(Camera));
+		cam.tag = "MainCamera";
+		new GameObject("Consola", typeof(TextMesh), typeof(MeshRenderer));
+		m_ui = new GameObject("UI", typeof(Camera));
+
+		BlockingCollection<string> lines = new BlockingCollection<string>();
+		new Thread(() => {
+			string l;
+			while ((l = Console.ReadLine()) != null) lines.Add(l);
+			lines.Add("quit");
+		}) { IsBackground = true }.Start();
+
+		Stopwatch clock = Stopwatch.StartNew();
+		long frames = 0;
+		float waitUntil = 0f;
+		while (!Player.quit) {
+			if (Time.realtimeSinceStartup >= waitUntil && lines.TryTake(out string cmd)) {
+				float w = run(cmd.Trim());
+				if (w > 0) waitUntil = Time.realtimeSinceStartup + w;
+			}
+			Player.frame();
+			frames++;
+			long ahead = frames * 1000 / 30 - clock.ElapsedMilliseconds;
+			if (ahead > 0) Thread.Sleep((int)ahead);
+		}
+	}
+
+	static float run(string cmd) {
+		string[] w = cmd.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0) return 0;
+		GameObject target = w.Length > 1 ? find(w[1]) : null;
+		switch (w[0]) {
+		case "quit": Player.quit = true; break;
+		case "wait": return float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture);
+		case "show": show(m_ui.transform, 0); Console.Out.Flush(); break;
+		case "key": Input.pressKey(Enum.Parse<KeyCode>(w[1])); break;
+		case "click":
+		case "type":
+			if (target == null) { Console.WriteLine("not found: " + w[1]); break; }
+			click(target);
+			if (w[0] == "type" && w.Length > 2) Input.inputString = w[2];
+			break;
+		default: Console.WriteLine("unknown command: " + w[0]); break;
+		}
+		return 0;
+	}
+
+	static void click(GameObject go) {
+		foreach (string m in new[] { "OnMouseEnter", "OnMouseOver", "OnMouseDown" }) Player.mouse(go, m);
+		Input.setMouseButton(0, true);
+		Player.frame();
+		Input.setMouseButton(0, false);
+		foreach (string m in new[] { "OnMouseUp", "OnMouseUpAsButton", "OnMouseExit" }) Player.mouse(go, m);
+	}
+
+	static GameObject find(string path) {
+		Transform t = m_ui.transform;
+		foreach (string n in path.Split('.')) {
+			t = t.Find(n);
+			if (t == null) return null;
+		}
+		return t.gameObject;
+	}
+
+	static void show(Transform t, int depth) {
+		foreach (Transform c in t) {
+			if (!c.gameObject.active) continue;
+			TextMesh tm = c.GetComponent<TextMesh>();
+			Console.WriteLine(new string(' ', depth * 2) + c.name + (tm != null && !string.IsNullOrEmpty(tm.text) ? " \"" + tm.text + "\"" : ""));
+			show(c, depth + 1);
+		}
+	}
+}
