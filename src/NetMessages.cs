@@ -2,6 +2,36 @@ using UnityEngine;
 using CustomLog;
 using System;
 
+/// <summary>
+/// Ids de los mensajes que no lo llevan escrito (los demas usan 901-921, 1001-1020 y 12xx)
+/// </summary>
+public enum NetMessages : ushort
+{
+    CMSGCHATLISTACONECTADOS = 925,
+    CMSGCHATPRIVADO,
+    CMSGARB_BALLOUT = 1220,
+    CMSGARB_BEGINGAME,
+    CMSGARB_BLOCKJUMP,
+    CMSGARB_CHANGESTATE,
+    CMSGARB_COURTBACK,
+    CMSGARB_DRIBLING,
+    CMSGARB_ENDPOSESSION,
+    CMSGARB_FREETHROW,
+    CMSGARB_GETBALL,
+    CMSGARB_JUMPHITBALL,
+    CMSGARB_MODIFY,
+    CMSGARB_NEARSHOT,
+    CMSGARB_PASS,
+    CMSGARB_PICKBALL,
+    CMSGARB_REBOUND,
+    CMSGARB_RECEIVEPASS,
+    CMSGARB_RESTART,
+    CMSGARB_SCORE,
+    CMSGARB_SHOT,
+    CMSGARB_SHOTFT,
+    CMSGARB_SHOTJUMP
+}
+
 [NetMessage((ushort)NetMessages.CMSGCHATLISTACONECTADOS)]  //CMSGChatListaConectados
 public class CMSGChatListaConectados : CMSGBase
 {

@@ -12,10 +12,10 @@ static class Program
 	static GameObject m_ui;
 
 	static void Main() {
-		GameObject cam = new GameObject("Main Camera", typeof(Camera));
+		GameObject cam = new GameObject("Main Camera", typeof(Camera), typeof(CameraManager));
 		cam.tag = "MainCamera";
 		new GameObject("Consola", typeof(TextMesh), typeof(MeshRenderer));
-		m_ui = new GameObject("UI", typeof(Camera));
+		m_ui = new GameObject("UI", typeof(Camera), typeof(newRoot));
 
 		BlockingCollection<string> lines = new BlockingCollection<string>();
 		new Thread(() => {
@@ -68,12 +68,8 @@ static class Program
 	}
 
 	static GameObject find(string path) {
-		Transform t = m_ui.transform;
-		foreach (string n in path.Split('.')) {
-			t = t.Find(n);
-			if (t == null) return null;
-		}
-		return t.gameObject;
+		newCharacter c = newRoot.root.getChildByName(path);
+		return c != null ? c.gameObject : null;
 	}
 
 	static void show(Transform t, int depth) {

@@ -37,6 +37,11 @@ namespace UnityEngine
 		public bool orthographic;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public void Render() { }
+		public void ResetAspect() { }
+		public void ResetProjectionMatrix() { }
+		public void ResetReplacementShader() { }
+		public void ResetWorldToCameraMatrix() { }
+		public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
 	}
 
 	public class Shader : Object
@@ -73,6 +78,7 @@ namespace UnityEngine
 		public void Apply() { }
 		public void Apply(bool mip, bool unreadable = false) { }
 		public void ReadPixels(Rect r, int x, int y) { }
+		public void ReadPixels(Rect r, int x, int y, bool mip) { }
 		public void SetPixel(int x, int y, Color c) { }
 		public Color GetPixel(int x, int y) { return Color.clear; }
 		public bool LoadImage(byte[] b) { return true; }
@@ -175,6 +181,7 @@ namespace UnityEngine
 	}
 
 	public class AudioClip : Object { public float length; }
+	public class AudioSource : Behaviour { public AudioClip clip; public float volume = 1f; public bool loop; public void Play() { } public void Stop() { } public void PlayOneShot(AudioClip c, float v = 1f) { } }
 
 	public static class Profiler
 	{

@@ -1,0 +1,6 @@
+public enum Coins
+{
+	Bitoons,
+	Duddies,
+	Exp
+}

@@ -1,0 +1,5 @@
+public enum LOBBY_ERROR
+{
+	USUARIO_INACTIVO = 1,
+	USUARIO_YA_CONECTADO = 2
+}

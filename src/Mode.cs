@@ -1,0 +1,7 @@
+public enum Mode
+{
+	none,
+	online,
+	pve,
+	tutorial
+}

@@ -1,0 +1,76 @@
+using UnityEngine;
+
+/// <summary>
+/// Control neutro del tutorial. The human's player walks with the directions, goes for a loose
+/// ball within 6 units and picks it up on the spot; A tries to steal from a rival carrier within 3
+/// units and B jumps to block him. Any other player just waits, with the ball if he has it.
+/// </summary>
+[NetState(PlayerStates.None)]
+public class PlayerControlNeutroTutorial : PlayerControlNeutro
+{
+	private static readonly PlayerControlNeutroTutorial m_instance = new PlayerControlNeutroTutorial();
+
+	public new static PlayerControlNeutroTutorial instance
+	{
+		get { return m_instance; }
+	}
+
+	private bool m_waitRelease;
+
+	public override void Enter(BasketPlayer _player)
+	{
+		_player.moveMode = true;
+		if (_player.team == BasketTeam.me) m_waitRelease = ControlPlay.actionA || ControlPlay.actionB;
+	}
+
+	public override void Execute(BasketPlayer _player)
+	{
+		if (_player.team != BasketTeam.me || !_player.onControl)
+		{
+			_player.stop();
+			_player.lookAt(BasketCourt.ball.position);
+			_player.Play(_player.haveBall ? "IdleCB" : "Idle", false);
+			return;
+		}
+		if (_player.haveBall)
+		{
+			_player.stateMachine.endState(PlayerControlAttackCBTutorial.instance);
+			return;
+		}
+		BasketBall ball = BasketCourt.ball;
+		if (PlayerPickBallDo.loose && Utils.Distance2D(ball.position, _player.position) < 6f)
+		{
+			if (Utils.Distance2D(ball.position, _player.position) < 1f && ball.position.y < 2.5f)
+			{
+				ball.owner = _player;
+				ball.stateMachine.changeState(BallGrab.instance);
+				_player.stateMachine.changeState(PlayerPickBallDoTutorial.instance, 2);
+				return;
+			}
+			_player.target = ball.position2D;
+		}
+		else if (ControlPlay.m_directions != 0)
+		{
+			_player.target = _player.position + ControlPlay.move;
+		}
+		BasketPlayer owner = ball.owner;
+		if (m_waitRelease)
+		{
+			m_waitRelease = ControlPlay.actionA || ControlPlay.actionB;
+		}
+		else if (owner != null && owner.team != _player.team)
+		{
+			if (ControlPlay.actionA && (owner.position - _player.position).sqrMagnitude < 3f * 3f)
+			{
+				_player.stateMachine.changeState(PlayerSteal.instance.setData(owner.id));
+				return;
+			}
+			if (ControlPlay.actionB)
+			{
+				_player.stateMachine.changeState(PlayerBlockJump.instance.sendMessage(true));
+				return;
+			}
+		}
+		OnMove(_player);
+	}
+}

@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The loaded packs. A pack is a folder under Assets/StreamingAssets, named by its path there.
+/// </summary>
+public class StreamingDaemon
+{
+	private static Dictionary<string, AssetBundle> m_packs = new Dictionary<string, AssetBundle>();
+
+	/// <summary>
+	/// Null until a StreamingPack has loaded it.
+	/// </summary>
+	public static AssetBundle getPackFile(string _name) {
+		AssetBundle pack;
+		m_packs.TryGetValue(_name, out pack);
+		return pack;
+	}
+
+	public static AssetBundle load(string _name) {
+		AssetBundle pack = getPackFile(_name);
+		if (pack == null && (pack = AssetBundle.CreateFromFile(Application.dataPath + "/StreamingAssets/" + _name)) != null)
+			m_packs[_name] = pack;
+		return pack;
+	}
+
+	public static void Unload(AssetBundle _pack, bool _all = false) {
+		if (_pack == null)
+			return;
+		foreach (KeyValuePair<string, AssetBundle> pack in m_packs)
+			if (pack.Value == _pack) {
+				m_packs.Remove(pack.Key);
+				break;
+			}
+		_pack.Unload(_all);
+	}
+}

@@ -1,0 +1,5 @@
+public enum changeableMode
+{
+	normal,
+	forzado
+}

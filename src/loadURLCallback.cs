@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate void loadURLCallback(Texture2D _texture, object _param);

@@ -1,0 +1,25 @@
+/// <summary>
+/// The first movie: it reads the settings and preferences and loads the game's data pack "BBDD",
+/// then main.
+/// </summary>
+public class preloadGC : newSprite
+{
+	public void onFrame0() {
+		Stats.readConfigFile();
+		Stats.readStats();
+		StreamingPack pack = new StreamingPack("BBDD", delegate {
+			newRoot.loadMovie("main", null, null);
+			unloadMovie();
+		});
+		pack.addPackFile("BBDD");
+		pack.close();
+	}
+
+	/// <summary>
+	/// Brings the menus back after a match; main then resumes the session.
+	/// </summary>
+	public static void goMain() {
+		newRoot.unloadAllMovies();
+		newRoot.loadMovie("main", null, null);
+	}
+}
