@@ -2,19 +2,29 @@ using UnityEngine;
 
 /// <summary>
 /// Tutorial, paso 1: presentation. The court is hidden behind the welcome panel (the next step
-/// shows it again) and the players stand aside; Return goes on at once. Also holds what every
-/// step uses to set out its drill.
+/// shows it again) and the players stand aside; Return goes on from the next frame. Also holds
+/// what every step uses to set out its drill.
 /// </summary>
 public class MatchTutoStepOne : State<MatchManager>
 {
 	private static MatchTutoStepOne m_instance = new MatchTutoStepOne();
 	public static MatchTutoStepOne instance { get { return m_instance; } }
 
+	private bool m_done;
+
 	public override void Enter(MatchManager _match)
 	{
+		m_done = false;
 		Camera.mainCamera.cullingMask = 0;
 		setUp(BasketTeam.me);
 		tuto.showStep(1);
+	}
+
+	// Not within Enter: the tutorial's match takes the step as begun after entering it.
+	public override void Execute(MatchManager _match)
+	{
+		if (m_done) return;
+		m_done = true;
 		done(_match, 0);
 	}
 
@@ -46,7 +56,7 @@ public class MatchTutoStepOne : State<MatchManager>
 	}
 
 	/// <summary>
-	/// Starts a drill: _attacking has the ball's side, the ball lies still at the centre and every
+	/// Starts a drill: _attacking has the ball's side, the ball lies dead at the centre and every
 	/// player waits along a sideline, the human's team on one side of the centre circle and the
 	/// rivals on the other. The human controls the active player.
 	/// </summary>
@@ -56,7 +66,7 @@ public class MatchTutoStepOne : State<MatchManager>
 		BasketCourt.ball.owner = null;
 		BasketCourt.ball.transform.position = new Vector3(0, 0.15f, 0);
 		BasketCourt.ball.rigidbody.velocity = Vector3.zero;
-		BasketCourt.ball.stateMachine.changeState(BallFree.instance);
+		BasketCourt.ball.stateMachine.changeState(BallFoul.instance);
 		for (int i = 0; i < BasketTeam.me.players.Length; i++)
 			place(BasketTeam.me.players[i], new Vector3(-3f + i * 1.5f, 0, -7.5f), Vector3.zero, PlayerWait.instance);
 		for (int i = 0; i < BasketTeam.you.players.Length; i++)
@@ -97,7 +107,8 @@ public class MatchTutoStepOne : State<MatchManager>
 
 	/// <summary>
 	/// Each frame of a drill: the active player stays in the tutorial's controls (the match's
-	/// actions end in the match's ones) and the others out of the match's positioning.
+	/// actions end in the match's ones) and the others out of the match's positioning. A pass to
+	/// a teammate the drill does not want sets it out again.
 	/// </summary>
 	public static void keepDrill(MatchManager _match)
 	{
@@ -109,11 +120,17 @@ public class MatchTutoStepOne : State<MatchManager>
 		foreach (BasketTeam team in new BasketTeam[] { BasketTeam.me, BasketTeam.you })
 			foreach (BasketPlayer player in team.players)
 			{
+				if (player == active) continue;
 				state = player.stateMachine.current;
-				if (player != active && (state == PlayerMoveToOffensivePosition.instance || state == PlayerMoveToDefensivePosition.instance || state == PlayerChaseOpp.instance))
+				if (state == PlayerControlAttackCB.instance)
+				{
+					retry(_match);
+					return;
+				}
+				if (state == PlayerMoveToOffensivePosition.instance || state == PlayerMoveToDefensivePosition.instance || state == PlayerChaseOpp.instance)
 					player.stateMachine.changeState(PlayerWait.instance, 2);
 			}
-		// A ball left loose for 6 s means the drill failed.
-		if (BasketCourt.ball.owner == null && _match.stateMachine.timeout == 0) _match.stateMachine.timeout = 6;
+		// A ball left loose for 8 s means the drill failed.
+		if (BasketCourt.ball.owner == null && _match.stateMachine.timeout == 0) _match.stateMachine.timeout = 8;
 	}
 }

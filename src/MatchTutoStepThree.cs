@@ -29,7 +29,6 @@ public class MatchTutoStepThree : State<MatchManager>
 	public override void Execute(MatchManager _match)
 	{
 		if (m_done) return;
-		MatchTutoStepOne.keepDrill(_match);
 		BasketPlayer mate = MatchTutoStepOne.partner;
 		if (mate.haveBall && mate.stateMachine.current != PlayerReceiveBall.instance)
 		{
@@ -37,7 +36,9 @@ public class MatchTutoStepThree : State<MatchManager>
 			BasketTeam.me.onControl = MatchTutoStepOne.active;
 			mate.stateMachine.changeState(PlayerWait.instance, 2);
 			MatchTutoStepOne.done(_match, 2);
+			return;
 		}
+		MatchTutoStepOne.keepDrill(_match);
 	}
 
 	public override void OnTimeout(MatchManager _match)

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Tutorial: the court's transition between two steps, which then goes on to NextStep.
+/// Tutorial: the court's transition between two steps, with the panel hidden, which then goes on
+/// to NextStep.
 /// </summary>
 public class MatchTutoTransition : State<MatchManager>
 {
@@ -17,8 +18,10 @@ public class MatchTutoTransition : State<MatchManager>
 
 	public override void Enter(MatchManager _match)
 	{
+		MatchTutoStepOne.tuto.showContenedorInferior(false, false, false);
 		BasketCourt.court.showTransition(1, delegate
 		{
+			MatchTutoStepOne.tuto.showContenedorInferior(true, false, false);
 			_match.stateMachine.changeState(m_nextStep);
 		});
 	}

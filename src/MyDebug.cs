@@ -27,3 +27,6 @@ public class MyDebug
 			File.AppendAllText(Application.dataPath + "/log.txt", DateTime.Now.ToString("HH:mm:ss ") + _kind + _msg + "\n");
 	}
 }
+
+// The log namespace that NetMessages.cs names; nothing in it is used.
+namespace CustomLog { }

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Salto para taponar: the defender jumps at the rival carrier. Entered to send, the local player
-/// asks the server, whose answer is a block (PlayerBlockJumpDo) or this jump alone, replayed
-/// without sending.
+/// within 2.5 units of him asks the server, whose answer is a block (PlayerBlockJumpDo) or this
+/// jump alone, replayed without sending.
 /// </summary>
 public class PlayerBlockJump : State<BasketPlayer>
 {
@@ -36,7 +36,7 @@ public class PlayerBlockJump : State<BasketPlayer>
 		BasketPlayer owner = BasketCourt.ball.owner;
 		if (owner != null) _player.lookAt(owner.position, true);
 		// Offline the answer comes at once, from inside this call.
-		if (m_send && !_player.net && owner != null && owner.team != _player.team)
+		if (m_send && !_player.net && owner != null && owner.team != _player.team && (owner.position - _player.position).sqrMagnitude < 2.5f * 2.5f)
 			CNetwork.getMessage<CMSGARBBlockJump>().sendData(_player.id, BasketCourt.ball.position);
 		m_send = false;
 	}

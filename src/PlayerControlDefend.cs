@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Control en defensa: the human's defender walks with the directions and goes for a loose ball
-/// near him. A tries to steal from a carrier within 3 units, else hands control to the teammate
-/// nearest the ball; B jumps to block the carrier.
+/// near him. In live play A tries to steal from a rival carrier within 3 units, else hands
+/// control to the teammate nearest the ball, and B jumps to block the carrier.
 /// </summary>
 [NetState(PlayerStates.ControlDefend)]
 public class PlayerControlDefend : State<BasketPlayer>
@@ -20,7 +20,9 @@ public class PlayerControlDefend : State<BasketPlayer>
 	public override void Enter(BasketPlayer _player)
 	{
 		_player.moveMode = true;
-		if (!_player.net) m_waitRelease = ControlPlay.actionA || ControlPlay.actionB;
+		if (_player.net) return;
+		_player.stop();
+		m_waitRelease = ControlPlay.actionA || ControlPlay.actionB;
 	}
 
 	public override void Execute(BasketPlayer _player)
@@ -35,13 +37,15 @@ public class PlayerControlDefend : State<BasketPlayer>
 			if (!PlayerPickBallDo.looseBall(_player, 3f) && ControlPlay.m_directions != 0)
 				_player.target = _player.position + ControlPlay.move;
 			BasketPlayer owner = BasketCourt.ball.owner;
+			// A dead ball is not played for.
+			if (owner != null && (owner.team == _player.team || MatchManager.instance.stateMachine.current != MatchPlay.instance)) owner = null;
 			if (m_waitRelease)
 			{
 				m_waitRelease = ControlPlay.actionA || ControlPlay.actionB;
 			}
 			else if (ControlPlay.actionA)
 			{
-				if (owner != null && owner.team != _player.team && (owner.position - _player.position).sqrMagnitude < 3f * 3f)
+				if (owner != null && (owner.position - _player.position).sqrMagnitude < 3f * 3f)
 				{
 					_player.stateMachine.changeState(PlayerSteal.instance.setData(owner.id));
 				}
@@ -57,7 +61,7 @@ public class PlayerControlDefend : State<BasketPlayer>
 				}
 				return;
 			}
-			else if (ControlPlay.actionB && owner != null && owner.team != _player.team)
+			else if (ControlPlay.actionB && owner != null)
 			{
 				_player.stateMachine.changeState(PlayerBlockJump.instance.sendMessage(true));
 				return;

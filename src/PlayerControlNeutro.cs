@@ -18,6 +18,7 @@ public class PlayerControlNeutro : State<BasketPlayer>
 	public override void Enter(BasketPlayer _player)
 	{
 		_player.moveMode = true;
+		if (!_player.net) _player.stop();
 	}
 
 	public override void Execute(BasketPlayer _player)

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Control neutro del tutorial. The human's player walks with the directions, goes for a loose
-/// ball within 6 units and picks it up on the spot; A tries to steal from a rival carrier within 3
+/// ball and picks it up on the spot; A tries to steal from a rival carrier within 3
 /// units and B jumps to block him. Any other player just waits, with the ball if he has it.
 /// </summary>
 [NetState(PlayerStates.None)]
@@ -38,7 +38,7 @@ public class PlayerControlNeutroTutorial : PlayerControlNeutro
 			return;
 		}
 		BasketBall ball = BasketCourt.ball;
-		if (PlayerPickBallDo.loose && Utils.Distance2D(ball.position, _player.position) < 6f)
+		if (PlayerPickBallDo.loose)
 		{
 			if (Utils.Distance2D(ball.position, _player.position) < 1f && ball.position.y < 2.5f)
 			{

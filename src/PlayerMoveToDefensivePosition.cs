@@ -3,8 +3,9 @@ using UnityEngine;
 /// <summary>
 /// Posición de defensa: while a rival has the ball, a player of the defending team keeps 1.5 units
 /// from his mark on the way to the basket he defends (with no mark, 4 units out from it); he runs
-/// for a loose ball if he is his team's nearest, and otherwise keeps where he is sent (rebounds). The CPU also jumps at a shot within 2 units and tries to steal from a
-/// carrier within 1.5, each as often as the possession's budget allows.
+/// for a loose ball if he is his team's nearest, and otherwise keeps where he is sent (rebounds).
+/// In live play the CPU also jumps at a shot within 2 units and tries to steal from a carrier
+/// within 1.5, each as often as the possession's budget allows.
 /// </summary>
 [NetState(PlayerStates.MoveToDefensivePosition)]
 public class PlayerMoveToDefensivePosition : State<BasketPlayer>
@@ -54,7 +55,7 @@ public class PlayerMoveToDefensivePosition : State<BasketPlayer>
 	private bool defend(BasketPlayer _player)
 	{
 		BasketPlayer owner = BasketCourt.ball.owner;
-		if (owner == null || owner.team == _player.team) return false;
+		if (owner == null || owner.team == _player.team || MatchManager.instance.stateMachine.current != MatchPlay.instance) return false;
 		float dist = Utils.Distance2D(owner.position, _player.position);
 		int slot = _player.id % 5;
 		State<BasketPlayer> action = owner.stateMachine.current;

@@ -25,3 +25,6 @@ public enum PlayerStates : ushort
 	PushHookedCB,
 	Spin
 }
+
+// The namespace of state contexts that some player states name; nothing in it is used.
+namespace Contexts { }

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// A request for packs: close() loads the packs added to it that are not loaded yet, running each
-/// pack's callback, then the request's; a missing pack runs the error callback instead.
+/// pack's callback with the loaded pack (a callback may add more packs, which load in turn), then
+/// the request's with its user data; a missing pack runs the error callback instead.
 /// </summary>
 public class StreamingPack
 {
@@ -12,7 +14,7 @@ public class StreamingPack
 	private petitionCallback m_onLoad;
 	private petitionCallback m_onError;
 	private object m_userData;
-	private Dictionary<string, petitionCallback> m_files = new Dictionary<string, petitionCallback>();
+	private List<KeyValuePair<string, petitionCallback>> m_files = new List<KeyValuePair<string, petitionCallback>>();
 
 	public StreamingPack(string _name, petitionCallback _onLoad, petitionCallback _onError = null, object _userData = null) {
 		m_name = _name;
@@ -22,19 +24,20 @@ public class StreamingPack
 	}
 
 	public void addPackFile(string _file, petitionCallback _onLoad = null) {
-		m_files[_file] = _onLoad;
+		m_files.Add(new KeyValuePair<string, petitionCallback>(_file, _onLoad));
 	}
 
 	public void close() {
-		foreach (KeyValuePair<string, petitionCallback> file in m_files) {
-			if (StreamingDaemon.load(file.Key) == null) {
-				MyDebug.LogError(m_name + ": no pack " + file.Key);
+		for (int i = 0; i < m_files.Count; i++) {
+			AssetBundle pack = StreamingDaemon.load(m_files[i].Key);
+			if (pack == null) {
+				MyDebug.LogError(m_name + ": no pack " + m_files[i].Key);
 				if (m_onError != null)
 					m_onError(m_userData);
 				return;
 			}
-			if (file.Value != null)
-				file.Value(m_userData);
+			if (m_files[i].Value != null)
+				m_files[i].Value(pack);
 		}
 		if (m_onLoad != null)
 			m_onLoad(m_userData);

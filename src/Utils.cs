@@ -117,6 +117,7 @@ public static class Utils
 			_list[j] = aux;
 		}
 	}
+	#endregion
 
 	/// <summary>
 	/// The opponent who covers _player, or null.
@@ -147,5 +148,4 @@ public static class Utils
 		m_lastPossession = owner.team;
 		return true;
 	}
-	#endregion
 }

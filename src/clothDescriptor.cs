@@ -23,8 +23,8 @@ public struct clothDescriptor
 	public int bitoons;
 	public int duddies;
 	public int usosDias;
-	public string model;
-	public string texture;
+	public int model;
+	public int texture;
 	public Modifier[] modifiers;
 
 	static private Dictionary<int, clothDescriptor> m_descriptors;
@@ -50,8 +50,8 @@ public struct clothDescriptor
 				desc.bitoons	= (int)xmlTools.Float("precio");
 				desc.duddies	= xmlTools.Int("puntos");
 				desc.usosDias	= xmlTools.IntExt("usos_dias");
-				desc.model		= xmlTools.String("modelo");
-				desc.texture	= xmlTools.String("textura");
+				desc.model		= xmlTools.Int("modelo");
+				desc.texture	= xmlTools.Int("textura");
 				desc.modifiers	= new Modifier[4];
 				for (int i = 0; i < 4; i++)
 				{

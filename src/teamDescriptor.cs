@@ -114,7 +114,7 @@ public class teamDescriptor
 		}
 	}
 
-	public int id;
+	public uint id;
 	public string name = string.Empty;
 	public string nick = string.Empty;
 	public string shortName = string.Empty;
@@ -318,7 +318,7 @@ public class teamDescriptor
 	{
 		Hashtable t = newWSDaemon.split(_text, ';');
 		teamDescriptor team = new teamDescriptor();
-		team.id = toInt(t, "id");
+		team.id = (uint)toInt(t, "id");
 		team.name = t["nombre"] as string ?? string.Empty;
 		team.nick = t["nick"] as string ?? string.Empty;
 		team.shortName = t["abreviatura"] as string ?? team.nick;

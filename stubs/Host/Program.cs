@@ -12,9 +12,9 @@ static class Program
 	static GameObject m_ui;
 
 	static void Main() {
-		GameObject cam = new GameObject("Main Camera", typeof(Camera), typeof(CameraManager));
+		GameObject cam = new GameObject("Main Camera", typeof(Camera), typeof(CameraManager), typeof(AllocMem));
 		cam.tag = "MainCamera";
-		new GameObject("Consola", typeof(TextMesh), typeof(MeshRenderer));
+		new GameObject("Consola", typeof(TextMesh), typeof(MeshRenderer), typeof(Consola));
 		m_ui = new GameObject("UI", typeof(Camera), typeof(newRoot));
 
 		BlockingCollection<string> lines = new BlockingCollection<string>();

@@ -36,7 +36,8 @@ namespace UnityEngine
 		public float depth, orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
 		public bool orthographic;
 		public Rect rect = new Rect(0, 0, 1, 1);
-		public void Render() { }
+		// Draws nothing; the scripts on the camera's object get OnPostRender, as after a real render.
+		public void Render() { gameObject.SendMessage("OnPostRender"); }
 		public void ResetAspect() { }
 		public void ResetProjectionMatrix() { }
 		public void ResetReplacementShader() { }
@@ -114,7 +115,7 @@ namespace UnityEngine
 		public Material[] materials { get { return m_materials; } set { m_materials = value; } }
 		public Material[] sharedMaterials { get { return m_materials; } set { m_materials = value; } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-		internal override void copied() { m_materials = (Material[])m_materials.Clone(); }
+		internal override void copied() { m_materials = System.Array.ConvertAll(m_materials, m => m == null ? null : new Material(m)); }
 	}
 
 	public class MeshRenderer : Renderer
