@@ -21,8 +21,7 @@ static class Program
 		{
 			HttpListenerContext c = http.GetContext();
 			Console.WriteLine("http " + c.Request.Url.AbsolutePath);
-			c.Response.StatusCode = 404;
-			c.Response.Close();
+			ThreadPool.QueueUserWorkItem(_ => Web.serve(c));
 		}
 	}
 
