@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Tutorial, paso 13: cards. The player has the ball 6.5 units out; his shots miss, but the card in
-/// the team's first slots gives the next ones an even chance. Done when a shot after a card is
-/// over; a shot without one sets the drill out again.
+/// the team's first slots (or one lent) gives the next ones an even chance. Done when a shot after
+/// the card goes in; any other shot sets the drill out again, with the cards back.
 /// </summary>
 public class MatchTutoStepThirteen : State<MatchManager>
 {
@@ -45,6 +45,13 @@ public class MatchTutoStepThirteen : State<MatchManager>
 			// Every try has the cards again.
 			team.cardsUsed[i] = 0;
 		}
+		// A team with no card there is lent the catalogue's first one for the tutorial's match.
+		if (m_availableCardID <= 0)
+			foreach (int id in cardDescriptor.descriptors.Keys)
+			{
+				m_availableCardID = team.cardSlots[0] = id;
+				break;
+			}
 		cartasTalentosGC.instance.setQCards();
 		MatchTutoStepOne.setUp(BasketTeam.me);
 		MatchTutoStepOne.giveBall(MatchTutoStepOne.active);
@@ -64,7 +71,8 @@ public class MatchTutoStepThirteen : State<MatchManager>
 		else if (m_shot)
 		{
 			m_shot = false;
-			if (!m_cardUsed)
+			// The basket takes the ball unless the shot was tapped (PlayerShotJumpTutorial).
+			if (!m_cardUsed || BasketTeam.me.attackBasket.tap)
 			{
 				MatchTutoStepOne.retry(_match);
 				return;

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Control con balón del tutorial: as in the match, but the jump shot is the tutorial's, A with a
-/// rival close in front only spins past him (when moving), and a lost ball leaves the player in
-/// the tutorial's neutral control.
+/// rival close in front only spins past him (when moving), a lost ball leaves the player in
+/// the tutorial's neutral control and one handed back after going out is his again.
 /// </summary>
 [NetState(PlayerStates.None)]
 public class PlayerControlAttackCBTutorial : PlayerControlAttackCB
@@ -19,8 +19,14 @@ public class PlayerControlAttackCBTutorial : PlayerControlAttackCB
 	{
 		if (!_player.haveBall)
 		{
-			_player.stateMachine.endState(PlayerControlNeutroTutorial.instance);
-			return;
+			BasketBall ball = BasketCourt.ball;
+			// A ball that went out is handed back to him held by no one (MatchManagerTutorial.onBallOut).
+			if (ball.owner != null || ball.stateMachine.current != BallGrab.instance)
+			{
+				_player.stateMachine.endState(PlayerControlNeutroTutorial.instance);
+				return;
+			}
+			ball.owner = _player;
 		}
 		if (ControlPlay.m_directions != 0) _player.target = _player.position + ControlPlay.move;
 		if (m_waitRelease)

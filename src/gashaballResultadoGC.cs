@@ -54,7 +54,7 @@ public class gashaballResultadoGC : newSprite
 	        equiparGC.instance.updateItemsVisual();
       	}
 		
-		updateSelected(id);
+		updateSelected(item.id);
 	}
 	
 	void updateSelected(int _id)

@@ -119,6 +119,8 @@ public class loginGC : newSprite
 	{
 		mainGC.showLoading = true;
 		this.txtPass.lostFocus();
+		// A remembered password is kept hashed: it is sent and kept as it is.
+		string pass = (this.txtPass.text == newPlayerPrefs.getLocal("pass", string.Empty)) ? this.txtPass.text : newCrypt.Sha1(this.txtPass.text);
 		newWSDaemon.callWS("/publicWS/login.jsp", new newWSDaemon.WSValueEvent(delegate(string _resp)
 		{
 			Stats.loginInfo = newWSDaemon.split(_resp, ';');
@@ -145,7 +147,7 @@ public class loginGC : newSprite
             if ((bool)(this.getChildByName("botCheck") as newButton).userValue)
 			{
 				newPlayerPrefs.setLocal("user", this.txtUser.text);
-				newPlayerPrefs.setLocal("pass", newCrypt.Sha1(this.txtPass.text));
+				newPlayerPrefs.setLocal("pass", pass);
 				newPlayerPrefs.setLocal("Remember", 1);
 			}
 			else
@@ -197,7 +199,7 @@ public class loginGC : newSprite
 			this.txtUser.text,
 				
 			"pass",
-			newCrypt.Sha1(this.txtPass.text),
+			pass,
 			"version",
 			4000.ToString(),
 			"juego",

@@ -82,7 +82,7 @@ public class moduloJugadoresGC : newSprite
             
             // Simulates pressing the first school so the list is filled before first display;
             // m_currentSchool starts at 0, so the guard above lets it through.
-            getChildByName("mcEscuelas.botEscuela0").onRelease(null);
+            getChildByName("mcEscuelas.botEscuela0").onRelease(getChildByName("mcEscuelas.botEscuela0"));
         }
     }
 

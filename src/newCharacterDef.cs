@@ -20,6 +20,11 @@ public class newCharacterDef
 	private newFrameDef[] m_frames;
 	private newMovie m_resources;
 
+	/// <summary>
+	/// While newRoot.loadMovie makes a movie, the sprites made wait here for their first frame's script.
+	/// </summary>
+	public static List<newSprite> waiting;
+
 	public string name { get { return m_name; } }
 	public int id { get { return m_id; } }
 	public int depth { get { return m_depth; } }
@@ -75,7 +80,9 @@ public class newCharacterDef
 		if (spr != null) {
 			spr.frames = m_frames;
 			spr.stop();
-			spr.nextFrame();
+			spr.nextFrame(waiting == null);
+			if (waiting != null)
+				waiting.Add(spr);
 		}
 		return chr;
 	}

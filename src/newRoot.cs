@@ -65,7 +65,7 @@ public class newRoot : MonoBehaviour
 
 	/// <summary>
 	/// Makes movie _name under _parent (the root when null), named after it, then calls _onLoaded
-	/// with it.
+	/// with it; as a loaded movie in the engine, its sprites run their first frame's script after that.
 	/// </summary>
 	public static void loadMovie(string _name, newCharacter.mouseEvent _onLoaded, newSprite _parent) {
 		TextAsset view = Resources.Load("views/" + _name) as TextAsset;
@@ -73,10 +73,17 @@ public class newRoot : MonoBehaviour
 			Debug.LogError("No view for movie " + _name);
 			return;
 		}
+		List<newSprite> outer = newCharacterDef.waiting, waiting = newCharacterDef.waiting = new List<newSprite>();
 		newCharacter movie = new newMovie(_name, view.text).movie.Create(_parent ?? m_root);
+		newCharacterDef.waiting = outer;
 		m_movies.Add(movie);
 		if (_onLoaded != null)
 			_onLoaded(movie);
+		foreach (newSprite spr in waiting) {
+			System.Reflection.MethodInfo script = spr ? spr.GetType().GetMethod("onFrame" + spr.currentFrame, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) : null;
+			if (script != null)
+				script.Invoke(spr, null);
+		}
 	}
 
 	public static void unloadAllMovies() {
@@ -101,6 +108,9 @@ public class newRoot : MonoBehaviour
 			copy.userValue = _chr.userValue;
 			copy.texture = _chr.texture;
 			_chr.onDrag(ref copy);
+			// A copy made elsewhere (a "dragger" symbol) is dragged from the source's place.
+			if (copy.parent == null)
+				copy.init(copy.m_def, _chr.parent);
 			m_dragged = copy;
 		}
 	}

@@ -1,6 +1,6 @@
 /// <summary>
-/// The first movie: it reads the settings and preferences and loads the game's data pack "BBDD",
-/// then main.
+/// The first movie: it reads the settings and preferences and loads the game's data pack "BBDD"
+/// and the shop's packs, then main.
 /// </summary>
 public class preloadGC : newSprite
 {
@@ -12,6 +12,10 @@ public class preloadGC : newSprite
 			unloadMovie();
 		});
 		pack.addPackFile("BBDD");
+		// what the shop shows: player faces, card art, the models of clothes
+		pack.addPackFile("PlayersFront");
+		pack.addPackFile("Cartas");
+		pack.addPackFile("ModelsShop");
 		pack.close();
 	}
 

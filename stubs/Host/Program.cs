@@ -1,6 +1,6 @@
 // Stands in for the Unity player: builds what the boot scene holds (the main camera, the console text,
 // the UI root), runs frames at 30 a second and takes typed commands from standard input, one a line:
-// click <path>, type <path> <text>, key <KeyCode>, wait <seconds>, show, quit.
+// click <path>, type <path> <text>, drag <path> <path>, hover <path>, key <KeyCode>, wait <seconds>, show, quit.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -54,6 +54,15 @@ static class Program
 			click(target);
 			if (w[0] == "type" && w.Length > 2) Input.inputString = w[2];
 			break;
+		case "hover":
+			if (target == null) { Console.WriteLine("not found: " + w[1]); break; }
+			foreach (string m in new[] { "OnMouseEnter", "OnMouseOver" }) Player.mouse(target, m);
+			break;
+		case "drag":
+			GameObject to = w.Length > 2 ? find(w[2]) : null;
+			if (target == null || to == null) { Console.WriteLine("not found: " + cmd); break; }
+			drag(target, to);
+			break;
 		default: Console.WriteLine("unknown command: " + w[0]); break;
 		}
 		return 0;
@@ -65,6 +74,19 @@ static class Program
 		Player.frame();
 		Input.setMouseButton(0, false);
 		foreach (string m in new[] { "OnMouseUp", "OnMouseUpAsButton", "OnMouseExit" }) Player.mouse(go, m);
+	}
+
+	// Presses on one object, moves onto the other and lets go there, a frame at each step.
+	static void drag(GameObject from, GameObject to) {
+		foreach (string m in new[] { "OnMouseEnter", "OnMouseOver", "OnMouseDown" }) Player.mouse(from, m);
+		Input.setMouseButton(0, true);
+		Player.frame();
+		Player.mouse(from, "OnMouseExit");
+		foreach (string m in new[] { "OnMouseEnter", "OnMouseOver" }) Player.mouse(to, m);
+		Player.frame();
+		Input.setMouseButton(0, false);
+		Player.mouse(from, "OnMouseUp");
+		Player.mouse(to, "OnMouseExit");
 	}
 
 	static GameObject find(string path) {

@@ -1,0 +1,23 @@
+// The lobby's web services (publicWS): the matches in play, their count and scores.
+using System.Collections.Generic;
+using System.Linq;
+using System.Security;
+
+static partial class Web
+{
+	static string consultar_numero_partidos_en_juego(Dictionary<string, string> f)
+	{
+		return "<cuantos total='" + Data.games.Count + "'/>";
+	}
+
+	static string name(uint team)
+	{
+		return SecurityElement.Escape(Data.teamById(team.ToString()).name);
+	}
+
+	static string consultar_partidos_en_juego(Dictionary<string, string> f)
+	{
+		return "<partidas>" + string.Concat(Data.games.Select(g => "<partida puntos1='" + g.points1 + "' puntos2='" + g.points2 + "' estado='"
+			+ g.quarter + "' nombre1='" + name(g.home) + "' nombre2='" + name(g.away) + "'/>")) + "</partidas>";
+	}
+}
