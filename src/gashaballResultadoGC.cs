@@ -31,6 +31,8 @@ public class gashaballResultadoGC : newSprite
 	    teamDescriptor td = Stats.currentTeam;
 	    teamDescriptor.playerDescriptor pd = Stats.currentTeam.players[  ID_PLAYER ];
 	    m_player = Instantiate(pd.gameObject) as GameObject;
+	    // the squad's models are kept hidden (inactive) between renders; the clone must live to play
+	    Utils.activeRecursive(m_player, true);
 	    //this for animations
 	    m_player.AddComponent<GashaPlayer>().init(m_court.transform);
 		

@@ -78,6 +78,7 @@ public class moduloCartasGC : newSprite
 			chr.getChildByName("mcPack").visible = pack;
 			if (pack)
 				chr.getChildByName("mcPack").texture = StreamingDaemon.getPackFile("Cartas").Load("FPack" + packDescriptor.getByID(item.Value).Value.category, typeof(Texture2D)) as Texture2D;
+			chr.getChildByName("mcCarta").visible = !pack;
 			chr.getChildByName("mcCarta").userValue = pack ? -1 : item.Value;
 			chr.getChildByName("txtNombre").text = nameOf(item);
 			chr.getChildByName("txtBitoons").text = Utils.currency(price[0], Coins.Bitoons);

@@ -125,9 +125,9 @@ public class partidosGC : newSprite {
         newCharacter row = getChildByName("mcPartidoPendiente0");
 
         getChildByName("mcPartidoPendiente0.botJugarAhora").onRelease = delegate(newCharacter _this) {
-            // The row's userValue is set by fillMisPartidos only when the opponent is online and
+            // The button's userValue is set by fillMisPartidos only when the opponent is online and
             // advised; the button is hidden otherwise.
-            tournamentData _opp = _this.parent.userValue as tournamentData;
+            tournamentData _opp = _this.userValue as tournamentData;
             retoGC.tournamentName = _opp.tournamentName;
             moduloDesafioGC.instance.gotoAndStop(1);
             // Invites as a league match (type 2) with non-express speed (2), matching the values
@@ -136,14 +136,14 @@ public class partidosGC : newSprite {
             unloadMovie();
         };
         getChildByName("mcPartidoPendiente1.botJugarAhora").onRelease = delegate(newCharacter _this) {
-            tournamentData _opp = _this.parent.userValue as tournamentData;
+            tournamentData _opp = _this.userValue as tournamentData;
             retoGC.tournamentName = _opp.tournamentName;
             moduloDesafioGC.instance.gotoAndStop(1);
             CNetwork.getMessage<CMSGLobbyInvite>().sendValues(_opp.userID, 2, 2);
             unloadMovie();
         };
         getChildByName("mcPartidoPendiente2.botJugarAhora").onRelease = delegate(newCharacter _this) {
-            tournamentData _opp = _this.parent.userValue as tournamentData;
+            tournamentData _opp = _this.userValue as tournamentData;
             retoGC.tournamentName = _opp.tournamentName;
             moduloDesafioGC.instance.gotoAndStop(1);
             CNetwork.getMessage<CMSGLobbyInvite>().sendValues(_opp.userID, 2, 2);

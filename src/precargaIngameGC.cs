@@ -116,6 +116,9 @@ public class precargaIngameGC : newSprite
 		CNetwork.disconnect();
 		foreach (BasketTeam team in new BasketTeam[] { BasketTeam.me, BasketTeam.you })
 			if (team != null && team.descriptor != null) {
+				// out of the match already in this frame, before their models go at its end
+				foreach (BasketPlayer p in team.players)
+					if (p != null) p.team = null;
 				team.descriptor.release();
 				team.descriptor = null;
 			}

@@ -16,6 +16,8 @@ public class preloadGC : newSprite
 		pack.addPackFile("PlayersFront");
 		pack.addPackFile("Cartas");
 		pack.addPackFile("ModelsShop");
+		// the effects of matches and of the team's level-up after one (experienciaEquipo)
+		pack.addPackFile("Effects");
 		pack.close();
 	}
 
@@ -23,6 +25,8 @@ public class preloadGC : newSprite
 	/// Brings the menus back after a match; main then resumes the session.
 	/// </summary>
 	public static void goMain() {
+		// the chest screen lets go of the shop's player faces
+		StreamingDaemon.load("PlayersFront");
 		newRoot.unloadAllMovies();
 		newRoot.loadMovie("main", null, null);
 	}

@@ -92,7 +92,7 @@ public class quitarTatooGC : newSprite
 		// because once the id becomes 0 the item is no longer known.
 		Stats.currentTeam.players[equiparGC.m_current].aplicarObjeto(Stats.currentTeam.players[equiparGC.m_current].slots[_id].id, true);
 
-		Stats.currentTeam.players[equiparGC.m_current].slots[_id].id = 0; // id 0 significa que el slot no tiene objeto
+		Stats.currentTeam.players[equiparGC.m_current].slots[_id].clean(); // id 0 significa que el slot no tiene objeto; without its uid too, or vestir would post it again
 		if (equiparGC.instance != null)
 		{
 			// The equip screen refresh, including taking one 10003 card, runs only while that

@@ -19,25 +19,6 @@ public class trofeosGC : newSprite
 		mainGC.showedWindow = this;
 		mainGC.showLoading = true;
 
-		// getPalmares needs the "Trophies" pack before it can instantiate models, so when the pack
-		// is absent it runs from the pack's load callback.
-		if (StreamingDaemon.getPackFile("Trophies") == null)
-		{
-			// Bundle not loaded, load it
-			StreamingPack sp = new StreamingPack("Trophies", delegate(object _userData) // onLoadEvent
-			{
-				// Get tournaments id's
-    			getPalmares();
-			});
-			sp.addPackFile("Trophies");
-			sp.close();
-		}
-		else
-		{
-			// Already loaded bundle
-			getPalmares();
-		}
-
 		// Attach unload handler
 		onUnload = delegate(newCharacter _this)
 		{
@@ -54,6 +35,26 @@ public class trofeosGC : newSprite
 
 		// Show own trophies
 		trofeos();
+
+		// getPalmares needs the "Trophies" pack before it can instantiate models, so when the pack
+		// is absent it runs from the pack's load callback. It runs after trofeos(), which hides the
+		// slots that showData fills, as showData runs at once when the palmares is cached.
+		if (StreamingDaemon.getPackFile("Trophies") == null)
+		{
+			// Bundle not loaded, load it
+			StreamingPack sp = new StreamingPack("Trophies", delegate(object _userData) // onLoadEvent
+			{
+				// Get tournaments id's
+    			getPalmares();
+			});
+			sp.addPackFile("Trophies");
+			sp.close();
+		}
+		else
+		{
+			// Already loaded bundle
+			getPalmares();
+		}
 	}
 
     void trofeos()

@@ -13,6 +13,9 @@ class Client
 
 	public Client(TcpClient tcp) { m_tcp = tcp; m_tcp.NoDelay = true; }
 
+	// the clients of a match between two, as one (MatchOnline)
+	protected Client() { }
+
 	public void run(Action<Client, ushort, bool, BinaryReader> receive)
 	{
 		try
@@ -43,7 +46,7 @@ class Client
 	}
 
 	// fields: byte, sbyte, short, ushort, int, uint, float, string or byte[], in the message's order
-	public void send(ushort id, params object[] fields)
+	public virtual void send(ushort id, params object[] fields)
 	{
 		MemoryStream m = new MemoryStream();
 		BinaryWriter w = new BinaryWriter(m);

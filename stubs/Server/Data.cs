@@ -18,8 +18,8 @@ static partial class Data
 	{
 		Account ana = account(1, "ana", "Ana"), luis = account(2, "luis", "Luis");
 		account(3, "nuevo", "Nuevo");
-		team(ana, 78, "Tigres de Ana", "Tigres", "TIG", "E03020,202020,FFFFFF,FFFFFF,E03020,202020");
-		team(luis, 79, "Lobos de Luis", "Lobos", "LOB", "2040C0,FFFFFF,202020,FFFFFF,2040C0,202020");
+		team(ana, 78, "Tigres de Ana", "Tigres", "TIG", "E03020,202020,FFFFFF,FFFFFF,E03020,202020").starterKit();
+		team(luis, 79, "Lobos de Luis", "Lobos", "LOB", "2040C0,FFFFFF,202020,FFFFFF,2040C0,202020").starterKit();
 		string[] cpu = { "Rookies", "Rayos", "Titanes", "Cometas", "Piratas", "Halcones" };
 		uint[] ids = { 19449, 19452, 19453, 19462, 19466, 19465 };
 		for (int i = 0; i < ids.Length; i++)
@@ -51,10 +51,7 @@ static partial class Data
 			t.players.Add(player(model, t.players.Count + 4));
 		teams.Add(t);
 		if (owner != null)
-		{
 			owner.teams.Add(t);
-			t.starterKit();
-		}
 		return t;
 	}
 

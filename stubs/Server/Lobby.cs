@@ -6,6 +6,8 @@ using System.IO;
 using System.Linq;
 using System.Text;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Game.Tests")]	// LobbyTests run the lobby in-process
+
 static class Lobby
 {
 	const ushort Error = 901, NewUser = 902, NewUserRes = 903, ChallengeMatch = 906, AcceptMatch = 907, RejectMatch = 908,

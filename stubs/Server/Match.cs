@@ -8,7 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 
-class Match
+partial class Match
 {
 	const ushort GameNTP = 1008, Ping = 929, ConectarPartida = 1001, Conexion = 1002, UsuarioListo = 1003, EmpiezaPartida = 1004,
 		Echo = 1007, Steal = 1205, WaitToRestart = 1210, Statistics = 1216,
@@ -46,7 +46,11 @@ class Match
 		lock (matches)
 		{
 			if (id == ConectarPartida)
-				matches.TryGetValue(BitConverter.ToUInt32(p, 0), out m);
+			{
+				// an unknown id: a match between two clients (MatchOnline.cs, step J), opened by its first client
+				if (!matches.TryGetValue(BitConverter.ToUInt32(p, 0), out m))
+					m = online(BitConverter.ToUInt32(p, 0));
+			}
 			else
 				byClient.TryGetValue(c, out m);
 			if (m != null && id == ConectarPartida)
@@ -94,6 +98,9 @@ class Match
 
 	void request(Client c, ushort id, bool cpu, byte[] p)
 	{
+		// between two clients (MatchOnline.cs, step J): its own messages; the second client is team 1, replies go to both
+		if (clients != null && online(ref c, id, ref cpu, p))
+			return;
 		int team = cpu ? 1 : 0;
 		switch (id)
 		{
@@ -151,7 +158,7 @@ class Match
 				send(id, p);
 				break;
 			case Shot:
-				shot(p[0], points(p[0]), chance(p[0]) * (1 - 0.6f * Math.Min(1f, p[1] / 20f)));
+				shot(p[0], points(p[0]), chance(p[0]) * (1 - 0.5f * Math.Min(1f, p[1] / 20f)));
 				p[1] = (byte)shotPoints;
 				p[3] = (byte)random.Next(2);
 				send(id, p);
@@ -362,13 +369,14 @@ class Match
 	// the chance of a jump shot going in falls with the distance
 	float chance(int _slot)
 	{
-		return Math.Clamp(0.8f - 0.05f * toBasket(_slot, _slot / 5), 0.2f, 0.6f);
+		return Math.Clamp(0.85f - 0.05f * toBasket(_slot, _slot / 5), 0.25f, 0.65f);
 	}
 
 	void shot(int _slot, int _points, float _chance)
 	{
 		shooter = _slot;
 		shotPoints = random.NextDouble() < _chance ? _points : 0;
+		Console.WriteLine("shot " + _slot + " from " + toBasket(_slot, _slot / 5).ToString("0.0") + ": " + shotPoints);
 		Line l = lineOf(_slot), t = totals[_slot / 5];
 		if (_points == 3) { l.t3a++; t.t3a++; } else { l.t2a++; t.t2a++; }
 		begin();
@@ -408,6 +416,9 @@ class Match
 
 	void begin()
 	{
+		// step J (MatchOnline.cs) to the arbiter's owner: a play after the buzzer ran the clock again and ended the quarter twice
+		if (waitingBreak || over)
+			return;
 		if (!live)
 			last = DateTime.Now;
 		live = true;
@@ -489,7 +500,12 @@ class Match
 		else
 		{
 			over = true;
-			client.send(EndGame, (byte)0);
+			// step L (Rewards.cs, its owner): each client's end of game brings its team's chest; none against the CPU
+			if (clients == null)
+				client.send(EndGame, (byte)0, "");
+			else
+				for (int t = 0; t < 2; t++)
+					clients[t].send(EndGame, (byte)0, Rewards.chest(teams[t], totals[t].points > totals[1 - t].points));
 		}
 	}
 }

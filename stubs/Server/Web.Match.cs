@@ -7,7 +7,7 @@ static partial class Web
 	/// equipo1 (the player's team), equipo2 (minus the CPU team's id), tiempo, zona: a match on the
 	/// match server, "0|match id|ip|port".
 	/// </summary>
-	static string new_match_pve(Dictionary<string, string> f)
+	internal static string new_match_pve(Dictionary<string, string> f)
 	{
 		uint home, cpu;
 		if (!uint.TryParse(f.GetValueOrDefault("equipo1"), out home) || !uint.TryParse(f.GetValueOrDefault("equipo2", "").TrimStart('-'), out cpu) || Data.teamById(cpu.ToString()) == null)

@@ -1,9 +1,9 @@
 // The shop (tiendaWS): buy and sell, as confirmarCompraVentaGC and renovacionGC post them (equipo_id, unidades,
 // moneda 0 bitoons / 1 duddies, objeto_tipo 1 player, 2 cloth, 5 card, 9 pack, 10 gashaball, objeto_id), against
-// the Tienda catalogue. Bitoons are the owner's, duddies the team's points. A reply gives the balances
+// the Tienda catalogue, for a team of the session's account. Bitoons are the owner's, duddies the team's points. A reply gives the balances
 // (credito, puntos), then a pack's six cards (carta1..carta6), a gashaball's prize (ropa0) and a timed cloth's
-// own id (id, a list) and end (caduca). -1: no such team, item or unit count; -2: coins short; -3: the team may
-// not have it (level, already owned, squad full, starter, not owned).
+// own id (id, a list) and end (caduca). A sold player's clothes go to the wardrobe. -1: no such team, item or unit
+// count; -2: coins short; -3: the team may not have it (level, already owned, squad full, starter, not owned).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,15 +16,16 @@ static partial class Web
 
 	static string comprar(Dictionary<string, string> f)
 	{
-		Team t = Data.teamById(f.GetValueOrDefault("equipo_id"));
+		Team t = ownTeam(f, "equipo_id");
 		int units, coin, type, id;
-		if (t == null || t.owner == null || !deal(f, out units, out coin, out type, out id))
+		if (t == null || !deal(f, out units, out coin, out type, out id))
 			return "-1";
 		XElement e = Data.tienda.Elements(s_tags[type]).FirstOrDefault(x => (int)x.Attribute("id") == id);
 		if (e == null || ((int?)e.Attribute("estado") & 1) != 1 || units > 1 && type != 2 && type != 5)
 			return "-1";
 		int price = coin == 0 ? (int)(float)e.Attribute("precio") : (int?)e.Attribute("puntos") ?? 0;
-		if (price == 0 || (int?)e.Attribute("nivel") > t.level)
+		// the machine takes anyone's coins; the rest asks for the team's level
+		if (price == 0 || type != 10 && (int?)e.Attribute("nivel") > t.level)
 			return "-3";
 		if (type == 1 && (t.players.Exists(p => p.model == id) || t.players.Count >= 15))
 			return "-3";
@@ -39,7 +40,7 @@ static partial class Web
 		switch (type)
 		{
 			case 1:
-				t.players.Add(Data.player(id, t.players.Max(p => p.number) + 1));
+				t.players.Add(Data.player(id, t.players.Select(p => p.number).DefaultIfEmpty(3).Max() + 1));
 				break;
 			case 2:
 				reply = addCloth(t, e, units);
@@ -68,9 +69,9 @@ static partial class Web
 
 	static string vender(Dictionary<string, string> f)
 	{
-		Team t = Data.teamById(f.GetValueOrDefault("equipo_id"));
+		Team t = ownTeam(f, "equipo_id");
 		int units, coin, type, id;
-		if (t == null || t.owner == null || !deal(f, out units, out coin, out type, out id) || type == 9 || type == 10)
+		if (t == null || !deal(f, out units, out coin, out type, out id) || type == 9 || type == 10)
 			return "-1";
 		Item item = null;
 		int model = id;
@@ -103,8 +104,10 @@ static partial class Web
 		{
 			Player p = t.players.Find(x => x.id == id);
 			foreach (Item worn in p.slots)
-				if (worn.id != 0)
+				if (worn.uid != 0)
 					t.clothes.Add(worn);
+				else if (worn.id != 0)
+					addItem(t.clothes, worn.id, worn.count);
 			t.players.Remove(p);
 		}
 		else if ((item.count -= units) == 0)

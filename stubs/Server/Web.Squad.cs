@@ -258,7 +258,7 @@ partial class Team
 	}
 
 	/// <summary>
-	/// What a new team starts with besides its players: cards (one tattoo remover), a deck, a wardrobe, and
+	/// What the seeded teams have besides their players: cards (one tattoo remover), a deck, a wardrobe, and
 	/// tattoos on the first two players, the first's own and ending tomorrow.
 	/// </summary>
 	public void starterKit()
