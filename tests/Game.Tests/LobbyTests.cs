@@ -11,7 +11,7 @@ using Xunit;
 
 // The lobby of the server stand-in (stubs/Server/Lobby.cs) run in-process on a free port, the game's
 // client on one side and plain sockets in the game's framing as the other users.
-public class LobbyTests
+public class LobbyTests : Scene
 {
 	static int m_port;
 

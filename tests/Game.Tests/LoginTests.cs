@@ -5,7 +5,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-public class LoginTests
+public class LoginTests : Scene
 {
 	static void click(newCharacter _chr)
 	{

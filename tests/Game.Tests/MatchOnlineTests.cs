@@ -10,7 +10,7 @@ using Xunit;
 
 // The match server of the stand-in (stubs/Server/Match.cs, MatchOnline.cs) run in-process on a free
 // port, with two plain sockets in the game's framing as the two clients of one online match.
-public class MatchOnlineTests
+public class MatchOnlineTests : Scene
 {
 	class Peer
 	{

@@ -12,7 +12,7 @@ using Xunit;
 
 // A match against the CPU through the client's own screens and match code, with the server stand-in's
 // web services and match server (stubs/Server) run in this process on free ports.
-public class MatchTests
+public class MatchTests : Scene
 {
 	// the web services on http://127.0.0.1:_web/GAME/ and the match server on _match
 	static void startServer(out int _web, out int _match)

@@ -32,7 +32,7 @@ public class CMSGTestAllTypes : CMSGBase
 	public override void process(CNetwork _net) { processed = true; }
 }
 
-public class NetworkTests
+public class NetworkTests : Scene
 {
 	// Runs frames (the engine's loop, where CNetwork processes what arrived) until done() holds.
 	static void frames(Func<bool> done, Action each = null)

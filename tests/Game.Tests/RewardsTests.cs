@@ -6,7 +6,7 @@ using Xunit;
 
 // After an online match: the server stand-in's chest (stubs/Server/Rewards.cs), which CMSGMNGEndGame brings,
 // read by the first commit's TChestBall and shown by its post-match screens.
-public class RewardsTests
+public class RewardsTests : Scene
 {
 	static void click(newCharacter _chr)
 	{

@@ -10,7 +10,7 @@ using Xunit;
 /// <summary>
 /// The shop against the server stand-in's own services (stubs/Server, run in this process).
 /// </summary>
-public class ShopTests
+public class ShopTests : Scene
 {
 	static readonly Type s_web = Type.GetType("Web, Server");
 
@@ -150,6 +150,10 @@ public class ShopTests
 		Assert.Equal(before, call("datos_equipo_alineacion", "idEquipo", t));
 
 		Assert.Equal("credito=42;puntos=1000", deal("comprar", 5, 10002, 0, 2, t));
+		// a cloth that lasts days (a renewal too) is one of its own: its id as a list, and its end
+		Hashtable cloth = newWSDaemon.split(deal("comprar", 2, 55, 0, 1, t), ';');
+		Assert.Equal("38", cloth["credito"]);
+		Assert.Contains(":" + ((string[])cloth["id"])[0] + ":1:" + cloth["caduca"], call("consultar_armario_equipo", "equipo_id", t));
 	}
 
 	[Fact]

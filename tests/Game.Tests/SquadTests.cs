@@ -9,7 +9,7 @@ using Data = server::Data;
 
 // The squad's services of the server stand-in (stubs/Server/Web.Squad.cs) in-process, posted as the
 // screens post them and read back through the client's own parsers; and the screens over their replies.
-public class SquadTests
+public class SquadTests : Scene
 {
 	static readonly object s_lock = new object();
 

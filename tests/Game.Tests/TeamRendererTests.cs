@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class TeamRendererTests
+public class TeamRendererTests : Scene
 {
 	[Fact]
 	public void CreateTeamBuildsEveryCataloguePlayersModel()

@@ -7,7 +7,7 @@ using Xunit;
 
 // The tutorial as modalidadJuego starts it (precargaIngame in Mode.tutorial, no match server), driven
 // by keys and clicks a frame at a time. The teams come from reply strings; the teams have no cards.
-public class TutorialTests
+public class TutorialTests : Scene
 {
 	static HttpListener m_http;
 	static string m_url;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class UiFrameworkTests
+public class UiFrameworkTests : Scene
 {
 	static void click(newCharacter _chr)
 	{
