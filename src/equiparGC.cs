@@ -123,6 +123,7 @@ public class equiparGC : newSprite
 
         playerGC player = getChildByName("mcJugadorSeleccionado") as playerGC;
         player.userValue = m_current;
+        m_last_player_selected = m_current;
         player.onShowToolTip = null;
 
         mc_Pestanas.gotoAndStop(0);
