@@ -21,6 +21,8 @@ public class precargaIngameGC : newSprite
 	public void onFrame0() {
 		m_container = getChildByName("mcContenedor") as newSprite;
 		getChildByName("mcCargando").visible = true;
+		// the match's own message window: main, which has the other one, is unloaded while it lasts
+		getChildByName("mcPopUp").visible = false;
 
 		m_match = new GameObject("Match");
 		m_match.AddComponent(Stats.gameMode == Mode.tutorial ? typeof(MatchManagerTutorial) : typeof(MatchManager));

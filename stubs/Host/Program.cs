@@ -98,7 +98,7 @@ static class Program
 		foreach (Transform c in t) {
 			if (!c.gameObject.active) continue;
 			TextMesh tm = c.GetComponent<TextMesh>();
-			Console.WriteLine(new string(' ', depth * 2) + c.name + (tm != null && !string.IsNullOrEmpty(tm.text) ? " \"" + tm.text + "\"" : ""));
+			Console.WriteLine(new string(' ', depth * 2) + c.name + (tm != null && !string.IsNullOrEmpty(tm.text) ? " \"" + tm.text.TrimEnd('\n').Replace("\n", " | ") + "\"" : ""));
 			show(c, depth + 1);
 		}
 	}

@@ -160,14 +160,15 @@ partial class Match
 			case Shot:
 				shot(p[0], points(p[0]), chance(p[0]) * (1 - 0.5f * Math.Min(1f, p[1] / 20f)));
 				p[1] = (byte)shotPoints;
-				p[3] = (byte)random.Next(2);
+				// no bank shots: BasketBall's board shot passes over the rim
+				p[3] = 0;
 				send(id, p);
 				break;
 			case NearShot:
 				// lay-ups and hooks near the basket (3: a dunk)
 				shot(p[2], 2, p[3] == 3 ? 0.85f : 0.6f);
 				p[0] = (byte)shotPoints;
-				p[1] = (byte)random.Next(2);
+				p[1] = 0;
 				send(id, p);
 				break;
 			case ShotFT:
@@ -202,8 +203,8 @@ partial class Match
 				send(id, p);
 				break;
 			case Steal:
-				// one steal in four, one foul in eight
-				int n = random.Next(8);
+				// one steal in six, one foul in twelve
+				int n = random.Next(12);
 				int thief = p[0], victim = p[28];
 				p[26] = n < 2 ? (byte)253 : n == 2 ? (byte)1 : (byte)128;
 				if (p[26] == 253)
@@ -227,8 +228,8 @@ partial class Match
 				send(id, p);
 				break;
 			case BlockJump:
-				// one block in three: the ball flies off the blocker's hand
-				if (random.Next(3) == 0)
+				// one block in five: the ball flies off the blocker's hand
+				if (random.Next(5) == 0)
 				{
 					p[1] = 0;
 					for (int i = 14; i < 26; i += 4)

@@ -57,7 +57,7 @@ public class MatchTests : Scene
 	}
 
 	[Fact]
-	public void PveMatchStartsScoresClockAndAfterTheQuarterTheChangeMadeAtTheBreakIsOnCourt()
+	public void PveMatchRunsFromTheTipOffToTheBreakWhoseChangeIsOnCourtInTheNextQuarter()
 	{
 		Player.rethrow = true;
 		int web, match;
@@ -114,6 +114,8 @@ public class MatchTests : Scene
 		(newRoot.root.getChildByName("precargaIngame") as newSprite).unloadMovie();
 		Player.frame();
 		Assert.True(MatchManager.instance == null && BasketTeam.me == null && !CNetwork.connected);
+		Application.RegisterLogCallback(null);
+		UnityEngine.Object.DestroyImmediate(console.gameObject);
 	}
 
 	static BinaryReader next(BlockingCollection<Tuple<ushort, BinaryReader>> _got, ushort _id)

@@ -82,7 +82,7 @@ public class RewardsTests : Scene
 		setUp();
 		server::Team t = team(78);
 		lock (server::Data.all)
-			t.exp = 90;
+			t.exp = t.players[0].exp = 90;
 		Stats.currentTeam = teamDescriptor.parseDescriptor(t.reply());
 		int coins = t.points;
 
@@ -91,6 +91,10 @@ public class RewardsTests : Scene
 		Assert.Empty(chestballGC.m_chestball.slots);
 		Assert.Equal(130, t.exp);
 		Assert.Equal(2, t.level);
+		// the first starter went past level 1 too: two points in one ability, as experienciaJugadores shows them
+		TPlayerLevel first = chestballGC.m_chestball.playerLevel[0];
+		Assert.Equal(new[] { t.players[0].id, 110, 2 }, new[] { first.id, first.expFinal, first.cantidadSubida });
+		Assert.InRange(first.caracteristicaSubida, 1, 14);
 
 		newRoot.loadMovie("noChestball", null, null);
 		Assert.Equal(Utils.currency(t.points - coins, Coins.Duddies, true), newRoot.root.getChildByName("noChestball.txtDuddies").text);
