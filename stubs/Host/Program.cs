@@ -96,7 +96,7 @@ static class Program
 
 	static void show(Transform t, int depth) {
 		foreach (Transform c in t) {
-			if (!c.gameObject.active) continue;
+			if (!c.gameObject.active || c.GetComponent<newCharacter>() == null) continue;
 			TextMesh tm = c.GetComponent<TextMesh>();
 			Console.WriteLine(new string(' ', depth * 2) + c.name + (tm != null && !string.IsNullOrEmpty(tm.text) ? " \"" + tm.text.TrimEnd('\n').Replace("\n", " | ") + "\"" : ""));
 			show(c, depth + 1);

@@ -23,7 +23,13 @@ static partial class Data
 		string[] cpu = { "Rookies", "Rayos", "Titanes", "Cometas", "Piratas", "Halcones" };
 		uint[] ids = { 19449, 19452, 19453, 19462, 19466, 19465 };
 		for (int i = 0; i < ids.Length; i++)
-			team(null, ids[i], "CPU " + cpu[i], cpu[i], cpu[i].Substring(0, 3).ToUpper(), "808080,FFFFFF,202020,FFFFFF,808080,202020").level = i + 1;
+		{
+			// CPUSubstitutions brings players in from the bench up to slot 10.
+			Team t = team(null, ids[i], "CPU " + cpu[i], cpu[i], cpu[i].Substring(0, 3).ToUpper(), "808080,FFFFFF,202020,FFFFFF,808080,202020");
+			t.level = i + 1;
+			foreach (int model in new[] { 109, 110, 111 })
+				t.players.Add(player(model, t.players.Count + 4));
+		}
 	}
 
 	static string assets()
