@@ -43,37 +43,12 @@ public class LobbyTests : Scene
 		}
 	}
 
-	// another user of the lobby: what arrives, each message as its id and fields
-	class Peer
+	// another user of the lobby, signed in as _user
+	static Peer peer(string _user)
 	{
-		internal server::Client client;
-		BlockingCollection<Tuple<ushort, BinaryReader>> m_got = new BlockingCollection<Tuple<ushort, BinaryReader>>();
-
-		public Peer(string _user)
-		{
-			client = new server::Client(new TcpClient("127.0.0.1", lobby()));
-			new Thread(() => client.run((c, id, cpu, r) => m_got.Add(Tuple.Create(id, r)))) { IsBackground = true }.Start();
-			client.send(902, session(_user, _user + "-session"), _user + "-session");
-		}
-
-		// the next message with id _id (others skipped)
-		public BinaryReader next(ushort _id)
-		{
-			Tuple<ushort, BinaryReader> m;
-			while (m_got.TryTake(out m, 5000))
-				if (m.Item1 == _id)
-					return m.Item2;
-			throw new TimeoutException("message " + _id);
-		}
-
-		public bool nothing(ushort _id)
-		{
-			Tuple<ushort, BinaryReader> m;
-			while (m_got.TryTake(out m, 300))
-				if (m.Item1 == _id)
-					return false;
-			return true;
-		}
+		Peer p = new Peer(lobby());
+		p.client.send(902, session(_user, _user + "-session"), _user + "-session");
+		return p;
 	}
 
 	// the team of the account, as datos_equipo_alineacion.jsp gives it
@@ -113,7 +88,7 @@ public class LobbyTests : Scene
 		CNetwork.URL = "127.0.0.1:" + lobby();
 		CNetwork.connect(delegate { CNetwork.getMessage<CMSGLobbyNewUser>().sendValues(team, "ana-session"); }, null, null);
 		frames(() => chatGC.me != null);
-		Peer luis = new Peer("luis");
+		Peer luis = peer("luis");
 		frames(() => chatGC.users.Count == 2);
 		// what the chat area shows
 		TextMesh area = newRoot.root.getChildByName("inicio.mcChat.areaTexto").GetComponent<TextMesh>();
@@ -143,7 +118,7 @@ public class LobbyTests : Scene
 	[Fact]
 	public void PrivateLinesChallengesAndPlayNowGoToTheRightUsers()
 	{
-		Peer ana = new Peer("ana"), luis = new Peer("luis");
+		Peer ana = peer("ana"), luis = peer("luis");
 		Assert.Equal(1u, ana.next(903).ReadUInt32());
 		luis.next(903);
 		// a private line reaches its addressee only, carrying the sender's id
@@ -196,7 +171,7 @@ public class LobbyTests : Scene
 		chatGC.flush();
 		Stats.currentTeam = teamOf("ana");
 		Stats.userID = 1;
-		Peer ana = new Peer("ana");
+		Peer ana = peer("ana");
 		BinaryReader fixtures = ana.next(919);
 		ana.client.close();
 		CNetwork.getMessage<CMSGLobbyLigueRivalList>().m_datos = fixtures.ReadString();

@@ -7,12 +7,6 @@ using Xunit;
 
 public class LoginTests : Scene
 {
-	static void click(newCharacter _chr)
-	{
-		foreach (string message in new[] { "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton" })
-			Player.mouse(_chr.gameObject, message);
-	}
-
 	static newCharacter frameUntil(string _path)
 	{
 		for (int i = 0; i < 300; i++)

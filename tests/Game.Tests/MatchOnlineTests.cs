@@ -12,36 +12,6 @@ using Xunit;
 // port, with two plain sockets in the game's framing as the two clients of one online match.
 public class MatchOnlineTests : Scene
 {
-	class Peer
-	{
-		internal server::Client client;
-		BlockingCollection<Tuple<ushort, BinaryReader>> m_got = new BlockingCollection<Tuple<ushort, BinaryReader>>();
-
-		public Peer(int _port)
-		{
-			client = new server::Client(new TcpClient("127.0.0.1", _port));
-			new Thread(() => client.run((c, id, cpu, r) => m_got.Add(Tuple.Create(id, r)))) { IsBackground = true }.Start();
-		}
-
-		public BinaryReader next(ushort _id)
-		{
-			Tuple<ushort, BinaryReader> m;
-			while (m_got.TryTake(out m, 5000))
-				if (m.Item1 == _id)
-					return m.Item2;
-			throw new TimeoutException("message " + _id);
-		}
-
-		public bool nothing(ushort _id)
-		{
-			Tuple<ushort, BinaryReader> m;
-			while (m_got.TryTake(out m, 300))
-				if (m.Item1 == _id)
-					return false;
-			return true;
-		}
-	}
-
 	[Fact]
 	public void BothClientsGetBothTeamsAndOnlyTheOtherOneGetsStampsChatAndTheLeaving()
 	{

@@ -8,12 +8,6 @@ using Xunit;
 // read by the first commit's TChestBall and shown by its post-match screens.
 public class RewardsTests : Scene
 {
-	static void click(newCharacter _chr)
-	{
-		foreach (string message in new[] { "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton" })
-			Player.mouse(_chr.gameObject, message);
-	}
-
 	static void setUp()
 	{
 		Player.rethrow = true;

@@ -16,4 +16,9 @@ public class Scene
 		((IList)typeof(newWSDaemon).GetField("m_calls", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		Player.rethrow = true;
 	}
+
+	protected static void click(newCharacter _chr) {
+		foreach (string message in new[] { "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton" })
+			Player.mouse(_chr.gameObject, message);
+	}
 }

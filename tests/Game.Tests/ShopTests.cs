@@ -47,12 +47,6 @@ public class ShopTests : Scene
 		}
 	}
 
-	static void click(newCharacter _chr)
-	{
-		foreach (string message in new[] { "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton" })
-			Player.mouse(_chr.gameObject, message);
-	}
-
 	static void frameUntil(Func<bool> _done)
 	{
 		for (int i = 0; i < 300 && !_done(); i++)

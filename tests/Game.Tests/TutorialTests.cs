@@ -86,8 +86,7 @@ public class TutorialTests : Scene
 	{
 		newCharacter chr = newRoot.root.getChildByName("precargaIngame.mcContenedor.inGame.mcCartasTalentos." + _path);
 		Assert.True(chr.visible && chr.enable);
-		foreach (string message in new[] { "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton" })
-			Player.mouse(chr.gameObject, message);
+		click(chr);
 	}
 
 	static string text(string _name) { return tutorialGC.instance.getChildByName("mcContenedorInferior." + _name).text; }

@@ -3,12 +3,6 @@ using Xunit;
 
 public class UiFrameworkTests : Scene
 {
-	static void click(newCharacter _chr)
-	{
-		foreach (string message in new[] { "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton" })
-			Player.mouse(_chr.gameObject, message);
-	}
-
 	[Fact]
 	public void MovieFromItsViewRunsItsFramesTakesClicksAndGivesKeysToTheFocusedText()
 	{
