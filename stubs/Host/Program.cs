@@ -1,6 +1,7 @@
 // Stands in for the Unity player: builds what the boot scene holds (the main camera, the console text,
 // the UI root), runs frames at 30 a second and takes typed commands from standard input, one a line:
 // click <path>, type <path> <text>, drag <path> <path>, hover <path>, key <KeyCode>, wait <seconds>, show, quit.
+// `show` prints the UI tree, then the console's text while it shows, then the labels of the GUI overlay.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -9,12 +10,12 @@ using UnityEngine;
 
 static class Program
 {
-	static GameObject m_ui;
+	static GameObject m_ui, m_console;
 
 	static void Main() {
 		GameObject cam = new GameObject("Main Camera", typeof(Camera), typeof(CameraManager), typeof(AllocMem));
 		cam.tag = "MainCamera";
-		new GameObject("Consola", typeof(TextMesh), typeof(MeshRenderer), typeof(Consola));
+		m_console = new GameObject("Consola", typeof(TextMesh), typeof(MeshRenderer), typeof(Consola));
 		m_ui = new GameObject("UI", typeof(Camera), typeof(newRoot));
 
 		BlockingCollection<string> lines = new BlockingCollection<string>();
@@ -46,7 +47,12 @@ static class Program
 		switch (w[0]) {
 		case "quit": Player.quit = true; break;
 		case "wait": return float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture);
-		case "show": show(m_ui.transform, 0); Console.Out.Flush(); break;
+		case "show":
+			show(m_ui.transform, 0);
+			if (m_console.renderer.enabled) Console.WriteLine("Consola\n" + m_console.GetComponent<TextMesh>().text.TrimEnd('\n'));
+			foreach (string l in GUI.labels) Console.WriteLine(l.Trim('\n'));
+			Console.Out.Flush();
+			break;
 		case "key": Input.pressKey(Enum.Parse<KeyCode>(w[1])); break;
 		case "click":
 		case "type":

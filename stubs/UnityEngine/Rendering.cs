@@ -168,11 +168,13 @@ namespace UnityEngine
 		public static bool fullScreen, showCursor = true;
 	}
 
+	// Draws nothing; the labels of the last frame are kept for the host to print.
 	public static class GUI
 	{
 		public static Color color = Color.white;
+		public static System.Collections.Generic.List<string> labels = new System.Collections.Generic.List<string>();
 		public static void Box(Rect r, string t) { }
-		public static void Label(Rect r, string t) { }
+		public static void Label(Rect r, string t) { labels.Add(t); }
 	}
 
 	public static class Gizmos
