@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's Animation: placeholder clips that only keep time. Each clip's length
 // and events come from Assets/Resources/animations.txt, one clip a line: "name length [time function arg]..."
 // (an unknown clip lasts one second). An event calls function(arg) on the object's components.
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 
@@ -9,7 +8,6 @@ namespace UnityEngine
 {
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 
 	public class AnimationState
 	{
@@ -18,16 +16,14 @@ namespace UnityEngine
 		public bool enabled;
 		public int layer;
 		public WrapMode wrapMode;
-		public float normalizedTime { get { return time / length; } set { time = value * length; } }
 		internal List<(float time, string function, string arg)> m_events = new List<(float, string, string)>();
 	}
 
-	public class Animation : Behaviour, IEnumerable
+	public class Animation : Behaviour
 	{
 		static Dictionary<string, string[]> s_clips;
 		Dictionary<string, AnimationState> m_states = new Dictionary<string, AnimationState>();
 		public WrapMode wrapMode;
-		public bool playAutomatically = true;
 
 		static string[] clip(string name) {
 			if (s_clips == null) {
@@ -58,10 +54,7 @@ namespace UnityEngine
 				return s;
 			}
 		}
-		public IEnumerator GetEnumerator() { return m_states.Values.GetEnumerator(); }
-		public int GetClipCount() { return m_states.Count; }
 
-		public bool Play() { return false; }
 		public bool Play(string name, PlayMode mode = PlayMode.StopSameLayer) {
 			AnimationState s = this[name];
 			foreach (AnimationState o in m_states.Values)
@@ -72,12 +65,7 @@ namespace UnityEngine
 			return true;
 		}
 		public void CrossFade(string name, float fade = 0.3f, PlayMode mode = PlayMode.StopSameLayer) { Play(name, mode); }
-		public void Blend(string name, float target = 1f, float fade = 0.3f) { this[name].enabled = true; }
 		public void Stop() { foreach (AnimationState s in m_states.Values) s.enabled = false; }
-		public void Stop(string name) { this[name].enabled = false; }
-		public bool IsPlaying(string name) { return m_states.TryGetValue(name, out AnimationState s) && s.enabled; }
-		public bool isPlaying { get { foreach (AnimationState s in m_states.Values) if (s.enabled) return true; return false; } }
-		public void Sample() { }
 
 		internal void advance(float dt) {
 			foreach (AnimationState s in new List<AnimationState>(m_states.Values)) {

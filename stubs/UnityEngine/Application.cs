@@ -26,7 +26,6 @@ namespace UnityEngine
 		public static bool isWebPlayer { get { return false; } }
 		public static void Quit() { Player.quit = true; }
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
-		public static void ExternalCall(string f, params object[] args) { Debug.Log("ExternalCall " + f); }
 		public static void RegisterLogCallback(LogCallback cb) { s_log = cb; }
 	}
 
@@ -41,15 +40,8 @@ namespace UnityEngine
 			if (Application.s_log != null) Application.s_log(s, "", t);
 		}
 		public static void Log(object m) { log(m, LogType.Log); }
-		public static void Log(object m, Object ctx) { log(m, LogType.Log); }
 		public static void LogWarning(object m) { log(m, LogType.Warning); }
-		public static void LogWarning(object m, Object ctx) { log(m, LogType.Warning); }
 		public static void LogError(object m) { log(m, LogType.Error); }
-		public static void LogError(object m, Object ctx) { log(m, LogType.Error); }
-		public static void LogException(Exception e) { log(e, LogType.Exception); }
-		public static bool isDebugBuild { get { return true; } }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
 	}
 
 	// PlayerPrefs kept in a file: $PLAYERPREFS, or PlayerPrefs.txt in the Assets folder.
@@ -81,8 +73,6 @@ namespace UnityEngine
 			File.WriteAllLines(path, l);
 		}
 		public static bool HasKey(string k) { return prefs.ContainsKey(k); }
-		public static void DeleteKey(string k) { if (prefs.Remove(k)) Save(); }
-		public static void DeleteAll() { prefs.Clear(); Save(); }
 		public static string GetString(string k, string d = "") { return prefs.TryGetValue(k, out string v) ? v : d; }
 		public static int GetInt(string k, int d = 0) { return prefs.TryGetValue(k, out string v) && int.TryParse(v, out int i) ? i : d; }
 		public static float GetFloat(string k, float d = 0f) {

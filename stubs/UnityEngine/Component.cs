@@ -9,7 +9,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return m_gameObject; } }
 		public virtual Transform transform { get { return m_gameObject.transform; } }
 		public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
-		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
 		public Renderer renderer { get { return m_gameObject.renderer; } }
 		public Collider collider { get { return m_gameObject.collider; } }
 		public Rigidbody rigidbody { get { return m_gameObject.rigidbody; } }
@@ -20,9 +19,6 @@ namespace UnityEngine
 		public Component GetComponent(Type t) { return m_gameObject.GetComponent(t); }
 		public Component GetComponent(string t) { return m_gameObject.GetComponent(t); }
 		public T[] GetComponents<T>() where T : Component { return System.Array.ConvertAll(m_gameObject.GetComponents(typeof(T)), c => (T)c); }
-		public T GetComponentInChildren<T>() where T : Component { return m_gameObject.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() where T : Component { return m_gameObject.GetComponentsInChildren<T>(); }
-		public void SendMessage(string m, object v = null) { m_gameObject.SendMessage(m, v); }
 
 		internal override Object clone(Transform parent) { return ((GameObject)m_gameObject.clone(parent)).GetComponent(GetType()); }
 	}
@@ -37,7 +33,5 @@ namespace UnityEngine
 	{
 		internal bool m_started;
 		public bool useGUILayout { get; set; }
-		public void Invoke(string m, float t) { Player.invoke(this, m, t); }
-		public void CancelInvoke() { Player.cancelInvoke(this); }
 	}
 }

@@ -23,10 +23,7 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return m_transform; } }
-		public GameObject gameObject { get { return this; } }
 		public bool active { get { return m_active; } set { m_active = value; } }
-		public bool activeSelf { get { return m_active; } }
-		public void SetActive(bool v) { m_active = v; }
 		public void SetActiveRecursively(bool v) {
 			m_active = v;
 			foreach (Transform c in m_transform) c.gameObject.SetActiveRecursively(v);
@@ -46,7 +43,6 @@ namespace UnityEngine
 			if (c is MonoBehaviour) Player.call(c, "Awake");
 			return c;
 		}
-		public Component AddComponent(string t) { return AddComponent(Player.findType(t)); }
 
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 		public Component GetComponent(Type t) {
@@ -60,13 +56,6 @@ namespace UnityEngine
 			return null;
 		}
 		public Component[] GetComponents(Type t) { return m_components.FindAll(c => t.IsInstanceOfType(c) && !c.m_destroyed).ToArray(); }
-		public T GetComponentInChildren<T>() where T : Component {
-			T c = GetComponent<T>();
-			if (c != null) return c;
-			foreach (Transform ch in m_transform)
-				if ((c = ch.gameObject.GetComponentInChildren<T>()) != null) return c;
-			return null;
-		}
 		public T[] GetComponentsInChildren<T>() where T : Component {
 			List<T> l = new List<T>();
 			collect(l);
@@ -80,16 +69,7 @@ namespace UnityEngine
 		public void SendMessage(string m, object v = null) {
 			foreach (Component c in m_components.ToArray()) if (c is MonoBehaviour) Player.call(c, m, v);
 		}
-		public void BroadcastMessage(string m, object v = null) {
-			SendMessage(m, v);
-			foreach (Transform ch in m_transform) ch.gameObject.BroadcastMessage(m, v);
-		}
 
-		public static GameObject Find(string name) {
-			foreach (Object o in FindObjectsOfType(typeof(GameObject)))
-				if (o.name == name && ((GameObject)o).m_active) return (GameObject)o;
-			return null;
-		}
 		public static GameObject[] FindGameObjectsWithTag(string tag) {
 			return Array.ConvertAll(Array.FindAll(FindObjectsOfType(typeof(GameObject)), o => ((GameObject)o).tag == tag), o => (GameObject)o);
 		}

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode k) { return s_held.Contains(k); }
 		public static bool GetKeyDown(KeyCode k) { return s_down.Contains(k); }
 		public static bool GetKeyUp(KeyCode k) { return s_up.Contains(k); }
-		public static bool anyKeyDown { get { return s_down.Count > 0; } }
 		public static bool GetMouseButton(int b) { return s_mouse[b]; }
 
 		// Host side: a key goes down for the coming frame and comes up on the one after it.

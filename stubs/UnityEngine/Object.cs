@@ -27,7 +27,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object o, float t = 0f) { if (o) Player.destroyLater(o); }
 		public static void DestroyImmediate(Object o, bool allowAssets = false) { if (o) Player.destroyNow(o); }
-		public static void DontDestroyOnLoad(Object o) { }
 
 		internal virtual void onDestroyed() { m_destroyed = true; lock (s_all) s_all.Remove(this); }
 		internal virtual Object clone(Transform parent) { return copy(); }
@@ -41,17 +40,10 @@ namespace UnityEngine
 		internal virtual void copied() { }
 
 		public static Object Instantiate(Object o) { return o.clone(null); }
-		public static Object Instantiate(Object o, Vector3 position, Quaternion rotation) {
-			Object c = o.clone(null);
-			Transform t = c is GameObject g ? g.transform : c is Component cp ? cp.transform : null;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return c;
-		}
 		public static T Instantiate<T>(T o) where T : Object { return (T)o.clone(null); }
 
 		public static Object[] FindObjectsOfType(Type t) {
 			lock (s_all) return s_all.FindAll(o => t.IsInstanceOfType(o) && !o.m_destroyed).ToArray();
 		}
-		public static T FindObjectOfType<T>() where T : Object { Object[] a = FindObjectsOfType(typeof(T)); return a.Length > 0 ? (T)a[0] : null; }
 	}
 }

@@ -6,8 +6,6 @@ namespace UnityEngine
 		static System.Random rng = new System.Random();
 		static readonly object gate = new object();
 
-		public static void InitState(int seed) { lock (gate) rng = new System.Random(seed); }
-
 		// Float range: min up to max.
 		public static float Range(float min, float max)
 		{

@@ -13,8 +13,6 @@ namespace UnityEngine
 
 	public class ExecuteInEditMode : System.Attribute { }
 	public class SerializeField : System.Attribute { }
-	public class HideInInspector : System.Attribute { }
-	public class RequireComponent : System.Attribute { public RequireComponent(System.Type t) { } }
 
 	public struct Bounds
 	{
@@ -22,7 +20,6 @@ namespace UnityEngine
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
 		public Vector3 extents { get { return size * 0.5f; } }
 		public Vector3 min { get { return center - extents; } }
-		public Vector3 max { get { return center + extents; } }
 	}
 
 	public class Camera : Behaviour
@@ -33,9 +30,8 @@ namespace UnityEngine
 		public RenderTexture targetTexture;
 		public CameraClearFlags clearFlags;
 		public int cullingMask = -1;
-		public float depth, orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
+		public float orthographicSize = 5f;
 		public bool orthographic;
-		public Rect rect = new Rect(0, 0, 1, 1);
 		// Draws nothing; the scripts on the camera's object get OnPostRender, as after a real render.
 		public void Render() { gameObject.SendMessage("OnPostRender"); }
 		public void ResetAspect() { }
@@ -47,7 +43,6 @@ namespace UnityEngine
 
 	public class Shader : Object
 	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 
 	public class Material : Object
@@ -58,9 +53,6 @@ namespace UnityEngine
 		public Vector2 mainTextureOffset, mainTextureScale = new Vector2(1, 1);
 		public Material(Shader s) { shader = s; }
 		public Material(Material m) { shader = m.shader; color = m.color; mainTexture = m.mainTexture; name = m.name; }
-		public void SetColor(string n, Color c) { if (n == "_Color") color = c; }
-		public void SetTexture(string n, Texture t) { if (n == "_MainTex") mainTexture = t; }
-		public void SetFloat(string n, float v) { }
 	}
 
 	public class Texture : Object
@@ -68,7 +60,6 @@ namespace UnityEngine
 		public int width, height;
 		public FilterMode filterMode;
 		public TextureWrapMode wrapMode;
-		public int anisoLevel;
 	}
 
 	public class Texture2D : Texture
@@ -77,21 +68,14 @@ namespace UnityEngine
 		public Texture2D(int w, int h) : this(w, h, TextureFormat.ARGB32, false) { }
 		public Texture2D(int w, int h, TextureFormat f, bool mipmap) { width = w; height = h; format = f; }
 		public void Apply() { }
-		public void Apply(bool mip, bool unreadable = false) { }
-		public void ReadPixels(Rect r, int x, int y) { }
 		public void ReadPixels(Rect r, int x, int y, bool mip) { }
-		public void SetPixel(int x, int y, Color c) { }
-		public Color GetPixel(int x, int y) { return Color.clear; }
-		public bool LoadImage(byte[] b) { return true; }
 	}
 
 	public class RenderTexture : Texture
 	{
-		public static RenderTexture active;
 		public RenderTexture(int w, int h, int depth, RenderTextureFormat f) { width = w; height = h; }
 		public bool isPowerOfTwo;
 		public bool Create() { return true; }
-		public void Release() { }
 	}
 
 	public class Mesh : Object
@@ -103,7 +87,7 @@ namespace UnityEngine
 
 	public class MeshFilter : Component
 	{
-		public Mesh mesh, sharedMesh;
+		public Mesh sharedMesh;
 	}
 
 	public class Renderer : Component
@@ -111,7 +95,6 @@ namespace UnityEngine
 		Material[] m_materials = { new Material((Shader)null) };
 		public bool enabled = true, castShadows, receiveShadows;
 		public Material material { get { return m_materials[0]; } set { m_materials[0] = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get { return m_materials; } set { m_materials = value; } }
 		public Material[] sharedMaterials { get { return m_materials; } set { m_materials = value; } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
@@ -134,7 +117,6 @@ namespace UnityEngine
 	public class SkinnedMeshRenderer : Renderer
 	{
 		public Transform[] bones = new Transform[0];
-		public Mesh sharedMesh;
 		public bool updateWhenOffscreen;
 	}
 
@@ -148,10 +130,10 @@ namespace UnityEngine
 		public FontStyle fontStyle;
 		public TextAlignment alignment;
 		public TextAnchor anchor;
-		public float characterSize = 1f, lineSpacing = 1f, offsetZ;
+		public float characterSize = 1f, lineSpacing = 1f;
 	}
 
-	public class Light : Behaviour { public Color color; public float intensity; }
+	public class Light : Behaviour { }
 
 	public static class RenderSettings { public static Color ambientLight; }
 
@@ -171,7 +153,6 @@ namespace UnityEngine
 	// Draws nothing; the labels of the last frame are kept for the host to print.
 	public static class GUI
 	{
-		public static Color color = Color.white;
 		public static System.Collections.Generic.List<string> labels = new System.Collections.Generic.List<string>();
 		public static void Box(Rect r, string t) { }
 		public static void Label(Rect r, string t) { labels.Add(t); }
@@ -183,8 +164,8 @@ namespace UnityEngine
 		public static void DrawWireSphere(Vector3 c, float r) { }
 	}
 
-	public class AudioClip : Object { public float length; }
-	public class AudioSource : Behaviour { public AudioClip clip; public float volume = 1f; public bool loop; public void Play() { } public void Stop() { } public void PlayOneShot(AudioClip c, float v = 1f) { } }
+	public class AudioClip : Object { }
+	public class AudioSource : Behaviour { public void PlayOneShot(AudioClip c, float v = 1f) { } }
 
 	public static class Profiler
 	{

@@ -1,13 +1,12 @@
 // Stand-in for the Unity engine's WWW and WWWForm: real HTTP requests, made in the background.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
 
 namespace UnityEngine
 {
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		volatile bool m_done;
@@ -40,20 +39,15 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return m_done; } }
-		public float progress { get { return m_done ? 1f : 0f; } }
 		public string error { get { return m_done ? m_error : null; } }
-		public byte[] bytes { get { return m_bytes; } }
 		public string text { get { return Encoding.UTF8.GetString(m_bytes); } }
 		// Images are not decoded: a finished download gives a blank texture.
 		public Texture2D texture { get { return m_texture ?? (m_texture = new Texture2D(4, 4)); } }
-		public void Dispose() { }
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 	}
 
 	public class WWWForm
 	{
 		List<string> m_fields = new List<string>();
-		public Hashtable headers = new Hashtable();
 		public void AddField(string name, string value) { m_fields.Add(Uri.EscapeDataString(name) + "=" + Uri.EscapeDataString(value ?? "")); }
 		public void AddField(string name, int value) { AddField(name, value.ToString()); }
 		public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", m_fields)); } }
