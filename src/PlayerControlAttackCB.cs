@@ -32,11 +32,8 @@ public class PlayerControlAttackCB : State<BasketPlayer>
 	{
 		if (!_player.net)
 		{
-			if (!_player.haveBall || _player.cpu)
-			{
-				_player.stateMachine.endState(PlayerControlNeutro.instance);
+			if (!holdsBall(_player))
 				return;
-			}
 			if (ControlPlay.m_directions != 0) _player.target = _player.position + ControlPlay.move;
 			if (m_waitRelease)
 			{
@@ -47,15 +44,15 @@ public class PlayerControlAttackCB : State<BasketPlayer>
 				if ((_player.position - _player.team.attackBasket.position2D).sqrMagnitude < 4.5f * 4.5f)
 					_player.stateMachine.changeState(PlayerLayUp.instance);
 				else
-					_player.stateMachine.changeState(PlayerShotJump.instance);
+					_player.stateMachine.changeState(shotJump);
 				return;
 			}
 			else if (ControlPlay.actionA)
 			{
 				if (closeRival(_player) != null)
 				{
-					if (_player.atTarget) _player.stateMachine.changeState(PlayerPushHookedCB.instance);
-					else _player.stateMachine.changeState(PlayerSpin.instance);
+					if (!_player.atTarget) _player.stateMachine.changeState(spin);
+					else if (push != null) _player.stateMachine.changeState(push);
 				}
 				else
 				{
@@ -66,6 +63,21 @@ public class PlayerControlAttackCB : State<BasketPlayer>
 			}
 		}
 		OnMove(_player);
+	}
+
+	protected virtual State<BasketPlayer> shotJump { get { return PlayerShotJump.instance; } }
+	protected virtual State<BasketPlayer> spin { get { return PlayerSpin.instance; } }
+	protected virtual State<BasketPlayer> push { get { return PlayerPushHookedCB.instance; } }
+
+	/// <summary>
+	/// False, with control handed on, once the human no longer carries the ball.
+	/// </summary>
+	protected virtual bool holdsBall(BasketPlayer _player)
+	{
+		if (_player.haveBall && !_player.cpu)
+			return true;
+		_player.stateMachine.endState(PlayerControlNeutro.instance);
+		return false;
 	}
 
 	protected void OnMove(BasketPlayer _player)

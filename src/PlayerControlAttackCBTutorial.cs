@@ -15,45 +15,22 @@ public class PlayerControlAttackCBTutorial : PlayerControlAttackCB
 		get { return m_instance; }
 	}
 
-	public override void Execute(BasketPlayer _player)
+	protected override State<BasketPlayer> shotJump { get { return PlayerShotJumpTutorial.instance; } }
+	protected override State<BasketPlayer> spin { get { return PlayerSpinTutorial.instance; } }
+	protected override State<BasketPlayer> push { get { return null; } }
+
+	protected override bool holdsBall(BasketPlayer _player)
 	{
-		if (!_player.haveBall)
+		if (_player.haveBall)
+			return true;
+		BasketBall ball = BasketCourt.ball;
+		// A ball that went out is handed back to him held by no one (MatchManagerTutorial.onBallOut).
+		if (ball.owner != null || ball.stateMachine.current != BallGrab.instance)
 		{
-			BasketBall ball = BasketCourt.ball;
-			// A ball that went out is handed back to him held by no one (MatchManagerTutorial.onBallOut).
-			if (ball.owner != null || ball.stateMachine.current != BallGrab.instance)
-			{
-				_player.stateMachine.endState(PlayerControlNeutroTutorial.instance);
-				return;
-			}
-			ball.owner = _player;
+			_player.stateMachine.endState(PlayerControlNeutroTutorial.instance);
+			return false;
 		}
-		if (ControlPlay.m_directions != 0) _player.target = _player.position + ControlPlay.move;
-		if (m_waitRelease)
-		{
-			m_waitRelease = ControlPlay.actionA || ControlPlay.actionB;
-		}
-		else if (ControlPlay.actionB)
-		{
-			if ((_player.position - _player.team.attackBasket.position2D).sqrMagnitude < 4.5f * 4.5f)
-				_player.stateMachine.changeState(PlayerLayUp.instance);
-			else
-				_player.stateMachine.changeState(PlayerShotJumpTutorial.instance);
-			return;
-		}
-		else if (ControlPlay.actionA)
-		{
-			if (closeRival(_player) != null)
-			{
-				if (!_player.atTarget) _player.stateMachine.changeState(PlayerSpinTutorial.instance);
-			}
-			else
-			{
-				BasketPlayer receiver = passTarget(_player);
-				if (receiver != null) _player.stateMachine.changeState(PlayerMakePass.instance.setValues(receiver, true));
-			}
-			return;
-		}
-		OnMove(_player);
+		ball.owner = _player;
+		return true;
 	}
 }
