@@ -2,11 +2,26 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The loaded packs. A pack is a folder under Assets/StreamingAssets, named by its path there.
+/// The loaded packs. A pack is a folder under Assets/StreamingAssets, named by its path there. A
+/// closed StreamingPack loads on a later frame, as the engine loads packs asynchronously.
 /// </summary>
-public class StreamingDaemon
+public class StreamingDaemon : MonoBehaviour
 {
 	private static Dictionary<string, AssetBundle> m_packs = new Dictionary<string, AssetBundle>();
+	private static StreamingDaemon m_instance;
+	private List<KeyValuePair<int, StreamingPack>> m_requests = new List<KeyValuePair<int, StreamingPack>>();
+
+	public static void request(StreamingPack _pack) {
+		if (m_instance == null)
+			m_instance = new GameObject("StreamingDaemon").AddComponent<StreamingDaemon>();
+		m_instance.m_requests.Add(new KeyValuePair<int, StreamingPack>(Time.frameCount, _pack));
+	}
+
+	private void Update() {
+		foreach (KeyValuePair<int, StreamingPack> request in m_requests.ToArray())
+			if (request.Key < Time.frameCount && m_requests.Remove(request))
+				request.Value.load();
+	}
 
 	/// <summary>
 	/// Null until a StreamingPack has loaded it.

@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A request for packs: close() loads the packs added to it that are not loaded yet, running each
-/// pack's callback with the loaded pack (a callback may add more packs, which load in turn), then
-/// the request's with its user data; a missing pack runs the error callback instead.
+/// A request for packs: on a frame after close() it loads the packs added to it that are not loaded
+/// yet, running each pack's callback with the loaded pack (a callback may add more packs, which load
+/// in turn), then the request's with its user data; a missing pack runs the error callback instead.
 /// </summary>
 public class StreamingPack
 {
@@ -28,6 +28,10 @@ public class StreamingPack
 	}
 
 	public void close() {
+		StreamingDaemon.request(this);
+	}
+
+	public void load() {
 		for (int i = 0; i < m_files.Count; i++) {
 			AssetBundle pack = StreamingDaemon.load(m_files[i].Key);
 			if (pack == null) {

@@ -318,9 +318,8 @@ public class newSprite : newCharacter
 			Type type = GetType();
 			if (type != null) {
 				// Per-frame script hooks are looked up by name, so a subclass method named
-				// "onFrame3" runs each time frame 3 is entered, but only when _doActions is true. Private
-				// hooks count too, as the engine's messages do.
-				MethodInfo method = type.GetMethod("onFrame" + m_currentFrame, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				// "onFrame3" runs each time frame 3 is entered, but only when _doActions is true.
+				MethodInfo method = type.GetMethod("onFrame" + m_currentFrame);
 				if (method != null)
 					method.Invoke(this, null);
 			}

@@ -19,26 +19,8 @@ public class trofeosGC : newSprite
 		mainGC.showedWindow = this;
 		mainGC.showLoading = true;
 
-		// Attach unload handler
-		onUnload = delegate(newCharacter _this)
-		{
-			// Runs on every unload, whether this window loaded the pack or found it already
-			// loaded.
-			StreamingDaemon.Unload(StreamingDaemon.getPackFile("Trophies"));
-		};
-
-		// Hide module of no tropphies
-		getChildByName("mcNoTrofeo").visible = false;
-
-		// Set module to initial state
-		getChildByName("moduloPestanias").gotoAndStop(0);
-
-		// Show own trophies
-		trofeos();
-
 		// getPalmares needs the "Trophies" pack before it can instantiate models, so when the pack
-		// is absent it runs from the pack's load callback. It runs after trofeos(), which hides the
-		// slots that showData fills, as showData runs at once when the palmares is cached.
+		// is absent it runs from the pack's load callback.
 		if (StreamingDaemon.getPackFile("Trophies") == null)
 		{
 			// Bundle not loaded, load it
@@ -55,6 +37,23 @@ public class trofeosGC : newSprite
 			// Already loaded bundle
 			getPalmares();
 		}
+
+		// Attach unload handler
+		onUnload = delegate(newCharacter _this)
+		{
+			// Runs on every unload, whether this window loaded the pack or found it already
+			// loaded.
+			StreamingDaemon.Unload(StreamingDaemon.getPackFile("Trophies"));
+		};
+
+		// Hide module of no tropphies
+		getChildByName("mcNoTrofeo").visible = false;
+
+		// Set module to initial state
+		getChildByName("moduloPestanias").gotoAndStop(0);
+
+		// Show own trophies
+		trofeos();
 	}
 
     void trofeos()

@@ -86,7 +86,7 @@ public class ShopTests : Scene
 			new GameObject("ui").AddComponent<newRoot>();
 		newRoot.unloadAllMovies();
 		newRoot.loadMovie("preload", null, null);
-		frameUntil(() => newRoot.root.getChildByName("main.mcConfirmacion") != null);
+		frameUntil(() => newRoot.root.getChildByName("main.mcContenedor.login") != null);
 		Stats.baseURL = Stats.mediaURL = "127.0.0.1:" + port + "/GAME";
 		Stats.loginInfo = new System.Collections.Hashtable();
 		Stats.teamID = uint.Parse(_team);
@@ -187,6 +187,7 @@ public class ShopTests : Scene
 		HttpListener http = boot(newTeam());
 		TeamRenderer.createTeam(Stats.currentTeam, false, delegate { }, 100);
 		newRoot.loadMovie("gashaball", null, mainGC.mc_contenedorPopup);
+		Player.frame();
 		newCharacter machine = newRoot.root.getChildByName("main.mcContenedorPopup.gashaball");
 		click(machine.getChildByName("mcCompra.mcGrupo.bot3"));
 		click(machine.getChildByName("mcCompra.mcBitoons.botComprar"));

@@ -152,6 +152,7 @@ public class SquadTests : Scene
 				new GameObject("ui").AddComponent<newRoot>();
 			trofeosGC.m_palmares = Web.consultar_palmares(form("equipo_id", t.id.ToString()));
 			newRoot.loadMovie("trofeos", null, null);
+			Player.frame();
 			newCharacter slot = newRoot.root.getChildByName("trofeos.mcTrofeos.contenedor.mcTrofeo0");
 			Assert.True(slot.visible);
 			Assert.Equal(Utils.getWeeklyByID(3), slot.getChildByName("txtNombreTrofeo").text);

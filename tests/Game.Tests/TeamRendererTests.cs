@@ -20,6 +20,7 @@ public class TeamRendererTests : Scene
 		}
 		bool done = false;
 		TeamRenderer.createTeam(team, true, delegate { done = true; });
+		Player.frame();
 
 		Assert.True(done);
 		foreach (teamDescriptor.playerDescriptor p in team.players) {
