@@ -7,7 +7,8 @@ using UnityEngine;
 /// One character of a movie's view: its name, class and frames, each frame holding the characters
 /// placed on it. A view element &lt;c n="name" t="class" f="frames"/&gt; without a class is a newText
 /// when its name starts with "txt", a newButton with "bot", else a newSprite; a class missing from the
-/// build falls back to newSprite. Texts take their flags (fl) and wrapping width (w).
+/// build falls back to newSprite. Texts take their flags (fl) and wrapping width (w). A character with
+/// on="0,2" is placed on those frames of its parent only, and leaves it on the others.
 /// </summary>
 public class newCharacterDef
 {
@@ -19,6 +20,7 @@ public class newCharacterDef
 	private float m_width;
 	private newFrameDef[] m_frames;
 	private newMovie m_resources;
+	private int[] m_on;
 
 	/// <summary>
 	/// While newRoot.loadMovie makes a movie, the sprites made wait here for their first frame's script.
@@ -44,6 +46,8 @@ public class newCharacterDef
 		m_flags = (byte)xmlTools.Int("fl");
 		m_width = xmlTools.Float("w");
 		m_frames = new newFrameDef[Math.Max(1, xmlTools.Int("f"))];
+		if (xmlTools.String("on") != string.Empty)
+			m_on = Array.ConvertAll(xmlTools.String("on").Split(','), int.Parse);
 		m_id = ++_resources.count;
 		m_depth = _depth;
 		m_resources = _resources;
@@ -52,9 +56,12 @@ public class newCharacterDef
 		foreach (XmlNode node in _node.ChildNodes)
 			if (node.Name == "c")
 				chars.Add(new newCharacterDef(node, _resources, chars.Count + 1));
-		newFrameDef frame = new newFrameDef(chars.ToArray());
 		for (int i = 0; i < m_frames.Length; i++)
-			m_frames[i] = frame;
+			m_frames[i] = new newFrameDef(chars.FindAll(c => c.placedOn(i)).ToArray());
+	}
+
+	public bool placedOn(int _frame) {
+		return m_on == null || Array.IndexOf(m_on, _frame) >= 0;
 	}
 
 	/// <summary>
