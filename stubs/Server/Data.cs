@@ -18,8 +18,10 @@ static partial class Data
 	{
 		Account ana = account(1, "ana", "Ana"), luis = account(2, "luis", "Luis");
 		account(3, "nuevo", "Nuevo");
-		team(ana, 78, "Tigres de Ana", "Tigres", "TIG", "E03020,202020,FFFFFF,FFFFFF,E03020,202020").starterKit();
-		team(luis, 79, "Lobos de Luis", "Lobos", "LOB", "2040C0,FFFFFF,202020,FFFFFF,2040C0,202020").starterKit();
+		team(ana, 78, "Tigres de Ana", "Tigres", "TIG", "E03020,202020,FFFFFF,FFFFFF,E03020,202020")
+			.starterKit("<torneo id='3' cuantos='2' nombre='' trofeo='0'/><torneo id='60' cuantos='1' nombre='Copa de Invierno' trofeo='0'/>");
+		team(luis, 79, "Lobos de Luis", "Lobos", "LOB", "2040C0,FFFFFF,202020,FFFFFF,2040C0,202020")
+			.starterKit("<torneo id='3' cuantos='1' nombre='' trofeo='0'/><torneo id='61' cuantos='3' nombre='Copa de Primavera' trofeo='0'/>");
 		string[] cpu = { "Rookies", "Rayos", "Titanes", "Cometas", "Piratas", "Halcones" };
 		uint[] ids = { 19449, 19452, 19453, 19462, 19466, 19465 };
 		for (int i = 0; i < ids.Length; i++)
@@ -121,6 +123,7 @@ class Player
 	public int id, model, level = 1, exp, number;
 	public int[] values = new int[15];	// abilities without clothes
 	public Item[] slots = Enumerable.Range(0, 7).Select(i => new Item()).ToArray();
+	public List<Match.Line> results = new List<Match.Line>();	// what it did in each match it played
 
 	public override string ToString()
 	{

@@ -174,7 +174,6 @@ static class Lobby
 	static void startMatch(User a, User b)
 	{
 		uint match = (uint)++Data.lastId;
-		Data.games.Add(new Game { id = match, home = a.team.id, away = b.team.id });
 		foreach (User u in new[] { a, b })
 		{
 			u.client.send(NewMatch, match, matchIP, matchPort);
@@ -198,22 +197,4 @@ static class Lobby
 		return "1|" + rivals.Count + string.Concat(rivals.Select((t, i) => "|1|" + (team.id < t.id ? 1 : 0) + "|" + t.id + "|" + t.name + "|" + t.nick
 			+ "|" + t.level + "|" + t.owner.nick + "|" + t.id + "|" + (i + 1) + "|Liga Local"));
 	}
-}
-
-/// <summary>
-/// A match in play, as consultar_partidos_en_juego.jsp lists it; the match server keeps the score.
-/// </summary>
-class Game
-{
-	public uint id;
-	public uint home, away;	// team ids
-	public int points1, points2, quarter;
-}
-
-static partial class Data
-{
-	// two CPU matches always in play, so that the live scores have something to show
-	public static List<Game> games = new List<Game> {
-		new Game { home = 19449, away = 19452, points1 = 12, points2 = 9, quarter = 1 },
-		new Game { home = 19453, away = 19462, points1 = 30, points2 = 34, quarter = 2 } };
 }

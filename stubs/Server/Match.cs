@@ -89,10 +89,13 @@ partial class Match
 	Dictionary<int, Line> lines = new Dictionary<int, Line>();
 	Line[] totals = { new Line(), new Line() };
 	int shooter = -1, shotPoints, passer = -1, passReceiver = -1;
+	// game time (ms) of the last change of the fives on court
+	int changedAt;
 
-	class Line
+	// what a player or a team did in a match; time: ms on court
+	public class Line
 	{
-		public int points, fta, ftm, t2a, t2m, t3a, t3m, rebounds, assists, steals, turnovers, fouls, blocks;
+		public int points, fta, ftm, t2a, t2m, t3a, t3m, rebounds, assists, steals, turnovers, fouls, blocks, time;
 		public int rating { get { return points + rebounds + assists + steals + blocks - (fta - ftm) - (t2a - t2m) - (t3a - t3m) - turnovers - fouls; } }
 	}
 
@@ -308,6 +311,7 @@ partial class Match
 	/// </summary>
 	void endBreak(byte _timeOut)
 	{
+		onCourt();
 		List<object> f = new List<object> { _timeOut };
 		for (int t = 0; t < 2; t++)
 		{
@@ -472,6 +476,44 @@ partial class Match
 		}
 	}
 
+	/// <summary>
+	/// The matches being played (both sides in, not over): teams, points and quarter (0 the first).
+	/// </summary>
+	public static List<(uint home, uint away, int points1, int points2, int quarter)> playing()
+	{
+		lock (matches)
+			return matches.Values.Where(m => m.client != null && !m.client.closed && !m.over)
+				.Select(m => (m.teams[0], m.teams[1], m.totals[0].points, m.totals[1].points, m.quarter - 1)).ToList();
+	}
+
+	// the time on court of the fives since their last change, and the match's of the teams
+	void onCourt()
+	{
+		int now = quarter * quarterLength - clock;
+		for (int s = 0; s < 10; s++)
+			lineOf(s).time += now - changedAt;
+		changedAt = totals[0].time = totals[1].time = now;
+	}
+
+	// what the match leaves to its teams: played, won by the one with more points, and its lines
+	void record()
+	{
+		onCourt();
+		lock (Data.all)
+			for (int t = 0; t < 2; t++)
+			{
+				Team data = Data.teamById(teams[t].ToString());
+				if (data == null)
+					continue;
+				data.played++;
+				if (totals[t].points > totals[1 - t].points)
+					data.won++;
+				data.results.Add(totals[t]);
+				foreach (Player p in data.players.Where(p => lines.ContainsKey(p.id)))
+					p.results.Add(lines[p.id]);
+			}
+	}
+
 	void endQuarter()
 	{
 		live = false;
@@ -501,6 +543,7 @@ partial class Match
 		else
 		{
 			over = true;
+			record();
 			// step L (Rewards.cs, its owner): each client's end of game brings its team's chest; none against the CPU
 			if (clients == null)
 				client.send(EndGame, (byte)0, "");

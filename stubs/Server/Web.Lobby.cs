@@ -1,4 +1,4 @@
-// The lobby's web services (publicWS): the matches in play, their count and scores.
+// The lobby's web services (publicWS): the matches in play on the match server, their count and scores.
 using System.Collections.Generic;
 using System.Linq;
 using System.Security;
@@ -7,7 +7,7 @@ static partial class Web
 {
 	static string consultar_numero_partidos_en_juego(Dictionary<string, string> f)
 	{
-		return "<cuantos total='" + Data.games.Count + "'/>";
+		return "<cuantos total='" + Match.playing().Count + "'/>";
 	}
 
 	static string name(uint team)
@@ -17,7 +17,7 @@ static partial class Web
 
 	static string consultar_partidos_en_juego(Dictionary<string, string> f)
 	{
-		return "<partidas>" + string.Concat(Data.games.Select(g => "<partida puntos1='" + g.points1 + "' puntos2='" + g.points2 + "' estado='"
+		return "<partidas>" + string.Concat(Match.playing().Select(g => "<partida puntos1='" + g.points1 + "' puntos2='" + g.points2 + "' estado='"
 			+ g.quarter + "' nombre1='" + name(g.home) + "' nombre2='" + name(g.away) + "'/>")) + "</partidas>";
 	}
 }

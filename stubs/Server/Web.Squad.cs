@@ -4,6 +4,7 @@
 // objeto_tipo=2, objeto_id=cloth id, and reads credito, puntos and, for a timed cloth, id (list) and caduca;
 // the cloth goes to the wardrobe (Team.clothes) and vestir.jsp then wears it.
 // Errors: -1 no such team or player (or not the session's), -2 a posted value is wrong, -3 the team lacks it.
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -59,12 +60,23 @@ static partial class Web
 		Team t = Data.teamById(f.GetValueOrDefault("idEquipo"));
 		if (t == null)
 			return "-1";
-		return "equipo=" + figures(t.stats) + ";jugadores=" + string.Concat(t.players.Select(p => p.id + "," + figures(t.playerStats(p)) + "\x01"));
+		return "equipo=" + figures(t.results) + ";jugadores=" + string.Concat(t.players.Select(p => p.id + "," + figures(p.results) + "\x01"));
 	}
 
-	static string figures(float[] v)
+	/// <summary>
+	/// The figures of a team's or a player's matches, from the sums of their lines: played, minutes, points,
+	/// % free throws, % twos, % threes, then a match's points, rebounds, assists, steals, blocks, turnovers,
+	/// minutes, fouls, shots made and tried (twos and threes) and rating.
+	/// </summary>
+	static string figures(List<Match.Line> m)
 	{
-		return string.Join(",", v.Select(x => x.ToString(CultureInfo.InvariantCulture)));
+		Func<Func<Match.Line, int>, float> sum = x => m.Sum(x);
+		Func<Func<Match.Line, int>, Func<Match.Line, int>, float> percent = (made, tried) => sum(tried) == 0 ? 0 : 100 * sum(made) / sum(tried);
+		float minutes = sum(l => l.time) / 60000f;
+		float[] total = { m.Count, minutes, sum(l => l.points), percent(l => l.ftm, l => l.fta), percent(l => l.t2m, l => l.t2a), percent(l => l.t3m, l => l.t3a) };
+		float[] match = { sum(l => l.points), sum(l => l.rebounds), sum(l => l.assists), sum(l => l.steals), sum(l => l.blocks), sum(l => l.turnovers),
+			minutes, sum(l => l.fouls), sum(l => l.t2m + l.t3m), sum(l => l.t2a + l.t3a), sum(l => l.rating) };
+		return string.Join(",", total.Concat(match.Select(x => x / Math.Max(1, m.Count))).Select(x => Math.Round(x, 1).ToString(CultureInfo.InvariantCulture)));
 	}
 
 	/// <summary>
@@ -236,33 +248,16 @@ partial class Team
 {
 	public int[] deck = Enumerable.Repeat(-1, 12).ToArray();	// slot quarter*3+position: card id, -1 none
 	public Dictionary<(int player, int talent), int> talentsOf = new Dictionary<(int, int), int>();
-	// played, minutes, points, % free throws, % twos, % threes, then a game's averages
-	public float[] stats = { 12, 480, 910, 71.5f, 50.2f, 33.4f, 75.8f, 40.1f, 18.2f, 21.5f, 8.3f, 6.1f, 2.2f, 13.4f, 19.9f, 4.5f, 80.3f };
-	Dictionary<int, float[]> m_playerStats = new Dictionary<int, float[]>();
-	public XElement palmares = XElement.Parse("<palmares><torneo id=\"3\" cuantos=\"2\" nombre=\"\" trofeo=\"0\"/>"
-		+ "<torneo id=\"60\" cuantos=\"1\" nombre=\"Copa de Invierno\" trofeo=\"0\"/></palmares>");
+	public List<Match.Line> results = new List<Match.Line>();	// the team's line of each match played
+	public XElement palmares = new XElement("palmares");
 
 	/// <summary>
-	/// A player's figures: a stand-in share of the team's, by the player's place in the line-up.
+	/// What the seeded teams have besides their players: cards (one tattoo remover), a deck, a wardrobe,
+	/// tattoos on the first two players, the first's own and ending tomorrow, and the tournaments won (_trophies).
 	/// </summary>
-	public float[] playerStats(Player p)
+	public void starterKit(string _trophies)
 	{
-		float[] s;
-		if (!m_playerStats.TryGetValue(p.id, out s))
-		{
-			float share = 0.3f - 0.02f * m_playerStats.Count;
-			s = stats.Select((v, i) => i == 0 ? v : i >= 3 && i <= 5 ? v - 3 * m_playerStats.Count : (float)System.Math.Round(v * share, 1)).ToArray();
-			m_playerStats[p.id] = s;
-		}
-		return s;
-	}
-
-	/// <summary>
-	/// What the seeded teams have besides their players: cards (one tattoo remover), a deck, a wardrobe, and
-	/// tattoos on the first two players, the first's own and ending tomorrow.
-	/// </summary>
-	public void starterKit()
-	{
+		palmares = XElement.Parse("<palmares>" + _trophies + "</palmares>");
 		cards.AddRange(new[] { new Item { id = 10001, count = 2 }, new Item { id = 10002, count = 1 }, new Item { id = 10003, count = 1 }, new Item { id = 10005, count = 1 } });
 		deck[0] = 10004;
 		deck[3] = 10001;

@@ -145,8 +145,8 @@ public class SquadTests : Scene
 			server::Team t = team();
 			Stats.currentTeam = teamDescriptor.parseDescriptor(t.reply());
 			teamDescriptor.parseStatsDescriptor(Web.estadisticas(form("idEquipo", t.id.ToString())), Stats.currentTeam);
-			Assert.Equal(t.stats, Stats.currentTeam.stats);
-			Assert.All(Stats.currentTeam.players, p => Assert.Equal(t.stats[0], p.stats[0]));
+			Assert.Equal(new float[17], Stats.currentTeam.stats);
+			Assert.All(Stats.currentTeam.players, p => Assert.Equal(0, p.stats[0]));
 
 			if (newRoot.instance == null)
 				new GameObject("ui").AddComponent<newRoot>();
