@@ -87,8 +87,13 @@ static class Lobby
 					uint guest = r.ReadUInt32();
 					ushort tipo = r.ReadUInt16(), tiempo = r.ReadUInt16();
 					User other = users.Find(u => u.account.id == guest);
-					if (me == null || other == null || other == me || me.rival != null || other.rival != null)
+					if (me == null || other == null || other == me || me.rival != null)
 						break;
+					if (other.rival != null)
+					{
+						c.send(Error, Invite, usuarioInactivo, "");
+						break;
+					}
 					me.rival = other;
 					other.rival = me;
 					me.tipo = other.tipo = tipo;
@@ -104,6 +109,7 @@ static class Lobby
 					if (me != null && me.rival != null)
 					{
 						me.rival.client.send(RejectMatch);
+						c.send(RejectMatch);
 						me.rival.rival = null;
 						me.rival = null;
 					}
