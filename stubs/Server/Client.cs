@@ -1,3 +1,4 @@
+// Part of the stand-in for the game's servers.
 // One connection to the lobby or the match server. A message travels as: int length (of what
 // follows), ushort id, byte cpu (1 when the client acts for the CPU team), then its fields in
 // declaration order: numbers little-endian, strings with a 7-bit length then UTF-8, arrays with

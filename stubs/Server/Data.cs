@@ -1,3 +1,4 @@
+// Part of the stand-in for the game's servers.
 // What the server stand-in keeps in memory: accounts and their teams. Each group of services adds the
 // fields it needs to these partial classes in its own file.
 // Seeded: users ana/ana and luis/luis with a team each, nuevo/nuevo with none; CPU teams 19449.. (no owner).

@@ -1,3 +1,4 @@
+// Part of the stand-in for the game's servers.
 // The lobby (127.0.0.1:8901): the connected users and their chat, challenges, play now, the league
 // fixtures and the hand-over to the match server. A user who drops is noticed at the next message
 // that any client sends (each one pings every 5 s).

@@ -1,3 +1,4 @@
+// Part of the stand-in for the game's servers.
 // The match server (127.0.0.1:8902): a match against the CPU, whose arbiter this is. The client plays
 // both teams (the CPU's messages come flagged cpu) and asks the arbiter for every outcome; each
 // request comes back with the decision filled in. Team 0 (side 0) is the player's, team 1 the CPU's;
@@ -47,7 +48,7 @@ partial class Match
 		{
 			if (id == ConectarPartida)
 			{
-				// an unknown id: a match between two clients (MatchOnline.cs, step J), opened by its first client
+				// an unknown id: a match between two clients (MatchOnline.cs), opened by its first client
 				if (!matches.TryGetValue(BitConverter.ToUInt32(p, 0), out m))
 					m = online(BitConverter.ToUInt32(p, 0));
 			}
@@ -101,7 +102,7 @@ partial class Match
 
 	void request(Client c, ushort id, bool cpu, byte[] p)
 	{
-		// between two clients (MatchOnline.cs, step J): its own messages; the second client is team 1, replies go to both
+		// between two clients (MatchOnline.cs): its own messages; the second client is team 1, replies go to both
 		if (clients != null && online(ref c, id, ref cpu, p))
 			return;
 		int team = cpu ? 1 : 0;
@@ -421,7 +422,7 @@ partial class Match
 
 	void begin()
 	{
-		// step J (MatchOnline.cs) to the arbiter's owner: a play after the buzzer ran the clock again and ended the quarter twice
+		// a play after the buzzer does not run the clock again
 		if (waitingBreak || over)
 			return;
 		if (!live)
@@ -544,7 +545,7 @@ partial class Match
 		{
 			over = true;
 			record();
-			// step L (Rewards.cs, its owner): each client's end of game brings its team's chest; none against the CPU
+			// each client's end of game brings its team's chest (Rewards.cs); none against the CPU
 			if (clients == null)
 				client.send(EndGame, (byte)0, "");
 			else

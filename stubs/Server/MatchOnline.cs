@@ -1,3 +1,4 @@
+// Part of the stand-in for the game's servers.
 // A match between two clients on the match server: the lobby hands both users the same match id and
 // each joins it with CMSGConectarPartida. The first to join plays team 0, the second team 1, and the
 // arbiter is the one of the match against the CPU (Match.cs), the second client's requests taken as

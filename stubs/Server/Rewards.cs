@@ -1,3 +1,4 @@
+// Part of the stand-in for the game's servers.
 // What a team takes from an online match, sent with the end of the game (CMSGMNGEndGame) in the form the
 // client's TChestBall reads: "team|chest type|exp won|coins won|level|exp|slot type|model...;player|level|exp|...;player|ability|gain|...".
 // The winner takes 100 coins and 120 experience, and a chest (type 1..3) of 3, 6 or 9 prizes, each a slot type

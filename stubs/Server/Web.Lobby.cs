@@ -1,3 +1,4 @@
+// Part of the stand-in for the game's servers.
 // The lobby's web services (publicWS): the matches in play on the match server, their count and scores.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+// Part of the stand-in for the game's servers.
 // Log in, session, licence, bug reports and the account's teams (publicWS).
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+// Part of the stand-in for the game's servers.
 // Matches against the CPU (publicWS).
 using System.Collections.Generic;
 

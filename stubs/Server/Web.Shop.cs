@@ -1,6 +1,7 @@
+// Part of the stand-in for the game's servers.
 // The shop (tiendaWS): buy and sell, as confirmarCompraVentaGC and renovacionGC post them (equipo_id, unidades,
 // moneda 0 bitoons / 1 duddies, objeto_tipo 1 player, 2 cloth, 5 card, 9 pack, 10 gashaball, objeto_id), against
-// the Tienda catalogue, for a team of the session's account. Bitoons are the owner's, duddies the team's points. A reply gives the balances
+// the Tienda catalogue, for a team of the session's account. Bitoons are the owner's, duddies the team's points; a sale pays duddies. A reply gives the balances
 // (credito, puntos), then a pack's six cards (carta1..carta6), a gashaball's prize (ropa0) and a timed cloth's
 // own id (id, a list) and end (caduca). A sold player's clothes go to the wardrobe. -1: no such team, item or unit
 // count; -2: coins short; -3: the team may not have it (level, already owned, squad full, starter, not owned).
@@ -96,10 +97,7 @@ static partial class Web
 		// as the dialog shows it: a tenth of the duddies price, or else the bitoons price
 		int duddies = (int?)e.Attribute("puntos") ?? 0;
 		int pay = (int)((duddies != 0 ? duddies * 0.1f : (int)(float)e.Attribute("precio")) * units);
-		if (coin == 0)
-			t.owner.bitoones += pay;
-		else
-			t.points += pay;
+		t.points += pay;
 		if (type == 1)
 		{
 			Player p = t.players.Find(x => x.id == id);

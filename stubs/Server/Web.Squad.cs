@@ -1,3 +1,4 @@
+// Part of the stand-in for the game's servers.
 // The squad's services (publicWS): line-up, statistics, trophies, outfit, tattoo removal, card deck, cards and
 // wardrobe, talent points. Each keeps what it is sent, so the next reply (or datos_equipo_alineacion) shows it.
 // Shop (comprar.jsp): renovacionGC renews a worn cloth by posting equipo_id, unidades=1, moneda 0/1,

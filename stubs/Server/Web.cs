@@ -1,3 +1,4 @@
+// Part of the stand-in for the game's servers.
 // The web services of the server stand-in: /GAME/<folder>/<name>.jsp is answered by the static method
 // <name> of Web, which takes the request's fields (query and form) and returns the reply's text; each
 // group of services is a file of its own (Web.<Group>.cs). A path with no method answers 404.
