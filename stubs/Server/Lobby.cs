@@ -1,3 +1,4 @@
+// Part of the stand-in for the game's servers.
 // The lobby (127.0.0.1:8901): the connected users and their chat, challenges, play now, the league
 // fixtures and the hand-over to the match server. A user who drops is noticed at the next message
 // that any client sends (each one pings every 5 s).
@@ -87,8 +88,13 @@ static class Lobby
 					uint guest = r.ReadUInt32();
 					ushort tipo = r.ReadUInt16(), tiempo = r.ReadUInt16();
 					User other = users.Find(u => u.account.id == guest);
-					if (me == null || other == null || other == me || me.rival != null || other.rival != null)
+					if (me == null || other == null || other == me || me.rival != null)
 						break;
+					if (other.rival != null)
+					{
+						c.send(Error, Invite, usuarioInactivo, "");
+						break;
+					}
 					me.rival = other;
 					other.rival = me;
 					me.tipo = other.tipo = tipo;
@@ -104,6 +110,7 @@ static class Lobby
 					if (me != null && me.rival != null)
 					{
 						me.rival.client.send(RejectMatch);
+						c.send(RejectMatch);
 						me.rival.rival = null;
 						me.rival = null;
 					}
@@ -174,7 +181,6 @@ static class Lobby
 	static void startMatch(User a, User b)
 	{
 		uint match = (uint)++Data.lastId;
-		Data.games.Add(new Game { id = match, home = a.team.id, away = b.team.id });
 		foreach (User u in new[] { a, b })
 		{
 			u.client.send(NewMatch, match, matchIP, matchPort);
@@ -198,22 +204,4 @@ static class Lobby
 		return "1|" + rivals.Count + string.Concat(rivals.Select((t, i) => "|1|" + (team.id < t.id ? 1 : 0) + "|" + t.id + "|" + t.name + "|" + t.nick
 			+ "|" + t.level + "|" + t.owner.nick + "|" + t.id + "|" + (i + 1) + "|Liga Local"));
 	}
-}
-
-/// <summary>
-/// A match in play, as consultar_partidos_en_juego.jsp lists it; the match server keeps the score.
-/// </summary>
-class Game
-{
-	public uint id;
-	public uint home, away;	// team ids
-	public int points1, points2, quarter;
-}
-
-static partial class Data
-{
-	// two CPU matches always in play, so that the live scores have something to show
-	public static List<Game> games = new List<Game> {
-		new Game { home = 19449, away = 19452, points1 = 12, points2 = 9, quarter = 1 },
-		new Game { home = 19453, away = 19462, points1 = 30, points2 = 34, quarter = 2 } };
 }

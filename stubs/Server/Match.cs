@@ -1,3 +1,4 @@
+// Part of the stand-in for the game's servers.
 // The match server (127.0.0.1:8902): a match against the CPU, whose arbiter this is. The client plays
 // both teams (the CPU's messages come flagged cpu) and asks the arbiter for every outcome; each
 // request comes back with the decision filled in. Team 0 (side 0) is the player's, team 1 the CPU's;
@@ -47,7 +48,7 @@ partial class Match
 		{
 			if (id == ConectarPartida)
 			{
-				// an unknown id: a match between two clients (MatchOnline.cs, step J), opened by its first client
+				// an unknown id: a match between two clients (MatchOnline.cs), opened by its first client
 				if (!matches.TryGetValue(BitConverter.ToUInt32(p, 0), out m))
 					m = online(BitConverter.ToUInt32(p, 0));
 			}
@@ -89,16 +90,19 @@ partial class Match
 	Dictionary<int, Line> lines = new Dictionary<int, Line>();
 	Line[] totals = { new Line(), new Line() };
 	int shooter = -1, shotPoints, passer = -1, passReceiver = -1;
+	// game time (ms) of the last change of the fives on court
+	int changedAt;
 
-	class Line
+	// what a player or a team did in a match; time: ms on court
+	public class Line
 	{
-		public int points, fta, ftm, t2a, t2m, t3a, t3m, rebounds, assists, steals, turnovers, fouls, blocks;
+		public int points, fta, ftm, t2a, t2m, t3a, t3m, rebounds, assists, steals, turnovers, fouls, blocks, time;
 		public int rating { get { return points + rebounds + assists + steals + blocks - (fta - ftm) - (t2a - t2m) - (t3a - t3m) - turnovers - fouls; } }
 	}
 
 	void request(Client c, ushort id, bool cpu, byte[] p)
 	{
-		// between two clients (MatchOnline.cs, step J): its own messages; the second client is team 1, replies go to both
+		// between two clients (MatchOnline.cs): its own messages; the second client is team 1, replies go to both
 		if (clients != null && online(ref c, id, ref cpu, p))
 			return;
 		int team = cpu ? 1 : 0;
@@ -308,6 +312,7 @@ partial class Match
 	/// </summary>
 	void endBreak(byte _timeOut)
 	{
+		onCourt();
 		List<object> f = new List<object> { _timeOut };
 		for (int t = 0; t < 2; t++)
 		{
@@ -417,7 +422,7 @@ partial class Match
 
 	void begin()
 	{
-		// step J (MatchOnline.cs) to the arbiter's owner: a play after the buzzer ran the clock again and ended the quarter twice
+		// a play after the buzzer does not run the clock again
 		if (waitingBreak || over)
 			return;
 		if (!live)
@@ -472,6 +477,44 @@ partial class Match
 		}
 	}
 
+	/// <summary>
+	/// The matches being played (both sides in, not over): teams, points and quarter (0 the first).
+	/// </summary>
+	public static List<(uint home, uint away, int points1, int points2, int quarter)> playing()
+	{
+		lock (matches)
+			return matches.Values.Where(m => m.client != null && !m.client.closed && !m.over)
+				.Select(m => (m.teams[0], m.teams[1], m.totals[0].points, m.totals[1].points, m.quarter - 1)).ToList();
+	}
+
+	// the time on court of the fives since their last change, and the match's of the teams
+	void onCourt()
+	{
+		int now = quarter * quarterLength - clock;
+		for (int s = 0; s < 10; s++)
+			lineOf(s).time += now - changedAt;
+		changedAt = totals[0].time = totals[1].time = now;
+	}
+
+	// what the match leaves to its teams: played, won by the one with more points, and its lines
+	void record()
+	{
+		onCourt();
+		lock (Data.all)
+			for (int t = 0; t < 2; t++)
+			{
+				Team data = Data.teamById(teams[t].ToString());
+				if (data == null)
+					continue;
+				data.played++;
+				if (totals[t].points > totals[1 - t].points)
+					data.won++;
+				data.results.Add(totals[t]);
+				foreach (Player p in data.players.Where(p => lines.ContainsKey(p.id)))
+					p.results.Add(lines[p.id]);
+			}
+	}
+
 	void endQuarter()
 	{
 		live = false;
@@ -501,7 +544,8 @@ partial class Match
 		else
 		{
 			over = true;
-			// step L (Rewards.cs, its owner): each client's end of game brings its team's chest; none against the CPU
+			record();
+			// each client's end of game brings its team's chest (Rewards.cs); none against the CPU
 			if (clients == null)
 				client.send(EndGame, (byte)0, "");
 			else
