@@ -213,6 +213,7 @@ public class loginGC : newSprite
 		{
 			newRoot.loadMovie("miniCabecera", new newCharacter.mouseEvent(delegate(newCharacter newCharacter)
 			{
+				mainGC.showLoading = false;
 				mainGC.mc_popup.hidePopup();
 				this.unloadMovie();
 			}), mainGC.mc_contenedor);
