@@ -226,6 +226,7 @@ public class renovacionGC : newSprite
                 desc.uid = int.Parse((response["id"] as string[])[0]);
                 desc.setEndDate(Stats.parseDate(response["caduca"] as string));
             }
+            Stats.currentTeam.addCloth(desc);
 
             if (equiparGC.instance != null)
             {
