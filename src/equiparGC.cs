@@ -870,7 +870,7 @@ public class equiparGC : newSprite
             {
                 confirmarCompraVentaGC.sell(
                 confirmarCompraVentaGC.Types.Cards,
-                (teamDescriptor.itemDescriptor)_source.userValue, 1);
+                new teamDescriptor.itemDescriptor { id = (int)_source.userValue, count = 1 }, 1);
             }
             else
             {
