@@ -78,7 +78,7 @@ public class lobbyGC : newSprite
 				}), new NetCallbackType(delegate
 				{
 					mainGC.showLoading = false;
-					popupGC.instance.showPopup(popupGC.Mode.Aceptar, newLocalization.getTextByID(11102), new newCharacter.mouseEvent(delegate(newCharacter _this2)
+					popupGC.instance.showPopup(popupGC.Mode.Aceptar, newLocalization.getTextByID(10073), new newCharacter.mouseEvent(delegate(newCharacter _this2)
 					{
 						mainGC.resetGame(false);
 					}), null);

@@ -259,7 +259,7 @@ public class mainGC : newSprite
 				}), new NetCallbackType(delegate
 				{
 					mainGC.showLoading = false;
-					popupGC.instance.showPopup(popupGC.Mode.Aceptar, newLocalization.getTextByID(11102), new newCharacter.mouseEvent(delegate(newCharacter _this2)
+					popupGC.instance.showPopup(popupGC.Mode.Aceptar, newLocalization.getTextByID(10073), new newCharacter.mouseEvent(delegate(newCharacter _this2)
 					{
 						mainGC.resetGame(false);
 					}), null);

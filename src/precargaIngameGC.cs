@@ -37,7 +37,7 @@ public class precargaIngameGC : newSprite
 		CNetwork.connect(new NetCallbackType(delegate {
 			CNetwork.getMessage<CMSGConectarPartida>().sendValues(Stats.matchID, Stats.teamID, newWSDaemon.session);
 		}), new NetCallbackType(delegate {
-			popupGC.instance.showPopup(popupGC.Mode.Aceptar, newLocalization.getTextByID(11102), delegate(newCharacter _this) {
+			popupGC.instance.showPopup(popupGC.Mode.Aceptar, newLocalization.getTextByID(10073), delegate(newCharacter _this) {
 				mainGC.resetGame(false);
 			});
 		}), new NetCallbackType(delegate {
