@@ -59,6 +59,7 @@ public class chatGC : newSprite
 		m_me = null;
 		moduloDesafioGC.rechazarDesafio( null );
 		privatesGC.flush();
+		inicioGC.waitingMatch = false;
 		m_users.Clear();
 		m_histoChat.Clear();
 	}

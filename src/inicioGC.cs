@@ -51,7 +51,7 @@ public class inicioGC : newSprite
 	/// <summary>
 	/// Static so the "searching for opponent" panel stays visible after the screen is reloaded.
 	/// </summary>
-	private static bool waitingMatch = false;
+	public static bool waitingMatch = false;
 
 	private float m_nextGamesInPlay = 0;
 	private void Start()

@@ -99,6 +99,7 @@ public class mainGC : newSprite
 			{
 				CNetwork.disconnect();
 			}
+			chatGC.flush();
 			newRoot.loadMovie("miniCabecera", new newCharacter.mouseEvent(delegate(newCharacter _chr)
 			{
 				cabeceraGC.instance.unloadMovie();
