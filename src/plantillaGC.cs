@@ -462,7 +462,7 @@ public class plantillaGC : newSprite
 
 			mc_titulares.getChildByName("txtPwp").text = string.Format(newLocalization.getTextByID(10141),calcularPwp());
 		}
-		else if (mainGC.showedWindow.name == "medioTiempo")
+		if (medioTiempoGC.instance != null)
 		{
 			medioTiempoGC.instance.drawTeamworkAndPowerPlay();
 		}
