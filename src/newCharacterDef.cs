@@ -7,7 +7,7 @@ using UnityEngine;
 /// One character of a movie's view: its name, class and frames, each frame holding the characters
 /// placed on it. A view element &lt;c n="name" t="class" f="frames"/&gt; without a class is a newText
 /// when its name starts with "txt", a newButton with "bot", else a newSprite; a class missing from the
-/// build falls back to newSprite. Texts take their flags (fl) and wrapping width (w).
+/// build falls back to newSprite. Texts take their flags (fl), wrapping width (w) and text (tx).
 /// </summary>
 public class newCharacterDef
 {
@@ -17,6 +17,7 @@ public class newCharacterDef
 	private int m_depth;
 	private byte m_flags;
 	private float m_width;
+	private string m_text;
 	private newFrameDef[] m_frames;
 	private newMovie m_resources;
 
@@ -43,6 +44,7 @@ public class newCharacterDef
 		m_type = Type.GetType(type) ?? typeof(newSprite);
 		m_flags = (byte)xmlTools.Int("fl");
 		m_width = xmlTools.Float("w");
+		m_text = xmlTools.String("tx");
 		m_frames = new newFrameDef[Math.Max(1, xmlTools.Int("f"))];
 		m_id = ++_resources.count;
 		m_depth = _depth;
@@ -75,6 +77,8 @@ public class newCharacterDef
 		if (txt != null) {
 			txt.flags = m_flags;
 			txt.bounds = new Rect(0, 0, m_width, 0);
+			if (m_text != string.Empty)
+				txt.text = m_text;
 		}
 		newSprite spr = chr as newSprite;
 		if (spr != null) {
