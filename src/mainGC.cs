@@ -99,6 +99,7 @@ public class mainGC : newSprite
 			{
 				CNetwork.disconnect();
 			}
+			chatGC.flush();
 			newRoot.loadMovie("miniCabecera", new newCharacter.mouseEvent(delegate(newCharacter _chr)
 			{
 				cabeceraGC.instance.unloadMovie();
@@ -259,7 +260,7 @@ public class mainGC : newSprite
 				}), new NetCallbackType(delegate
 				{
 					mainGC.showLoading = false;
-					popupGC.instance.showPopup(popupGC.Mode.Aceptar, newLocalization.getTextByID(11102), new newCharacter.mouseEvent(delegate(newCharacter _this2)
+					popupGC.instance.showPopup(popupGC.Mode.Aceptar, newLocalization.getTextByID(10073), new newCharacter.mouseEvent(delegate(newCharacter _this2)
 					{
 						mainGC.resetGame(false);
 					}), null);
