@@ -38,7 +38,7 @@ public class PlayerMakePass : State<BasketPlayer>
 		m_animState = _player.Play("Pase", false);
 		m_animState.time = 0f;
 		m_waitPass = true;
-		if (m_success) m_receiver.stateMachine.changeState(PlayerReceiveBall.instance, 1);
+		if (m_success) m_receiver.stateMachine.changeState(PlayerReceiveBall.instance, 2);
 		if (!_player.net) CNetwork.getMessage<CMSGARBPass>().sendData(_player.id, m_receiver.id);
 	}
 
