@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Estado en el que el player obtiene la posesión: confirmed by CMSGARBPickBall, the player holds
-/// the ball, his team attacks and he goes on as its carrier.
+/// the ball and goes on as its carrier (MatchPlay gives his team the attack while play is live).
 /// </summary>
 public class PlayerPickBallDo : State<BasketPlayer>
 {
@@ -20,8 +20,6 @@ public class PlayerPickBallDo : State<BasketPlayer>
 		BasketCourt.ball.owner = _player;
 		BasketCourt.ball.stateMachine.changeState(BallGrab.instance);
 		_player.team.onControl = _player;
-		// Through the property, so picking up the rival's ball changes possession.
-		MatchManager.instance.attackingTeam = _player.team;
 		_player.moveMode = false;
 		_player.stop();
 		_player.Play("IdleCB", false);

@@ -98,6 +98,8 @@ partial class Match
 
 	void request(Client c, ushort id, bool cpu, byte[] p)
 	{
+		if (over)
+			return;
 		// between two clients (MatchOnline.cs, step J): its own messages; the second client is team 1, replies go to both
 		if (clients != null && online(ref c, id, ref cpu, p))
 			return;
