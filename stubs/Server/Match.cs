@@ -298,6 +298,7 @@ partial class Match
 					endBreak(0);
 					quarter++;
 					clock = quarterLength;
+					possession = possessionLength;
 					c.send(BeginQuarter, (byte)quarter);
 				}
 				break;
