@@ -77,6 +77,8 @@ partial class Match
 	int quarter = 1, clock, possession = possessionLength, attacking, timeOutTeam = -1;
 	// live: the clocks run; over: the game has ended
 	bool live, jumped, over, waitingBreak;
+	// a shot: 1 the ball held in the shooter's jump (nobody picks it up), 2 in the air (the clocks wait for it)
+	int shooting;
 	DateTime last;
 	// the inbound pass caught: the ball is live then
 	DateTime receiveAt = DateTime.MaxValue;
@@ -189,6 +191,8 @@ partial class Match
 				score();
 				stop(shooter / 5);
 				send(id, p);
+				if (clock <= 0 && !waitingBreak)
+					endQuarter();
 				break;
 			case Rebound:
 				// the defence takes two rebounds of three, by the player nearest to the basket
@@ -233,6 +237,7 @@ partial class Match
 				// one block in five: the ball flies off the blocker's hand
 				if (random.Next(5) == 0)
 				{
+					shooting = 0;
 					p[1] = 0;
 					for (int i = 14; i < 26; i += 4)
 						put(p, i, 6 * BitConverter.ToSingle(p, i));
@@ -244,6 +249,8 @@ partial class Match
 				send(id, p);
 				break;
 			case PickBall:
+				if (shooting == 1)
+					return;
 				gain(p[0] / 5);
 				begin();
 				send(id, p);
@@ -270,8 +277,11 @@ partial class Match
 				attacking = p[5];
 				send(id, p);
 				break;
-			case Dribling:
 			case ShotJump:
+				shooting = 1;
+				send(id, p);
+				break;
+			case Dribling:
 			case ReceivePass:
 				send(id, p);
 				break;
@@ -384,6 +394,7 @@ partial class Match
 		Line l = lineOf(_slot), t = totals[_slot / 5];
 		if (_points == 3) { l.t3a++; t.t3a++; } else { l.t2a++; t.t2a++; }
 		begin();
+		shooting = 2;
 	}
 
 	void score()
@@ -427,6 +438,7 @@ partial class Match
 			last = DateTime.Now;
 		live = true;
 		receiveAt = DateTime.MaxValue;
+		shooting = 0;
 	}
 
 	// dead ball: team _team loses it
@@ -436,6 +448,7 @@ partial class Match
 		receiveAt = DateTime.MaxValue;
 		attacking = 1 - _team;
 		possession = possessionLength;
+		shooting = 0;
 	}
 
 	// the clocks, while the ball is live
@@ -463,6 +476,8 @@ partial class Match
 				last = last.AddMilliseconds(dt);
 				clock -= dt;
 				possession -= dt;
+				if (shooting == 2)
+					continue;
 				if (clock <= 0)
 					endQuarter();
 				else if (possession <= 0)
