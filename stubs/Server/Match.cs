@@ -509,7 +509,7 @@ partial class Match
 				best, (byte)b.points, (byte)b.rebounds, (byte)b.assists, b.rating });
 		}
 		client.send(Statistics, f.ToArray());
-		if (quarter < 4)
+		if (quarter < 4 && left < 0)
 		{
 			waitingBreak = true;
 			// the quarters after the tip-off start with the ball of each team in turn
@@ -524,7 +524,9 @@ partial class Match
 				client.send(EndGame, (byte)0, "");
 			else
 				for (int t = 0; t < 2; t++)
-					clients[t].send(EndGame, (byte)0, Rewards.chest(teams[t], totals[t].points > totals[1 - t].points));
+					// when a client has left (MatchOnline.cs), the one who stays wins and is told why the game ended
+					if (t != left)
+						clients[t].send(EndGame, (byte)(left < 0 ? 0 : 1), Rewards.chest(teams[t], left >= 0 || totals[t].points > totals[1 - t].points));
 		}
 	}
 }

@@ -3,7 +3,7 @@
 // arbiter is the one of the match against the CPU (Match.cs), the second client's requests taken as
 // the CPU team's there; what it answers goes to both. Stamps (CMSGEcho), state changes and the match
 // chat go to the other client only. The match starts, and each quarter after a break, when both are
-// ready; a client that leaves is announced to the other (CMSGDesconexion), and the clocks stop.
+// ready; a client that leaves is announced to the other (CMSGDesconexion), whose game then ends.
 using System;
 using System.Linq;
 using System.Threading;
@@ -16,6 +16,8 @@ partial class Match
 	Client[] clients;
 	Both both;
 	int ready, toBegin;
+	// the team whose client left the match, -1 while both are in it
+	int left = -1;
 
 	class Both : Client
 	{
@@ -83,7 +85,7 @@ partial class Match
 		return false;
 	}
 
-	// the first client to leave: the other one is told, and the match stops
+	// the first client to leave: the other one is told, and the game ends for him
 	void watch()
 	{
 		while (!clients[0].closed && !clients[1].closed)
@@ -93,7 +95,11 @@ partial class Match
 			both.closed = true;
 			int gone = clients[0].closed ? 0 : 1;
 			if (!over)
+			{
 				clients[1 - gone].send(Desconexion, gone);
+				left = gone;
+				endQuarter();
+			}
 		}
 	}
 }

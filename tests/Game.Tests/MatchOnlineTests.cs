@@ -54,9 +54,10 @@ public class MatchOnlineTests : Scene
 		Assert.True(ana.nothing(1007));
 		Assert.True(luis.nothing(1020));
 
-		// ana leaves: luis is told
+		// ana leaves: luis is told, and his game ends with the reason
 		ana.client.close();
 		luis.next(1012);
+		Assert.Equal(1, luis.next(1303).ReadByte());
 		luis.client.close();
 	}
 }

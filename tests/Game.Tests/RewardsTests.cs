@@ -32,6 +32,8 @@ public class RewardsTests : Scene
 	{
 		setUp();
 		server::Team t = team(79);
+		lock (server::Data.all)
+			t.players[0].exp = 0;
 		Stats.currentTeam = teamDescriptor.parseDescriptor(t.reply());
 		int coins = t.points, squad = t.players.Count;
 
