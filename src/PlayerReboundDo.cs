@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Coge el rebote: the rebounder grabs the ball in the air, his team attacks, and when he lands he
-/// carries it (the CPU in its attack states, which tell a rebound by the previous state).
+/// Coge el rebote: the rebounder grabs the ball in the air (MatchPlay gives his team the attack while
+/// play is live), and when he lands he carries it (the CPU in its attack states, which tell a rebound
+/// by the previous state).
 /// </summary>
 public class PlayerReboundDo : State<BasketPlayer>
 {
@@ -28,7 +29,6 @@ public class PlayerReboundDo : State<BasketPlayer>
 		BasketCourt.ball.owner = _player;
 		BasketCourt.ball.stateMachine.changeState(BallGrab.instance);
 		_player.team.onControl = _player;
-		MatchManager.instance.attackingTeam = _player.team;
 	}
 
 	public override void Execute(BasketPlayer _player)
