@@ -78,6 +78,8 @@ partial class Match
 	int quarter = 1, clock, possession = possessionLength, attacking, timeOutTeam = -1;
 	// live: the clocks run; over: the game has ended
 	bool live, jumped, over, waitingBreak;
+	// a shot: 1 the ball held in the shooter's jump (nobody picks it up), 2 in the air (the clocks wait for it)
+	int shooting;
 	DateTime last;
 	// the inbound pass caught: the ball is live then
 	DateTime receiveAt = DateTime.MaxValue;
@@ -102,6 +104,8 @@ partial class Match
 
 	void request(Client c, ushort id, bool cpu, byte[] p)
 	{
+		if (over)
+			return;
 		// between two clients (MatchOnline.cs): its own messages; the second client is team 1, replies go to both
 		if (clients != null && online(ref c, id, ref cpu, p))
 			return;
@@ -189,8 +193,10 @@ partial class Match
 				p[0] = (byte)shotPoints;
 				p[1] = (byte)(shooter / 5);
 				score();
-				stop(shooter / 5);
+				stop(p[1]);
 				send(id, p);
+				if (clock <= 0 && !waitingBreak)
+					endQuarter();
 				break;
 			case Rebound:
 				// the defence takes two rebounds of three, by the player nearest to the basket
@@ -235,6 +241,7 @@ partial class Match
 				// one block in five: the ball flies off the blocker's hand
 				if (random.Next(5) == 0)
 				{
+					shooting = 0;
 					p[1] = 0;
 					for (int i = 14; i < 26; i += 4)
 						put(p, i, 6 * BitConverter.ToSingle(p, i));
@@ -246,6 +253,8 @@ partial class Match
 				send(id, p);
 				break;
 			case PickBall:
+				if (shooting == 1)
+					return;
 				gain(p[0] / 5);
 				begin();
 				send(id, p);
@@ -272,8 +281,11 @@ partial class Match
 				attacking = p[5];
 				send(id, p);
 				break;
-			case Dribling:
 			case ShotJump:
+				shooting = 1;
+				send(id, p);
+				break;
+			case Dribling:
 			case ReceivePass:
 				send(id, p);
 				break;
@@ -300,6 +312,7 @@ partial class Match
 					endBreak(0);
 					quarter++;
 					clock = quarterLength;
+					possession = possessionLength;
 					c.send(BeginQuarter, (byte)quarter);
 				}
 				break;
@@ -386,6 +399,7 @@ partial class Match
 		Line l = lineOf(_slot), t = totals[_slot / 5];
 		if (_points == 3) { l.t3a++; t.t3a++; } else { l.t2a++; t.t2a++; }
 		begin();
+		shooting = 2;
 	}
 
 	void score()
@@ -429,6 +443,7 @@ partial class Match
 			last = DateTime.Now;
 		live = true;
 		receiveAt = DateTime.MaxValue;
+		shooting = 0;
 	}
 
 	// dead ball: team _team loses it
@@ -438,6 +453,7 @@ partial class Match
 		receiveAt = DateTime.MaxValue;
 		attacking = 1 - _team;
 		possession = possessionLength;
+		shooting = 0;
 	}
 
 	// the clocks, while the ball is live
@@ -465,6 +481,8 @@ partial class Match
 				last = last.AddMilliseconds(dt);
 				clock -= dt;
 				possession -= dt;
+				if (shooting == 2)
+					continue;
 				if (clock <= 0)
 					endQuarter();
 				else if (possession <= 0)
@@ -507,7 +525,7 @@ partial class Match
 				if (data == null)
 					continue;
 				data.played++;
-				if (totals[t].points > totals[1 - t].points)
+				if (left >= 0 ? t != left : totals[t].points > totals[1 - t].points)
 					data.won++;
 				data.results.Add(totals[t]);
 				foreach (Player p in data.players.Where(p => lines.ContainsKey(p.id)))
@@ -534,7 +552,7 @@ partial class Match
 				best, (byte)b.points, (byte)b.rebounds, (byte)b.assists, b.rating });
 		}
 		client.send(Statistics, f.ToArray());
-		if (quarter < 4)
+		if (quarter < 4 && left < 0)
 		{
 			waitingBreak = true;
 			// the quarters after the tip-off start with the ball of each team in turn
@@ -550,7 +568,9 @@ partial class Match
 				client.send(EndGame, (byte)0, "");
 			else
 				for (int t = 0; t < 2; t++)
-					clients[t].send(EndGame, (byte)0, Rewards.chest(teams[t], totals[t].points > totals[1 - t].points));
+					// when a client has left (MatchOnline.cs), the one who stays wins and is told why the game ended
+					if (t != left)
+						clients[t].send(EndGame, (byte)(left < 0 ? 0 : 1), Rewards.chest(teams[t], left >= 0 || totals[t].points > totals[1 - t].points));
 		}
 	}
 }
