@@ -47,6 +47,6 @@ public class MatchTutoStepNine : State<MatchManager>
 
 	public override void OnTimeout(MatchManager _match)
 	{
-		if (!m_done && BasketCourt.ball.owner == null) MatchTutoStepOne.retry(_match);
+		if (!m_done) MatchTutoStepOne.retry(_match);
 	}
 }

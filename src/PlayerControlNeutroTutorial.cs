@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Control neutro del tutorial. The human's player walks with the directions, goes for a loose
-/// ball and picks it up on the spot; A tries to steal from a rival carrier within 3
+/// Control neutro del tutorial. The human's player walks with the directions and picks up a loose
+/// ball he walks to; A tries to steal from a rival carrier within 3
 /// units and B jumps to block him. Any other player just waits, with the ball if he has it.
 /// </summary>
 [NetState(PlayerStates.None)]
@@ -40,16 +40,15 @@ public class PlayerControlNeutroTutorial : PlayerControlNeutro
 		BasketBall ball = BasketCourt.ball;
 		if (PlayerPickBallDo.loose)
 		{
-			if (Utils.Distance2D(ball.position, _player.position) < 1f && ball.position.y < 2.5f)
+			if (!_player.atTarget && Utils.Distance2D(ball.position, _player.position) < 1f && ball.position.y < 2.5f)
 			{
 				ball.owner = _player;
 				ball.stateMachine.changeState(BallGrab.instance);
 				_player.stateMachine.changeState(PlayerPickBallDoTutorial.instance, 2);
 				return;
 			}
-			_player.target = ball.position2D;
 		}
-		else if (ControlPlay.m_directions != 0)
+		if (ControlPlay.m_directions != 0)
 		{
 			_player.target = _player.position + ControlPlay.move;
 		}

@@ -103,6 +103,12 @@ public class TutorialTests : Scene
 
 	static void drillDone(float _seconds = 5) { until(() => shown("mcContinuar"), _seconds); }
 
+	// the user walks the player to the loose ball, an arrow at a time, until the drill is done
+	static void walkToBall()
+	{
+		until(() => { Vector3 d = BasketCourt.ball.position - active.position; if (PlayerPickBallDo.loose && active.atTarget) key(Mathf.Abs(d.x) > Mathf.Abs(d.z) ? (d.x > 0 ? KeyCode.RightArrow : KeyCode.LeftArrow) : (d.z > 0 ? KeyCode.UpArrow : KeyCode.DownArrow)); return shown("mcContinuar"); }, 8);
+	}
+
 	// the ball went through the rim of _basket this frame (BasketBall.checkBasket)
 	static bool inBasket(Basket _basket)
 	{
@@ -150,14 +156,13 @@ public class TutorialTests : Scene
 		drillDone();
 		next(8);
 		key(KeyCode.A);
-		drillDone(8);
+		walkToBall();
 		next(9);
 		frames(1.5f);
 		key(KeyCode.S);
 		drillDone();
 		next(10);
-		for (int i = 0; i < 2; i++) { key(KeyCode.RightArrow); frames(0.3f); }
-		drillDone();
+		walkToBall();
 		next(11);
 		key(KeyCode.S);
 		drillDone();
