@@ -38,43 +38,43 @@ public class PlayerControlDefend : State<BasketPlayer>
 				_player.target = _player.position + ControlPlay.move;
 			BasketPlayer owner = BasketCourt.ball.owner;
 			// A dead ball is not played for.
-			if (owner != null && (owner.team == _player.team || MatchManager.instance.stateMachine.current != MatchPlay.instance)) owner = null;
+			if (owner != null && MatchManager.instance.stateMachine.current != MatchPlay.instance) owner = null;
 			if (m_waitRelease)
 			{
 				m_waitRelease = ControlPlay.actionA || ControlPlay.actionB;
 			}
+			else if (stealOrBlock(_player, owner))
+			{
+				return;
+			}
 			else if (ControlPlay.actionA)
 			{
-				if (owner != null && (owner.position - _player.position).sqrMagnitude < 3f * 3f)
-				{
-					_player.stateMachine.changeState(PlayerSteal.instance.setData(owner.id));
-				}
-				else
-				{
-					BasketPlayer best = null;
-					foreach (BasketPlayer mate in _player.team.players)
-						if (mate != _player && (best == null || (mate.position - BasketCourt.ball.position2D).sqrMagnitude < (best.position - BasketCourt.ball.position2D).sqrMagnitude))
-							best = mate;
-					_player.team.onControl = best;
-					best.stateMachine.changeState(PlayerControlDefend.instance, 1);
-					_player.stateMachine.changeState(PlayerMoveToDefensivePosition.instance);
-				}
-				return;
-			}
-			else if (ControlPlay.actionB && owner != null)
-			{
-				_player.stateMachine.changeState(PlayerBlockJump.instance.sendMessage(true));
+				BasketPlayer best = null;
+				foreach (BasketPlayer mate in _player.team.players)
+					if (mate != _player && (best == null || (mate.position - BasketCourt.ball.position2D).sqrMagnitude < (best.position - BasketCourt.ball.position2D).sqrMagnitude))
+						best = mate;
+				_player.team.onControl = best;
+				best.stateMachine.changeState(PlayerControlDefend.instance, 1);
+				_player.stateMachine.changeState(PlayerMoveToDefensivePosition.instance);
 				return;
 			}
 		}
-		if (!_player.atTarget)
-		{
-			_player.Play(_player.team.running ? "Correr" : "Trote", false);
-		}
+		PlayerControlNeutro.OnMove(_player);
+	}
+
+	/// <summary>
+	/// With a rival carrier _owner, A steals from him within 3 units and B jumps to block him. True
+	/// if the player does either.
+	/// </summary>
+	public static bool stealOrBlock(BasketPlayer _player, BasketPlayer _owner)
+	{
+		if (_owner == null || _owner.team == _player.team) return false;
+		if (ControlPlay.actionA && (_owner.position - _player.position).sqrMagnitude < 3f * 3f)
+			_player.stateMachine.changeState(PlayerSteal.instance.setData(_owner.id));
+		else if (ControlPlay.actionB)
+			_player.stateMachine.changeState(PlayerBlockJump.instance.sendMessage(true));
 		else
-		{
-			_player.lookAt(BasketCourt.ball.position);
-			_player.Play("Idle", false);
-		}
+			return false;
+		return true;
 	}
 }

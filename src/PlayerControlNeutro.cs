@@ -53,7 +53,7 @@ public class PlayerControlNeutro : State<BasketPlayer>
 		OnMove(_player);
 	}
 
-	protected void OnMove(BasketPlayer _player)
+	public static void OnMove(BasketPlayer _player)
 	{
 		if (!_player.atTarget)
 		{

@@ -52,23 +52,13 @@ public class PlayerControlNeutroTutorial : PlayerControlNeutro
 		{
 			_player.target = _player.position + ControlPlay.move;
 		}
-		BasketPlayer owner = ball.owner;
 		if (m_waitRelease)
 		{
 			m_waitRelease = ControlPlay.actionA || ControlPlay.actionB;
 		}
-		else if (owner != null && owner.team != _player.team)
+		else if (PlayerControlDefend.stealOrBlock(_player, ball.owner))
 		{
-			if (ControlPlay.actionA && (owner.position - _player.position).sqrMagnitude < 3f * 3f)
-			{
-				_player.stateMachine.changeState(PlayerSteal.instance.setData(owner.id));
-				return;
-			}
-			if (ControlPlay.actionB)
-			{
-				_player.stateMachine.changeState(PlayerBlockJump.instance.sendMessage(true));
-				return;
-			}
+			return;
 		}
 		OnMove(_player);
 	}

@@ -41,15 +41,7 @@ public class PlayerMoveToDefensivePosition : State<BasketPlayer>
 				if (_player.cpu && defend(_player)) return;
 			}
 		}
-		if (!_player.atTarget)
-		{
-			_player.Play(_player.team.running ? "Correr" : "Trote", false);
-		}
-		else
-		{
-			_player.lookAt(BasketCourt.ball.position);
-			_player.Play("Idle", false);
-		}
+		PlayerControlNeutro.OnMove(_player);
 	}
 
 	private bool defend(BasketPlayer _player)

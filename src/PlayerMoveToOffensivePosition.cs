@@ -53,15 +53,7 @@ public class PlayerMoveToOffensivePosition : State<BasketPlayer>
 			}
 			PlayerPickBallDo.looseBall(_player, 100f);
 		}
-		if (!_player.atTarget)
-		{
-			_player.Play(_player.team.running ? "Correr" : "Trote", false);
-		}
-		else
-		{
-			_player.lookAt(BasketCourt.ball.position);
-			_player.Play("Idle", false);
-		}
+		PlayerControlNeutro.OnMove(_player);
 	}
 
 	public override void Exit(BasketPlayer _player)
