@@ -1,69 +1,88 @@
-using System;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
+extern alias server;
+
 using UnityEngine;
 using Xunit;
 
+// Boot, log in, the team and the mode, options and help, a new team, the console: as the host runs them.
 public class LoginTests : Scene
 {
-	static newCharacter frameUntil(string _path)
+	const string form = "main.mcContenedor.login.", mini = "main.mcContenedor.miniCabecera.";
+
+	[Fact]
+	public void AWrongPasswordShowsItsErrorAndARememberedLoginAfterTheLicenceShowsTheTeams()
 	{
-		for (int i = 0; i < 300; i++)
-		{
-			Player.frame();
-			newCharacter chr = newRoot.root.getChildByName(_path);
-			if (chr != null && chr.visible)
-				return chr;
-			System.Threading.Thread.Sleep(10);
-		}
-		throw new TimeoutException(_path);
+		string u = account();
+		boot();
+		type(form + "txtUser", u);
+		type(form + "txtPass", "x");
+		click(form + "botEntrar");
+		Assert.Equal(newLocalization.getTextByID(10071), text("main.mcPopUp.txtTexto"));
+		click("main.mcPopUp.botAceptar");
+
+		type(form + "txtPass", u);
+		click(form + "botCheck");
+		click(form + "botEntrar");
+		click("main.mcContenedorPopup.eula.botAceptar");
+		Assert.Equal(user(u).nick.ToUpper(), text(mini + "txtNombreUsuario"));
+		Assert.Equal(team(u).name, text(mini + "seleccionEQ.txtEquipo0"));
+		Assert.Equal(System.DateTime.Now.ToString("yyyyMMdd"), user(u).eula);
+
+		// the next start fills the login in
+		new Scene();
+		boot();
+		Assert.Equal(u, text(form + "txtUser"));
+		click(form + "botEntrar");
+		shows(mini + "seleccionEQ");
 	}
 
 	[Fact]
-	public void WrongPasswordShowsTheErrorAndTheRightOneGoesToTheTeamChoice()
+	public void ANewTeamIsChosenThenHelpOptionsAndTheModesOpen()
 	{
-		Player.rethrow = true;
-		Environment.SetEnvironmentVariable("PLAYERPREFS", System.IO.Path.GetTempFileName());
-		// login.jsp answers the reply recorded from the server stand-in; images are missing
-		string reply = "-3";
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		HttpListener http = new HttpListener();
-		http.Prefixes.Add("http://127.0.0.1:" + port + "/GAME/");
-		http.Start();
-		http.BeginGetContext(serve, null);
-		void serve(IAsyncResult _r)
-		{
-			HttpListenerContext c = http.EndGetContext(_r);
-			http.BeginGetContext(serve, null);
-			if (c.Request.Url.AbsolutePath.EndsWith("login.jsp"))
-				c.Response.OutputStream.Write(Encoding.UTF8.GetBytes(reply));
-			else
-				c.Response.StatusCode = 404;
-			c.Response.Close();
-		}
+		string u = account();
+		lock (server::Data.all)
+			user(u).teams.Clear();
+		boot();
+		type(form + "txtUser", u);
+		type(form + "txtPass", u);
+		click(form + "botEntrar");
+		click("main.mcContenedorPopup.eula.botAceptar");
+		type("main.mcContenedorPopup.creaEQ1.txtNombre", "Nuevo " + u);
+		type("main.mcContenedorPopup.creaEQ1.txtSobrenombre", "Nuevos");
+		click("main.mcContenedorPopup.creaEQ1.botAceptar");
+		Assert.Equal("Nuevo " + u, text(mini + "seleccionEQ.txtEquipo0"));
+		Assert.Equal("Nuevo " + u, team(u).name);
 
-		if (newRoot.instance == null)
-			new GameObject("ui").AddComponent<newRoot>();
-		newRoot.unloadAllMovies();
-		newRoot.loadMovie("preload", null, null);
-		newCharacter login = frameUntil("main.mcContenedor.login");
-		Stats.baseURL = Stats.mediaURL = "127.0.0.1:" + port + "/GAME";
-		login.getChildByName("txtUser").text = "ana";
-		login.getChildByName("txtPass").text = "x";
-		click(login.getChildByName("botEntrar"));
-		Assert.Equal(newLocalization.getTextByID(10071), frameUntil("main.mcPopUp").getChildByName("txtTexto").text);
+		click(mini + "seleccionEQ.botEquipo0");
+		shows(mini + "modalidadJuego");
+		Assert.Equal(team(u).id, Stats.currentTeam.id);
 
-		reply = "f=20120210095558;idsesion=s1;idUsuario=1;eula=20991231;nickUsuario=Ana;reputacionUsuario=100;bitoones=50;"
-			+ "lobbys=127.0.0.1:1|886:Local\x01;equipos=78,Tigres de Ana\x01";
-		login.getChildByName("txtPass").text = "ana";
-		click(login.getChildByName("botEntrar"));
-		newCharacter header = frameUntil("main.mcContenedor.miniCabecera");
-		Assert.Equal("ANA", header.getChildByName("txtNombreUsuario").text);
-		Assert.Equal("Tigres de Ana", header.getChildByName("seleccionEQ.txtEquipo0").text);
-		http.Stop();
+		click(mini + "botAyuda");
+		string help = popup("ayuda") + "wndTuto.";
+		click(help + "botNext");
+		Assert.Equal(1, find(help.TrimEnd('.')).currentFrame);
+		click(help + "botCerrar");
+
+		click(mini + "botOpciones");
+		string options = popup("opciones");
+		click(options + "botSonido");
+		click(options + "botAceptar");
+		Assert.Equal(0f, PlayerPrefs.GetFloat("SFXVolume", 1f));
+		Assert.Equal(0f, Stats.sfxVolumen);
+
+		click(mini + "modalidadJuego.botMultijugador");
+		shows("main.mcContenedor.lobby.mcModuloSala0.botEntrar");
+	}
+
+	[Fact]
+	public void TheConsoleShowsTheLogWithConfig2sServersAndF1HidesItAndTheMemoryOverlayShows()
+	{
+		boot();
+		Renderer console = ((Consola)UnityEngine.Object.FindObjectsOfType(typeof(Consola))[0]).renderer;
+		until(() => console.GetComponent<TextMesh>().text.Contains(">>> Stats.baseURL 127.0.0.1:8080/GAME"));
+		Assert.True(console.enabled);
+		Input.pressKey(KeyCode.F1);
+		frame();
+		Assert.False(console.enabled);
+		Assert.Contains(GUI.labels, l => l.Contains("Currently allocated"));
 	}
 }
