@@ -115,9 +115,9 @@ public class Scene
 	/// <summary>
 	/// Presses and releases the mouse on _path once it shows, as the host does.
 	/// </summary>
-	protected static void click(string _path)
+	protected static void click(string _path, float _seconds = 20)
 	{
-		GameObject go = shows(_path).gameObject;
+		GameObject go = shows(_path, _seconds).gameObject;
 		foreach (string m in new[] { "OnMouseEnter", "OnMouseOver", "OnMouseDown" })
 			Player.mouse(go, m);
 		Input.setMouseButton(0, true);

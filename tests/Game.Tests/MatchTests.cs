@@ -1,0 +1,41 @@
+using System.Linq;
+using Xunit;
+
+// A match against the CPU from the single-player menu to its end, with the server stand-in's match
+// server (quarters of 3 s) as the arbiter; then the menus of the session again.
+public class MatchTests : Scene
+{
+	const string game = "precargaIngame.mcContenedor.";
+
+	[Fact]
+	public void APveMatchAgainstTheChosenCpuTeamPlaysToItsEndWithAChangeAtTheBreakThenTheMenusComeBack()
+	{
+		string u = account(), squad = game + "medioTiempo.mcContenedor.plantilla.";
+		int sixth = team(u).players[5].id;
+		play(u, "botUnJugador");
+		click("main.mcContenedor.PVE.mcOpcionesUnJugador.botEquipo2");
+		until(() => MatchManager.instance != null && MatchManager.instance.stateMachine.current == MatchPlay.instance, 60);
+		Assert.Equal(19453u, BasketTeam.you.teamID);
+		Assert.Equal(team(u).id, BasketTeam.me.teamID);
+
+		// the first quarter ends: the sixth player for the first at the break
+		click(game + "finPartido.botRealizarCambios", 30);
+		drag(squad + "mcSuplentes.mcJugador5.mcImagenJugador", squad + "mcTitulares.mcJugador0.mcImagenJugador");
+		click(game + "medioTiempo.botContinuar");
+		until(() => MatchManager.instance.quarter == 2 && MatchManager.instance.stateMachine.current == MatchPlay.instance, 30);
+		Assert.Equal(sixth, BasketTeam.me.players[0].descriptor.id);
+		Assert.Equal("2", text(game + "inGame.txtCuarto"));
+
+		// the next breaks without changes, to the best player of the match
+		until(() => {
+			newCharacter go = find(game + "finPartido.botContinuar");
+			if (go != null && go.visible && !find(game + "finPartido.mcEsperar").visible)
+				click(game + "finPartido.botContinuar");
+			return find(game + "mejorJugador") != null;
+		}, 120);
+		Assert.Equal(4, MatchManager.instance.quarter);
+		click(game + "mejorJugador.botContinuar");
+		Assert.Equal(team(u).name.ToUpper(), text("main.mcCabecera.cabecera.txtNombreEquipo"));
+		shows("main.mcContenedor.PVE");
+	}
+}
