@@ -113,11 +113,16 @@ public class Scene
 	}
 
 	/// <summary>
-	/// Presses and releases the mouse on _path once it shows, as the host does.
+	/// Presses and releases the mouse on _path once it shows enabled, as the host does.
 	/// </summary>
 	protected static void click(string _path, float _seconds = 20)
 	{
-		GameObject go = shows(_path, _seconds).gameObject;
+		until(() => shows(_path, _seconds).enable);
+		press(find(_path).gameObject);
+	}
+
+	protected static void press(GameObject go)
+	{
 		foreach (string m in new[] { "OnMouseEnter", "OnMouseOver", "OnMouseDown" })
 			Player.mouse(go, m);
 		Input.setMouseButton(0, true);
@@ -213,6 +218,16 @@ public class Scene
 		click("main.mcContenedor.login.botEntrar");
 		click("main.mcContenedorPopup.eula.botAceptar");
 		shows("main.mcContenedor.miniCabecera.seleccionEQ");
+	}
+
+	/// <summary>
+	/// Logs in, enters the first room of the lobby: its home shows.
+	/// </summary>
+	protected static void lobby(string _user)
+	{
+		play(_user, "botMultijugador");
+		click("main.mcContenedor.lobby.mcModuloSala0.botEntrar");
+		shows("main.mcContenedor.inicio.mcChat");
 	}
 
 	/// <summary>

@@ -46,7 +46,7 @@ public class ShopTests : Scene
 		Assert.True(find(dialog + "botAceptar").enable);
 		click(dialog + "mcCantidadCompra.botMas");
 		Assert.False(find(dialog + "botAceptar").enable);
-		click(dialog + "botAceptar");
+		press(find(dialog + "botAceptar").gameObject);
 		frames(1);
 		Assert.Equal(points, team(u).points);
 		Assert.Equal(cards, team(u).cards.Sum(c => c.count));
