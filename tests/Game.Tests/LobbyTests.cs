@@ -67,4 +67,52 @@ public class LobbyTests : Scene
 		until(() => Stats.matchID == match && find("precargaIngame") != null);
 		other.client.close();
 	}
+
+	// once the other client shows _shown, it is typed _commands
+	static void when(HostProcess _other, string _shown, params string[] _commands)
+	{
+		until(() => _other.shows(_shown), 60);
+		_other.send(_commands);
+	}
+
+	[Fact]
+	public void TwoClientsWhoBothPlayNowPlayAMatchToItsEndThenTheRewardsAndTheLobbyShow()
+	{
+		string u = account(), v = account(), game = "precargaIngame.mcContenedor.", me = "main.mcContenedor.";
+		int points = team(u).points;
+		using (HostProcess other = new HostProcess()) {
+			when(other, "botEntrar", "type " + me + "login.txtUser " + v, "type " + me + "login.txtPass " + v, "click " + me + "login.botEntrar");
+			when(other, "eula", "click main.mcContenedorPopup.eula.botAceptar");
+			when(other, "seleccionEQ", "click " + me + "miniCabecera.seleccionEQ.botEquipo0");
+			when(other, "botMultijugador", "click " + me + "miniCabecera.modalidadJuego.botMultijugador");
+			when(other, "mcModuloSala0", "click " + me + "lobby.mcModuloSala0.botEntrar");
+			when(other, "botJugarAhora", "click " + me + "inicio.mcPartidos.botJugarAhora");
+			lobby(u);
+			click(home + "mcPartidos.botJugarAhora");
+			until(() => MatchManager.instance != null && MatchManager.instance.stateMachine.current == MatchPlay.instance, 60);
+			Assert.Equal(team(v).id, BasketTeam.you.teamID);
+			until(() => other.shows("inGame"), 30);
+
+			// each break ends when both go on
+			until(() => {
+				if (other.shows("finPartido", "mcEsperar"))
+					other.send("click " + game + "finPartido.botContinuar");
+				if (find(game + "finPartido.mcEsperar") != null && !find(game + "finPartido.mcEsperar").visible)
+					click(game + "finPartido.botContinuar");
+				return find(game + "mejorJugador") != null;
+			}, 180);
+		}
+		click(game + "mejorJugador.botContinuar");
+		until(() => find(game + "chestball") != null || find(game + "noChestball") != null);
+		string chest = game + (find(game + "chestball") != null ? "chestball." : "noChestball.");
+		Assert.Equal(Utils.currency(team(u).points - points, Coins.Duddies, true), text(chest + "txtDuddies"));
+		until(() => {
+			foreach (string screen in new[] { "chestball", "noChestball", "experienciaJugadores", "experienciaEquipo" })
+				if (find(game + screen + ".botContinuar") != null && find(game + screen + ".botContinuar").visible)
+					click(game + screen + ".botContinuar");
+			return find("main") != null;
+		}, 60);
+		shows(home + "mcChat", 30);
+		Assert.Equal(string.Format(newLocalization.getTextByID(10142), team(u).level), text("main.mcCabecera.cabecera.txtLevel"));
+	}
 }

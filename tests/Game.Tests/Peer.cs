@@ -2,6 +2,8 @@ extern alias server;
 
 using System;
 using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Text;
 using System.IO;
 using System.Net.Sockets;
 using System.Threading;
@@ -37,5 +39,69 @@ class Peer
 			if (m.Item1 == _id)
 				return false;
 		return true;
+	}
+}
+
+/// <summary>
+/// The player stand-in (stubs/Host) in a process of its own: a second client of the game, driven by
+/// the host's typed commands, with its own PlayerPrefs.
+/// </summary>
+class HostProcess : IDisposable
+{
+	Process m_process;
+	StringBuilder m_out = new StringBuilder();
+
+	public HostProcess()
+	{
+		DirectoryInfo root = new DirectoryInfo(AppContext.BaseDirectory);
+		while (!Directory.Exists(Path.Combine(root.FullName, "stubs")))
+			root = root.Parent;
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(root.FullName, "stubs", "Host", "bin", "Debug", "net10.0", "Host.dll")) {
+			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = root.FullName };
+		start.Environment["PLAYERPREFS"] = Path.GetTempFileName();
+		m_process = Process.Start(start);
+		m_process.OutputDataReceived += (s, e) => { lock (m_out) m_out.AppendLine(e.Data); };
+		m_process.ErrorDataReceived += (s, e) => { };
+		m_process.BeginOutputReadLine();
+		m_process.BeginErrorReadLine();
+	}
+
+	public void send(params string[] _commands)
+	{
+		foreach (string c in _commands)
+			m_process.StandardInput.WriteLine(c);
+	}
+
+	/// <summary>
+	/// Whether the UI tree that the last `show` printed holds _shown (the name of an object or a text),
+	/// and not _hidden; a second after it, asks for the next one.
+	/// </summary>
+	public bool shows(string _shown, string _hidden = null)
+	{
+		string tree;
+		lock (m_out)
+			tree = m_out.ToString();
+		if (tree.Contains("\nConsola")) {
+			tree = tree.Substring(0, tree.IndexOf("\nConsola"));
+			if (tree.Contains(_shown) && (_hidden == null || !tree.Contains(_hidden))) {
+				lock (m_out)
+					m_out.Clear();
+				return true;
+			}
+		}
+		if (m_shown.ElapsedMilliseconds < 1000)
+			return false;
+		lock (m_out)
+			m_out.Clear();
+		send("show");
+		m_shown.Restart();
+		return false;
+	}
+	Stopwatch m_shown = Stopwatch.StartNew();
+
+	public void Dispose()
+	{
+		m_process.Kill();
+		m_process.WaitForExit();
 	}
 }

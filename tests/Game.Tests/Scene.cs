@@ -81,9 +81,10 @@ public class Scene
 
 	protected static void until(Func<bool> _done, float _seconds = 20)
 	{
-		for (int i = 0; i < _seconds * 30 && !_done(); i++)
+		bool done = false;
+		for (int i = 0; i < _seconds * 30 && !(done = _done()); i++)
 			frame();
-		Assert.True(_done());
+		Assert.True(done);
 	}
 
 	protected static newCharacter find(string _path)
