@@ -10,11 +10,7 @@ public class CInput
 	public static KeyCode[] defaultKeys = { KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.A, KeyCode.S };
 	public static KeyCode[] keys = (KeyCode[])defaultKeys.Clone();
 
-	public static KeyCode getKey(Action _action) { return keys[(int)_action]; }
-	public static void setKey(Action _action, KeyCode _key) { keys[(int)_action] = _key; }
-
 	public static bool GetKey(Action _action) { return Input.GetKey(keys[(int)_action]); }
-	public static bool GetKeyDown(Action _action) { return Input.GetKeyDown(keys[(int)_action]); }
 
 	public static void loadKeys()
 	{

@@ -34,7 +34,6 @@ public class newCharacter : MonoBehaviour
 	public newSprite parent { get { return m_parent; } }
 	public newMovie resources { get { return m_resources; } }
 	public int depth { get { return m_depth; } }
-	public int id { get { return m_def != null ? m_def.id : 0; } }
 	public bool enable { get { return m_enable; } set { m_enable = value; } }
 	public newColor globalColor { get { return m_globalColor; } }
 

@@ -13,7 +13,6 @@ public class newCharacterDef
 {
 	private string m_name;
 	private Type m_type;
-	private int m_id;
 	private int m_depth;
 	private byte m_flags;
 	private float m_width;
@@ -26,7 +25,6 @@ public class newCharacterDef
 	public static List<newSprite> waiting;
 
 	public string name { get { return m_name; } }
-	public int id { get { return m_id; } }
 	public int depth { get { return m_depth; } }
 	public newMovie resources { get { return m_resources; } }
 
@@ -44,7 +42,6 @@ public class newCharacterDef
 		m_flags = (byte)xmlTools.Int("fl");
 		m_width = xmlTools.Float("w");
 		m_frames = new newFrameDef[Math.Max(1, xmlTools.Int("f"))];
-		m_id = ++_resources.count;
 		m_depth = _depth;
 		m_resources = _resources;
 

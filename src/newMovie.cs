@@ -11,7 +11,6 @@ public class newMovie
 	private bool m_unload;
 	private newCharacterDef m_movie;
 	private Dictionary<string, newCharacterDef> m_symbols = new Dictionary<string, newCharacterDef>();
-	public int count;
 
 	public bool unload { get { return m_unload; } set { m_unload = value; } }
 	public newCharacterDef movie { get { return m_movie; } }

@@ -21,7 +21,6 @@ public class newRoot : MonoBehaviour
 
 	public static newRoot instance { get { return m_instance; } }
 	public static newSprite root { get { return m_root; } }
-	public static newText focus { get { return m_focus; } }
 	public static newCharacter mouseFocus { get { return m_mouseFocus; } set { m_mouseFocus = value; } }
 	public static newCharacter over { get { return m_over; } set { m_over = value; } }
 	public static bool mouseRelease { get { return m_releaseFrame == Time.frameCount; } }

@@ -6,18 +6,6 @@
 /// </summary>
 public class tutorialGC : newSprite
 {
-	private static tutorialGC m_instance;
-	public static tutorialGC instance { get { return m_instance; } }
-
-	private void Awake() {
-		m_instance = this;
-	}
-
-	public override void OnDestroy() {
-		m_instance = null;
-		base.OnDestroy();
-	}
-
 	public void onFrame0() {
 		showStep(0);
 		showContenedorInferior(true, true, false);
