@@ -36,7 +36,7 @@ public class LoginTests : Scene
 	}
 
 	[Fact]
-	public void ANewTeamIsChosenThenHelpOptionsAndTheModesOpen()
+	public void ANewTeamIsChosenThenHelpOptionsWithParentalControlAndTheModesOpen()
 	{
 		string u = account();
 		lock (server::Data.all)
@@ -63,11 +63,21 @@ public class LoginTests : Scene
 		click(help + "botCerrar");
 
 		click(mini + "botOpciones");
-		string options = popup("opciones");
+		string options = popup("opciones"), parental = options + "mcControlParental.";
+		click(options + "botControlParental");
+		type(parental + "txtNewPass", "clave");
+		type(parental + "txtConfirmPass", "llave");
+		click(parental + "botAceptar");
+		Assert.Equal(newLocalization.getTextByID(10110), text("main.mcPopUp.txtTexto"));
+		click("main.mcPopUp.botAceptar");
+		type(parental + "txtConfirmPass", "clave");
+		click(parental + "botCheckChat");
+		click(parental + "botAceptar");
+		Assert.Equal(newCrypt.Sha1("clave"), PlayerPrefs.GetString("parentalPass"));
 		click(options + "botSonido");
 		click(options + "botAceptar");
 		Assert.Equal(0f, PlayerPrefs.GetFloat("SFXVolume", 1f));
-		Assert.Equal(0f, Stats.sfxVolumen);
+		Assert.Equal(0, PlayerPrefs.GetInt("chatOn", 1));
 
 		click(mini + "modalidadJuego.botMultijugador");
 		shows("main.mcContenedor.lobby.mcModuloSala0.botEntrar");

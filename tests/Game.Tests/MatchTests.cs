@@ -8,7 +8,7 @@ public class MatchTests : Scene
 	const string game = "precargaIngame.mcContenedor.";
 
 	[Fact]
-	public void APveMatchAgainstTheChosenCpuTeamPlaysToItsEndWithAChangeAtTheBreakThenTheMenusComeBack()
+	public void APveMatchAgainstTheChosenCpuTeamPlaysToItsEndWithAChangeAtTheBreakThenTheMenusAndTheExitWindowComeBack()
 	{
 		string u = account(), squad = game + "medioTiempo.mcContenedor.plantilla.";
 		int sixth = team(u).players[5].id;
@@ -37,5 +37,11 @@ public class MatchTests : Scene
 		click(game + "mejorJugador.botContinuar");
 		Assert.Equal(team(u).name.ToUpper(), text("main.mcCabecera.cabecera.txtNombreEquipo"));
 		shows("main.mcContenedor.PVE");
+
+		// the exit window goes back to the choice of team and mode
+		click("main.mcCabecera.cabecera.botSalir");
+		click("main.mcVentanaSalir.botVolver");
+		shows("main.mcContenedor.miniCabecera");
+		Assert.Null(find("main.mcCabecera.cabecera"));
 	}
 }
