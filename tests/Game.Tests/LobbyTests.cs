@@ -45,7 +45,8 @@ public class LobbyTests : Scene
 
 		click(home + "mcPartidos.botWBCLive");
 		server::Team rival = server::Data.teams.First(t => t.owner != null && t != team(u));
-		Assert.StartsWith(rival.name, text(popup("partidos") + "mcPartidoPendiente0.txtNombre"));
+		string row = popup("partidos") + "mcPartidoPendiente0.txtNombre";
+		until(() => text(row).StartsWith(rival.name));
 		other.client.close();
 	}
 

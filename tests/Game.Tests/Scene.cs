@@ -222,13 +222,14 @@ public class Scene
 	}
 
 	/// <summary>
-	/// Logs in, enters the first room of the lobby: its home shows.
+	/// Logs in, enters the first room of the lobby: its home shows, and the lobby has let the user in.
 	/// </summary>
 	protected static void lobby(string _user)
 	{
 		play(_user, "botMultijugador");
 		click("main.mcContenedor.lobby.mcModuloSala0.botEntrar");
 		shows("main.mcContenedor.inicio.mcChat");
+		until(() => chatGC.me != null);
 	}
 
 	/// <summary>
