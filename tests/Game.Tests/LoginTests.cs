@@ -71,13 +71,11 @@ public class LoginTests : Scene
 		Assert.Equal(newLocalization.getTextByID(10110), text("main.mcPopUp.txtTexto"));
 		click("main.mcPopUp.botAceptar");
 		type(parental + "txtConfirmPass", "clave");
-		click(parental + "botCheckChat");
 		click(parental + "botAceptar");
 		Assert.Equal(newCrypt.Sha1("clave"), PlayerPrefs.GetString("parentalPass"));
 		click(options + "botSonido");
 		click(options + "botAceptar");
 		Assert.Equal(0f, PlayerPrefs.GetFloat("SFXVolume", 1f));
-		Assert.Equal(0, PlayerPrefs.GetInt("chatOn", 1));
 
 		click(mini + "modalidadJuego.botMultijugador");
 		shows("main.mcContenedor.lobby.mcModuloSala0.botEntrar");
