@@ -6,7 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Game.Tests")]	// LobbyTests run the lobby in-process
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Game.Tests")]	// the tests run the server stand-in in-process
 
 static class Lobby
 {

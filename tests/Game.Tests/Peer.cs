@@ -31,15 +31,6 @@ class Peer
 				return m.Item2;
 		throw new TimeoutException("message " + _id);
 	}
-
-	public bool nothing(ushort _id)
-	{
-		Tuple<ushort, BinaryReader> m;
-		while (m_got.TryTake(out m, 300))
-			if (m.Item1 == _id)
-				return false;
-		return true;
-	}
 }
 
 /// <summary>
@@ -50,13 +41,15 @@ class HostProcess : IDisposable
 {
 	Process m_process;
 	StringBuilder m_out = new StringBuilder();
+	Stopwatch m_shown = Stopwatch.StartNew();
 
 	public HostProcess()
 	{
-		DirectoryInfo root = new DirectoryInfo(AppContext.BaseDirectory);
+		// built beside the tests, in the same configuration
+		DirectoryInfo bin = new DirectoryInfo(AppContext.BaseDirectory), root = bin;
 		while (!Directory.Exists(Path.Combine(root.FullName, "stubs")))
 			root = root.Parent;
-		ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(root.FullName, "stubs", "Host", "bin", "Debug", "net10.0", "Host.dll")) {
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(root.FullName, "stubs", "Host", "bin", bin.Parent.Name, bin.Name, "Host.dll")) {
 			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = root.FullName };
 		start.Environment["PLAYERPREFS"] = Path.GetTempFileName();
 		m_process = Process.Start(start);
@@ -97,7 +90,6 @@ class HostProcess : IDisposable
 		m_shown.Restart();
 		return false;
 	}
-	Stopwatch m_shown = Stopwatch.StartNew();
 
 	public void Dispose()
 	{
