@@ -1,200 +1,119 @@
 extern alias server;
 
-using System;
-using System.Collections.Concurrent;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
-using UnityEngine;
+using System.Linq;
 using Xunit;
 
-// The lobby of the server stand-in (stubs/Server/Lobby.cs) run in-process on a free port, the game's
-// client on one side and plain sockets in the game's framing as the other users.
+// The lobby of a new account's client, its home, chat and challenges; the other user a plain socket
+// in the game's framing (Peer), or, for a match between two, a second client (the host, HostProcess).
 public class LobbyTests : Scene
 {
-	static int m_port;
-
-	static int lobby()
-	{
-		if (m_port != 0)
-			return m_port;
-		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		new Thread(delegate()
-		{
-			while (true)
-			{
-				server::Client c = new server::Client(l.AcceptTcpClient());
-				new Thread(() => c.run(server::Lobby.receive)) { IsBackground = true }.Start();
-			}
-		}) { IsBackground = true }.Start();
-		return m_port = ((IPEndPoint)l.LocalEndpoint).Port;
-	}
-
-	// logs the account in (a session of its own) and answers its team id
-	static uint session(string _user, string _session)
-	{
-		lock (server::Data.all)
-		{
-			server::Account a = server::Data.accounts.Find(x => x.user == _user);
-			a.session = _session;
-			return a.teams[0].id;
-		}
-	}
+	const string home = "main.mcContenedor.inicio.";
 
 	// another user of the lobby, signed in as _user
 	static Peer peer(string _user)
 	{
-		Peer p = new Peer(lobby());
-		p.client.send(902, session(_user, _user + "-session"), _user + "-session");
+		lock (server::Data.all)
+			user(_user).session = _user + "-session";
+		Peer p = new Peer(8901);
+		p.client.send(902, team(_user).id, _user + "-session");
+		p.next(903);
 		return p;
 	}
 
-	// the team of the account, as datos_equipo_alineacion.jsp gives it
-	static teamDescriptor teamOf(string _user)
+	static string chat()
 	{
-		StreamingDaemon.load("BBDD");
-		lock (server::Data.all)
-			return teamDescriptor.parseDescriptor(server::Data.accounts.Find(x => x.user == _user).teams[0].reply());
-	}
-
-	static void frames(Func<bool> _done)
-	{
-		for (int i = 0; i < 1000 && !_done(); i++)
-		{
-			Player.frame();
-			Thread.Sleep(5);
-		}
-		Assert.True(_done());
+		return shows(home + "mcChat.areaTexto").GetComponent<UnityEngine.TextMesh>().text;
 	}
 
 	[Fact]
-	public void AChannelLineTypedInTheChatReachesBothUsersAndJoinsAndLeavesShowInIt()
+	public void TheHomeShowsTheMatchesAndFixturesAndTheChatCarriesLinesBothWays()
 	{
-		Player.rethrow = true;
-		if (newRoot.instance == null)
-			new GameObject("ui").AddComponent<newRoot>();
-		newRoot.unloadAllMovies();
-		chatGC.flush();
-		Stats.systemMessages = true;
-		Stats.currentTeam = teamOf("ana");
-		Stats.userID = 1;
-		Stats.loginInfo = new System.Collections.Hashtable();
-		newRoot.loadMovie("inicio", null, null);
-		Player.frame();
+		string u = account(), v = account();
+		lobby(u);
+		until(() => text(home + "mcPartidos.txtPartidosEnCurso") == server::Match.playing().Count.ToString("0000"));
+		Peer other = peer(v);
+		until(() => chat().Contains(string.Format(newLocalization.getTextByID(10118), user(v).nick.ToUpper())));
 
-		uint team = session("ana", "ana-session");
-		CNetwork.URL = "127.0.0.1:" + lobby();
-		CNetwork.connect(delegate { CNetwork.getMessage<CMSGLobbyNewUser>().sendValues(team, "ana-session"); }, null, null);
-		frames(() => chatGC.me != null);
-		Peer luis = peer("luis");
-		frames(() => chatGC.users.Count == 2);
-		// what the chat area shows
-		TextMesh area = newRoot.root.getChildByName("inicio.mcChat.areaTexto").GetComponent<TextMesh>();
-		Assert.Contains(string.Format(newLocalization.getTextByID(10118), "LUIS"), area.text);
-		Assert.NotNull(newRoot.root.getChildByName("inicio.mcChat.mcContenedorUsers.userChat"));
-
-		// typed and sent with Enter
-		newText input = newRoot.root.getChildByName("inicio.mcChat.inputTexto") as newText;
-		newRoot.setFocus(input);
-		Input.inputString = "hola\n";
-		frames(() => area.text.Contains("ANA: ") && area.text.Contains("hola"));
-		BinaryReader line = luis.next(927);
-		Assert.Equal(1u, line.ReadUInt32());
+		type(home + "mcChat.inputTexto", "hola\n");
+		until(() => chat().Contains("hola"));
+		BinaryReader line = other.next(927);
+		Assert.Equal(user(u).id, line.ReadUInt32());
 		Assert.Equal("hola00#", line.ReadString());
+		other.client.send(927, 0u, "buenas00#");
+		until(() => chat().Contains("buenas"));
 
-		luis.client.close();
-		Thread.Sleep(200);
-		CNetwork.getMessage<CMSGChatCanal>().sendValues("adios00#");
-		frames(() => area.text.Contains(string.Format(newLocalization.getTextByID(10119), "LUIS")));
-		Assert.Null(chatGC.getUserByID(2));
-		CNetwork.disconnect();
-		newRoot.unloadAllMovies();
-		chatGC.flush();
-		Thread.Sleep(100);	// the lobby sees ana leave before the next test logs her in
+		click(home + "mcPartidos.botWBCLive");
+		server::Team rival = server::Data.teams.First(t => t.owner != null && t != team(u));
+		string row = popup("partidos") + "mcPartidoPendiente0.txtNombre";
+		until(() => text(row).StartsWith(rival.name));
+		other.client.close();
 	}
 
 	[Fact]
-	public void PrivateLinesChallengesAndPlayNowGoToTheRightUsers()
+	public void AChallengeRejectedTellsTheChallengerAndOneAcceptedStartsTheMatchOfBoth()
 	{
-		Peer ana = peer("ana"), luis = peer("luis");
-		Assert.Equal(1u, ana.next(903).ReadUInt32());
-		luis.next(903);
-		// a private line reaches its addressee only, carrying the sender's id
-		ana.client.send(926, 1u, 2u, "hi00#");
-		BinaryReader p = luis.next(926);
-		Assert.Equal(1u, p.ReadUInt32());
-		Assert.Equal(1u, p.ReadUInt32());
-		Assert.Equal("hi00#", p.ReadString());
-		Assert.True(ana.nothing(926));
+		string u = account(), v = account();
+		lobby(u);
+		Peer other = peer(v);
+		other.client.send(912, user(u).id, (ushort)3, (ushort)1);
+		click(home + "mcDesafio.mcAceptar");
+		click(popup("reto") + "botCancelar");
+		other.next(908);
 
-		// luis invites ana: she is challenged by him, he sees her as the one challenged (retador 1)
-		luis.client.send(912, 1u, (ushort)3, (ushort)1);
-		BinaryReader invite = ana.next(914), match = luis.next(906);
-		Assert.Equal(2u, invite.ReadUInt32());
-		Assert.Equal(79u, invite.ReadUInt32());
-		invite.ReadUInt16();
-		invite.ReadSingle();
-		Assert.Equal(3, invite.ReadUInt16());
-		Assert.Equal(1, invite.ReadUInt16());
-		Assert.Equal(0, invite.ReadUInt16());
-		Assert.Equal(1u, match.ReadUInt32());
-		match.ReadBytes(10);
-		match.ReadBytes(4);
-		Assert.Equal(1, match.ReadUInt16());
-		// a rejection goes to the other one; accepting after it starts nothing
-		ana.client.send(908);
-		luis.next(908);
-		luis.client.send(907);
-		Assert.True(ana.nothing(909));
+		other.client.send(912, user(u).id, (ushort)3, (ushort)1);
+		click(home + "mcDesafio.mcAceptar");
+		click(popup("reto") + "botAceptar");
+		uint match = other.next(909).ReadUInt32();
+		until(() => Stats.matchID == match && find("precargaIngame") != null);
+		other.client.close();
+	}
 
-		// both ask to play now: the same match on the match server for both
-		ana.client.send(910, (ushort)0, (ushort)0, (ushort)1, (ushort)2, "");
-		Assert.True(ana.nothing(909));
-		luis.client.send(910, (ushort)0, (ushort)0, (ushort)1, (ushort)2, "");
-		BinaryReader a = ana.next(909), b = luis.next(909);
-		Assert.Equal(a.ReadUInt32(), b.ReadUInt32());
-		Assert.Equal("127.0.0.1", a.ReadString());
-		Assert.Equal(8902, a.ReadUInt16());
-		ana.client.close();
-		luis.client.close();
+	// once the other client shows _shown, it is typed _commands
+	static void when(HostProcess _other, string _shown, params string[] _commands)
+	{
+		until(() => _other.shows(_shown), 60);
+		_other.send(_commands);
 	}
 
 	[Fact]
-	public void TheLeagueFixturesOfTheLobbyFillThePendingMatchesAndTheirPlayNowInvitesTheRival()
+	public void TwoClientsWhoBothPlayNowPlayAMatchToItsEndThenTheRewardsAndTheLobbyShow()
 	{
-		Player.rethrow = true;
-		if (newRoot.instance == null)
-			new GameObject("ui").AddComponent<newRoot>();
-		newRoot.unloadAllMovies();
-		chatGC.flush();
-		Stats.currentTeam = teamOf("ana");
-		Stats.userID = 1;
-		Peer ana = peer("ana");
-		BinaryReader fixtures = ana.next(919);
-		ana.client.close();
-		CNetwork.getMessage<CMSGLobbyLigueRivalList>().m_datos = fixtures.ReadString();
-		CNetwork.getMessage<CMSGLobbyLigueRivalList>().process(null);
-		LigueRival rival = Stats.currentTeam.ligueOpps.Find(r => r.opponent_id == 79);
-		Assert.Equal("Luis", rival.opponent_user_nick);
+		string u = account(), v = account(), game = "precargaIngame.mcContenedor.", me = "main.mcContenedor.";
+		int points = team(u).points;
+		using (HostProcess other = new HostProcess()) {
+			when(other, "botEntrar", "type " + me + "login.txtUser " + v, "type " + me + "login.txtPass " + v, "click " + me + "login.botEntrar");
+			when(other, "eula", "click main.mcContenedorPopup.eula.botAceptar");
+			when(other, "seleccionEQ", "click " + me + "miniCabecera.seleccionEQ.botEquipo0");
+			when(other, "botMultijugador", "click " + me + "miniCabecera.modalidadJuego.botMultijugador");
+			when(other, "mcModuloSala0", "click " + me + "lobby.mcModuloSala0.botEntrar");
+			when(other, "botJugarAhora", "click " + me + "inicio.mcPartidos.botJugarAhora");
+			lobby(u);
+			click(home + "mcPartidos.botJugarAhora");
+			until(() => MatchManager.instance != null && MatchManager.instance.stateMachine.current == MatchPlay.instance, 60);
+			Assert.Equal(team(v).id, BasketTeam.you.teamID);
+			until(() => other.shows("inGame"), 30);
 
-		// luis is in the room, advised as ana's league rival
-		chatUserInfo luis = new chatUserInfo { userID = 2, teamID = 79, userName = "LUIS", advised = true, torneoName = rival.tourney_name, torneoRound = 1 };
-		chatGC.addUser(luis, false);
-		newRoot.loadMovie("inicio", null, null);
-		newRoot.loadMovie("partidos", null, null);
-		Player.frame();
-		Player.frame();
-		newCharacter row = newRoot.root.getChildByName("partidos.mcPartidoPendiente" + Stats.currentTeam.ligueOpps.IndexOf(rival));
-		Assert.True(row.visible);
-		Assert.Equal("Lobos de Luis Lobos", row.getChildByName("txtNombre").text);
-		newCharacter play = row.getChildByName("botJugarAhora");
-		Assert.True(play.visible);
-		play.onRelease(play);
-		Assert.Equal(2u, CNetwork.getMessage<CMSGLobbyInvite>().m_invitado_id);
-		Assert.Equal(2, CNetwork.getMessage<CMSGLobbyInvite>().m_puntuable);
-		newRoot.unloadAllMovies();
-		chatGC.flush();
+			// each break ends when both go on
+			until(() => {
+				if (other.shows("finPartido", "mcEsperar"))
+					other.send("click " + game + "finPartido.botContinuar");
+				if (find(game + "finPartido.mcEsperar") != null && !find(game + "finPartido.mcEsperar").visible)
+					click(game + "finPartido.botContinuar");
+				return find(game + "mejorJugador") != null;
+			}, 180);
+		}
+		click(game + "mejorJugador.botContinuar");
+		until(() => find(game + "chestball") != null || find(game + "noChestball") != null);
+		string chest = game + (find(game + "chestball") != null ? "chestball." : "noChestball.");
+		Assert.Equal(Utils.currency(team(u).points - points, Coins.Duddies, true), text(chest + "txtDuddies"));
+		until(() => {
+			foreach (string screen in new[] { "chestball", "noChestball", "experienciaJugadores", "experienciaEquipo" })
+				if (find(game + screen + ".botContinuar") != null && find(game + screen + ".botContinuar").visible)
+					click(game + screen + ".botContinuar");
+			return find("main") != null;
+		}, 60);
+		shows(home + "mcChat", 30);
+		Assert.Equal(string.Format(newLocalization.getTextByID(10142), team(u).level), text("main.mcCabecera.cabecera.txtLevel"));
 	}
 }

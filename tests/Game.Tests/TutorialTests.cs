@@ -1,96 +1,22 @@
-using System;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using UnityEngine;
 using Xunit;
 
-// The tutorial as modalidadJuego starts it (precargaIngame in Mode.tutorial, no match server), driven
-// by keys and clicks a frame at a time. The teams come from reply strings; the teams have no cards.
+// The tutorial as the mode choice starts it (precargaIngame in Mode.tutorial, no match server), driven
+// by keys and clicks a frame at a time.
 public class TutorialTests : Scene
 {
-	static HttpListener m_http;
-	static string m_url;
-
-	static string team(uint _id, string _nick)
-	{
-		string players = "";
-		for (int i = 0; i < 8; i++)
-			players += (_id * 10 + i) + "," + (101 + i) + ",1,0," + (i + 4) + ",50,50,50,50,50,50,50,50,50,50,50,50,50,50,50,"
-				+ "0:0:0:0,0:0:0:0,0:0:0:0,0:0:0:0,0:0:0:0,0:0:0:0,0:0:0:0" + Stats.LFChar;
-		return "id=" + _id + ";nombre=" + _nick + ";nick=" + _nick + ";abreviatura=" + _nick.Substring(0, 3) + ";nivel=1;exp=0;bitoones=0;puntos=0;"
-			+ "camiseta=1;pantalon=1;colores=E03020,202020,FFFFFF,FFFFFF,E03020,202020;jugadores=" + players;
-	}
-
-	static void serve(IAsyncResult _r)
-	{
-		HttpListenerContext c = m_http.EndGetContext(_r);
-		m_http.BeginGetContext(serve, null);
-		string path = c.Request.Url.AbsolutePath, reply = null;
-		if (path.EndsWith("datos_equipo_alineacion.jsp"))
-			reply = c.Request.Url.Query.Contains("19449") || new System.IO.StreamReader(c.Request.InputStream).ReadToEnd().Contains("19449") ? team(19449, "Rookies") : team(78, "Tigres");
-		else if (path.EndsWith("consultar_carta_equipo.jsp"))
-			reply = "cartas=" + Stats.LFChar;
-		if (reply == null)
-			c.Response.StatusCode = 404;
-		else
-			c.Response.OutputStream.Write(Encoding.UTF8.GetBytes(reply));
-		c.Response.Close();
-	}
-
 	static MatchManagerTutorial start()
 	{
-		Player.rethrow = true;
-		if (m_http == null)
-		{
-			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			m_url = "127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/GAME";
-			free.Stop();
-			m_http = new HttpListener();
-			m_http.Prefixes.Add("http://" + m_url + "/");
-			m_http.Start();
-			m_http.BeginGetContext(serve, null);
-		}
-		if (Camera.main == null)
-			new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
-		if (newRoot.instance == null)
-			new GameObject("ui").AddComponent<newRoot>();
-		StreamingDaemon.load("BBDD");
-		newRoot.unloadAllMovies();
-		Stats.baseURL = Stats.mediaURL = m_url;
-		Stats.teamID = 78;
-		Stats.gameMode = Mode.tutorial;
-		newRoot.loadMovie("precargaIngame", null, null);
-		until(() => tutorialGC.instance != null, 20, true);
+		play(account(), "botTutorial");
+		until(() => find("tutorial") != null, 20);
 		Assert.Equal(newLocalization.getTextByID(40, 0), text("txtTitulo"));
 		return MatchManager.instance as MatchManagerTutorial;
 	}
 
-	static void until(Func<bool> _done, float _seconds, bool _sleep = false)
-	{
-		for (int i = 0; i < _seconds * 30; i++)
-		{
-			if (_done()) return;
-			Player.frame();
-			if (_sleep) System.Threading.Thread.Sleep(5);
-		}
-		Assert.True(_done());
-	}
+	static void key(KeyCode _key) { Input.pressKey(_key); frame(); frame(); }
 
-	static void frames(float _seconds) { for (int i = 0; i < _seconds * 30; i++) Player.frame(); }
-
-	static void key(KeyCode _key) { Input.pressKey(_key); Player.frame(); Player.frame(); }
-
-	static void click(string _path)
-	{
-		newCharacter chr = newRoot.root.getChildByName("precargaIngame.mcContenedor.inGame.mcCartasTalentos." + _path);
-		Assert.True(chr.visible && chr.enable);
-		click(chr);
-	}
-
-	static string text(string _name) { return tutorialGC.instance.getChildByName("mcContenedorInferior." + _name).text; }
-	static bool shown(string _name) { return tutorialGC.instance.getChildByName("mcContenedorInferior." + _name).visible; }
+	static new string text(string _name) { return find("tutorial.mcContenedorInferior." + _name).text; }
+	static bool shown(string _name) { return find("tutorial.mcContenedorInferior." + _name).visible; }
 	static BasketPlayer active { get { return BasketTeam.me.players[MatchManagerTutorial.ACTIVE_PLAYER]; } }
 
 	// Return goes on to the step, whose title and text show, and its drill waits to be done
@@ -119,7 +45,7 @@ public class TutorialTests : Scene
 	static void scoreWith(string _indicator)
 	{
 		bool scored = false;
-		click(_indicator);
+		click("precargaIngame.mcContenedor.inGame.mcCartasTalentos." + _indicator);
 		key(KeyCode.S);
 		until(() => !active.haveBall, 2);
 		until(() => (scored |= inBasket(BasketTeam.me.attackBasket)) && shown("mcContinuar") || active.haveBall, 5);
@@ -148,7 +74,7 @@ public class TutorialTests : Scene
 		drillDone();
 		next(6);
 		Input.pressKey(KeyCode.RightArrow);
-		Player.frame();
+		frame();
 		key(KeyCode.A);
 		drillDone();
 		next(7);
@@ -169,17 +95,16 @@ public class TutorialTests : Scene
 		next(12);
 		scoreWith("mcIndicador3");
 		next(13);
-		// the team has no card: it is lent the catalogue's first one; it may take a few tries
-		Assert.Equal(new System.Collections.Generic.List<int>(cardDescriptor.descriptors.Keys)[0], newRoot.root.getChildByName("precargaIngame.mcContenedor.inGame.mcCartasTalentos.mcIndicador0").userValue);
+		// it may take a few tries
 		for (int i = 0; i < 20 && !shown("mcContinuar"); i++)
 			scoreWith("mcIndicador0");
 		Assert.True(shown("mcContinuar"));
 
 		key(KeyCode.Return);
 		frames(0.5f);
-		Assert.Null(newRoot.root.getChildByName("precargaIngame"));
-		Assert.Null(tutorialGC.instance);
-		Assert.NotNull(newRoot.root.getChildByName("main"));
+		Assert.Null(find("precargaIngame"));
+		Assert.Null(find("tutorial"));
+		shows("main.mcContenedor.miniCabecera.modalidadJuego");
 	}
 
 	[Fact]
@@ -203,7 +128,7 @@ public class TutorialTests : Scene
 		key(KeyCode.RightArrow);
 		frames(0.5f);
 		Input.pressKey(KeyCode.UpArrow);
-		Player.frame();
+		frame();
 		key(KeyCode.A);
 		until(() => BasketCourt.ball.isOut, 3);
 		until(() => active.haveBall, 1);
@@ -218,7 +143,5 @@ public class TutorialTests : Scene
 		Assert.False(shown("mcContinuar"));
 		Assert.True(active.haveBall);
 		scoreWith("mcIndicador3");
-		newRoot.unloadAllMovies();
-		Player.frame();
 	}
 }
