@@ -33,6 +33,7 @@ public class LoginTests : Scene
 		Assert.Equal(u, text(form + "txtUser"));
 		click(form + "botEntrar");
 		shows(mini + "seleccionEQ");
+		Assert.False(find("main.mcLoading").visible);
 	}
 
 	[Fact]

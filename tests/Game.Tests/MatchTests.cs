@@ -21,21 +21,27 @@ public class MatchTests : Scene
 		// the first quarter ends: the sixth player for the first at the break
 		click(game + "finPartido.botRealizarCambios", 30);
 		drag(squad + "mcSuplentes.mcJugador5.mcImagenJugador", squad + "mcTitulares.mcJugador0.mcImagenJugador");
+		Assert.Equal(text(squad + "mcTitulares.txtPwp"), text(game + "medioTiempo.txtPwp"));
 		click(game + "medioTiempo.botContinuar");
 		until(() => MatchManager.instance.quarter == 2 && MatchManager.instance.stateMachine.current == MatchPlay.instance, 30);
 		Assert.Equal(sixth, BasketTeam.me.players[0].descriptor.id);
 		Assert.Equal("2", text(game + "inGame.txtCuarto"));
 
-		// the next breaks without changes, to the best player of the match
+		// the next breaks without changes, to the best player of the match; the last break screen has its title
+		string title = null;
 		until(() => {
 			newCharacter go = find(game + "finPartido.botContinuar");
-			if (go != null && go.visible && !find(game + "finPartido.mcEsperar").visible)
+			if (go != null && go.visible && !find(game + "finPartido.mcEsperar").visible) {
+				title = find(game + "finPartido.txtTitulo").text;
 				click(game + "finPartido.botContinuar");
+			}
 			return find(game + "mejorJugador") != null;
 		}, 120);
 		Assert.Equal(4, MatchManager.instance.quarter);
+		Assert.NotEmpty(title);
 		click(game + "mejorJugador.botContinuar");
 		Assert.Equal(team(u).name.ToUpper(), text("main.mcCabecera.cabecera.txtNombreEquipo"));
+		Assert.Equal("1", text("main.mcCabecera.cabecera.txtPartidosJugados"));
 		shows("main.mcContenedor.PVE");
 
 		// the exit window goes back to the choice of team and mode
