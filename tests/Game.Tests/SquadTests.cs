@@ -77,6 +77,13 @@ public class SquadTests : Scene
 		string u = menu(), eq = box + "equipar.", pop = "main.mcContenedorPopup.";
 		int bitoons = user(u).bitoones;
 		open(2);
+		// a card dropped on the sale box opens its sale
+		string card = eq + "mcPestanas.mcCartas.mcCartaIndicador0.mcCarta";
+		click(eq + "mcPestanas.botCartasManager");
+		drag(card, eq + "mcVender");
+		Assert.Equal(find(card).userValue, shows("main.mcConfirmacion.mcCarta").userValue);
+		click("main.mcConfirmacion.botCancelar");
+		click(eq + "mcPestanas.botEquipacion");
 		int cloth = ((teamDescriptor.itemDescriptor)shows(eq + "mcPestanas.mcItems.mcObjetoIndicador0.mcObjeto").userValue).id;
 		drag(eq + "mcPestanas.mcItems.mcObjetoIndicador0.mcObjeto", eq + "mcFondoJugador");
 
@@ -86,7 +93,7 @@ public class SquadTests : Scene
 		until(() => user(u).bitoones == bitoons - price);
 
 		click(eq + "mcPestanas.botCartasManager");
-		drag(eq + "mcPestanas.mcCartas.mcCartaIndicador0.mcCarta", eq + "mcFondoJugador");
+		drag(card, eq + "mcFondoJugador");
 		click(pop + "quitarTatoo.mcTatoo1.botQuitar");
 		until(() => team(u).players[0].slots[0].id == 0 && !team(u).cards.Exists(c => c.id == 10003));
 
@@ -94,8 +101,9 @@ public class SquadTests : Scene
 		click(pop + "asignarTalento.mcTalento0.botAsignar");
 		until(() => text(pop + "asignarTalento.txtPuntosTalento") == "2" && team(u).talents == 2);
 
+		// what is worn is saved on leaving: the wardrobe holds what the server's does
 		open(3);
-		until(() => team(u).players[0].slots.Any(s => s.id == cloth));
+		until(() => { lock (server::Data.all) return team(u).players[0].slots.Any(s => s.id == cloth) && team(u).clothes.Sum(c => c.count) == Stats.currentTeam.clothes.Sum(c => c.count); });
 	}
 
 	[Fact]
