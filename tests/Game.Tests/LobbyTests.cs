@@ -27,7 +27,7 @@ public class LobbyTests : Scene
 	}
 
 	[Fact]
-	public void TheHomeShowsTheMatchesAndFixturesAndTheChatCarriesLinesBothWays()
+	public void TheHomeShowsTheMatchesAndFixturesTheChatCarriesLinesBothWaysAndARoomEnteredAgainStartsAfresh()
 	{
 		string u = account(), v = account();
 		lobby(u);
@@ -47,15 +47,33 @@ public class LobbyTests : Scene
 		server::Team rival = server::Data.teams.First(t => t.owner != null && t != team(u));
 		string row = popup("partidos") + "mcPartidoPendiente0.txtNombre";
 		until(() => text(row).StartsWith(rival.name));
+
+		// play now, then out of the room through the exit window and in again: each user once, a fresh chat, no search
+		click(home + "mcPartidos.botJugarAhora");
+		chatUserInfo was = chatGC.me;
+		click("main.mcCabecera.cabecera.botSalir");
+		click("main.mcVentanaSalir.botVolver");
+		click("main.mcContenedor.miniCabecera.seleccionEQ.botEquipo0");
+		click("main.mcContenedor.miniCabecera.modalidadJuego.botMultijugador");
+		click("main.mcContenedor.lobby.mcModuloSala0.botEntrar");
+		until(() => chatGC.me != null && chatGC.me != was);
+		Assert.Equal(chatGC.users.Select(c => c.userID).Distinct(), chatGC.users.Select(c => c.userID));
+		Assert.DoesNotContain("hola", chat());
+		Assert.False(find(home + "mcPartidos.mcBuscandoOponente").visible);
 		other.client.close();
 	}
 
 	[Fact]
-	public void AChallengeRejectedTellsTheChallengerAndOneAcceptedStartsTheMatchOfBoth()
+	public void AChallengeRejectedTellsBothUsersAndOneAcceptedStartsTheMatchOfBoth()
 	{
 		string u = account(), v = account();
 		lobby(u);
 		Peer other = peer(v);
+		other.client.send(912, user(u).id, (ushort)3, (ushort)1);
+		click(home + "mcDesafio.mcCancelar");
+		other.next(908);
+		until(() => !find(home + "mcDesafio").visible);
+
 		other.client.send(912, user(u).id, (ushort)3, (ushort)1);
 		click(home + "mcDesafio.mcAceptar");
 		click(popup("reto") + "botCancelar");
