@@ -29,10 +29,10 @@ public class TutorialTests : Scene
 
 	static void drillDone(float _seconds = 5) { until(() => shown("mcContinuar"), _seconds); }
 
-	// the user walks the player to the loose ball, an arrow at a time, until the drill is done
-	static void walkToBall()
+	// the user walks the player to the loose ball, an arrow at a time, until the drill is done (or _mark shows)
+	static void walkToBall(string _mark = "mcContinuar")
 	{
-		until(() => { Vector3 d = BasketCourt.ball.position - active.position; if (PlayerPickBallDo.loose && active.atTarget) key(Mathf.Abs(d.x) > Mathf.Abs(d.z) ? (d.x > 0 ? KeyCode.RightArrow : KeyCode.LeftArrow) : (d.z > 0 ? KeyCode.UpArrow : KeyCode.DownArrow)); return shown("mcContinuar"); }, 8);
+		until(() => { Vector3 d = BasketCourt.ball.position - active.position; if (PlayerPickBallDo.loose && active.atTarget) key(Mathf.Abs(d.x) > Mathf.Abs(d.z) ? (d.x > 0 ? KeyCode.RightArrow : KeyCode.LeftArrow) : (d.z > 0 ? KeyCode.UpArrow : KeyCode.DownArrow)); return shown(_mark); }, 12);
 	}
 
 	// the ball went through the rim of _basket this frame (BasketBall.checkBasket)
@@ -108,7 +108,7 @@ public class TutorialTests : Scene
 	}
 
 	[Fact]
-	public void ReturnWaitsForTheDrillAShotWithoutTheTalentIsTriedAgainAndAnOutBallComesBack()
+	public void ReturnWaitsForTheDrillAMissedBlockAndAShotWithoutTheTalentAreTriedAgainTheReboundWaitsForTheUserAndAnOutBallComesBack()
 	{
 		MatchManagerTutorial match = start();
 		key(KeyCode.Return);
@@ -135,6 +135,22 @@ public class TutorialTests : Scene
 		Assert.True(Mathf.Abs(active.position.z) < BasketCourt.m_halfWidth);
 		Assert.Same(PlayerControlAttackCBTutorial.instance, active.stateMachine.current);
 		drillDone(1);
+
+		// step 9: S after the rival's shot, the user takes the loose ball: a missed block, tried again; S in time blocks
+		next(9);
+		frames(3);
+		key(KeyCode.S);
+		walkToBall("mcRepetir");
+		Assert.True(BasketTeam.you.players[0].haveBall);
+		frames(1.5f);
+		key(KeyCode.S);
+		drillDone();
+
+		// step 10: the rebound waits for the user to walk to the ball
+		next(10);
+		frames(5);
+		Assert.False(shown("mcContinuar"));
+		walkToBall();
 
 		match.m_usCurrentStep = 10;
 		next(12);
