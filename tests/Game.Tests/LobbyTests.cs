@@ -8,7 +8,7 @@ using Xunit;
 // in the game's framing (Peer), or, for a match between two, a second client (the host, HostProcess).
 public class LobbyTests : Scene
 {
-	const string home = "main.mcContenedor.inicio.";
+	const string home = "main.mcContenedor.inicio.", game = "precargaIngame.mcContenedor.";
 
 	// another user of the lobby, signed in as _user
 	static Peer peer(string _user)
@@ -94,23 +94,42 @@ public class LobbyTests : Scene
 		_other.send(_commands);
 	}
 
+	// the other client (the host) as _v and this one as _u play now: their match is under way on both
+	static void playNow(HostProcess _other, string _u, string _v)
+	{
+		string me = "main.mcContenedor.";
+		when(_other, "botEntrar", "type " + me + "login.txtUser " + _v, "type " + me + "login.txtPass " + _v, "click " + me + "login.botEntrar");
+		when(_other, "eula", "click main.mcContenedorPopup.eula.botAceptar");
+		when(_other, "seleccionEQ", "click " + me + "miniCabecera.seleccionEQ.botEquipo0");
+		when(_other, "botMultijugador", "click " + me + "miniCabecera.modalidadJuego.botMultijugador");
+		when(_other, "mcModuloSala0", "click " + me + "lobby.mcModuloSala0.botEntrar");
+		when(_other, "botJugarAhora", "click " + me + "inicio.mcPartidos.botJugarAhora");
+		lobby(_u);
+		click(home + "mcPartidos.botJugarAhora");
+		until(() => MatchManager.instance != null && MatchManager.instance.stateMachine.current == MatchPlay.instance, 60);
+		Assert.Equal(team(_v).id, BasketTeam.you.teamID);
+		until(() => _other.shows("inGame"), 30);
+	}
+
+	// on through the screens after the match to the lobby's home
+	static void backToLobby()
+	{
+		until(() => {
+			foreach (string screen in new[] { "finPartido", "mejorJugador", "chestball", "noChestball", "experienciaJugadores", "experienciaEquipo" })
+				if (find(game + screen + ".botContinuar") != null && find(game + screen + ".botContinuar").visible)
+					click(game + screen + ".botContinuar");
+			return find("main") != null;
+		}, 60);
+		shows(home + "mcChat", 30);
+	}
+
 	[Fact]
 	public void TwoClientsWhoBothPlayNowPlayAMatchToItsEndThenTheRewardsAndTheLobbyShow()
 	{
-		string u = account(), v = account(), game = "precargaIngame.mcContenedor.", me = "main.mcContenedor.";
+		string u = account(), v = account();
 		int points = team(u).points;
 		using (HostProcess other = new HostProcess()) {
-			when(other, "botEntrar", "type " + me + "login.txtUser " + v, "type " + me + "login.txtPass " + v, "click " + me + "login.botEntrar");
-			when(other, "eula", "click main.mcContenedorPopup.eula.botAceptar");
-			when(other, "seleccionEQ", "click " + me + "miniCabecera.seleccionEQ.botEquipo0");
-			when(other, "botMultijugador", "click " + me + "miniCabecera.modalidadJuego.botMultijugador");
-			when(other, "mcModuloSala0", "click " + me + "lobby.mcModuloSala0.botEntrar");
-			when(other, "botJugarAhora", "click " + me + "inicio.mcPartidos.botJugarAhora");
-			lobby(u);
-			click(home + "mcPartidos.botJugarAhora");
-			until(() => MatchManager.instance != null && MatchManager.instance.stateMachine.current == MatchPlay.instance, 60);
-			Assert.Equal(team(v).id, BasketTeam.you.teamID);
-			until(() => other.shows("inGame"), 30);
+			playNow(other, u, v);
 
 			// each break ends when both go on
 			until(() => {
@@ -125,13 +144,18 @@ public class LobbyTests : Scene
 		until(() => find(game + "chestball") != null || find(game + "noChestball") != null);
 		string chest = game + (find(game + "chestball") != null ? "chestball." : "noChestball.");
 		Assert.Equal(Utils.currency(team(u).points - points, Coins.Duddies, true), text(chest + "txtDuddies"));
-		until(() => {
-			foreach (string screen in new[] { "chestball", "noChestball", "experienciaJugadores", "experienciaEquipo" })
-				if (find(game + screen + ".botContinuar") != null && find(game + screen + ".botContinuar").visible)
-					click(game + screen + ".botContinuar");
-			return find("main") != null;
-		}, 60);
-		shows(home + "mcChat", 30);
+		backToLobby();
 		Assert.Equal(string.Format(newLocalization.getTextByID(10142), team(u).level), text("main.mcCabecera.cabecera.txtLevel"));
+	}
+
+	[Fact]
+	public void ARivalWhoLeavesTheOnlineMatchEndsItWithTheReasonThenTheRewardsAndTheLobbyShow()
+	{
+		string u = account(), v = account();
+		using (HostProcess other = new HostProcess())
+			playNow(other, u, v);
+		Assert.Equal(newLocalization.getTextByID(10096), text("precargaIngame.mcPopUp.txtTexto"));
+		click("precargaIngame.mcPopUp.botAceptar");
+		backToLobby();
 	}
 }

@@ -39,6 +39,16 @@ public class MatchTests : Scene
 		}, 120);
 		Assert.Equal(4, MatchManager.instance.quarter);
 		Assert.NotEmpty(title);
+
+		// a rebound and a pick-up that the match server answers after the end do not restart play
+		MatchManager match = MatchManager.instance;
+		State<MatchManager> end = match.stateMachine.current;
+		byte rival = (byte)System.Array.FindIndex(match.players, p => p.team != match.attackingTeam);
+		new CMSGARBRebound { m_rebounder = rival }.process(CNetwork.instance);
+		frames(2);
+		new CMSGARBPickBall { m_id = rival }.process(CNetwork.instance);
+		frames(1);
+		Assert.Same(end, match.stateMachine.current);
 		click(game + "mejorJugador.botContinuar");
 		Assert.Equal(team(u).name.ToUpper(), text("main.mcCabecera.cabecera.txtNombreEquipo"));
 		Assert.Equal("1", text("main.mcCabecera.cabecera.txtPartidosJugados"));
