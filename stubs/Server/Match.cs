@@ -514,7 +514,13 @@ partial class Match
 		changedAt = totals[0].time = totals[1].time = now;
 	}
 
-	// what the match leaves to its teams: played, won by the one with more points, and its lines
+	// the winner: the one with more points, or the one who stays when the other client has left
+	bool won(int _team)
+	{
+		return left >= 0 ? _team != left : totals[_team].points > totals[1 - _team].points;
+	}
+
+	// what the match leaves to its teams: played, won (won()), and its lines
 	void record()
 	{
 		onCourt();
@@ -525,7 +531,7 @@ partial class Match
 				if (data == null)
 					continue;
 				data.played++;
-				if (left >= 0 ? t != left : totals[t].points > totals[1 - t].points)
+				if (won(t))
 					data.won++;
 				data.results.Add(totals[t]);
 				foreach (Player p in data.players.Where(p => lines.ContainsKey(p.id)))
@@ -570,7 +576,7 @@ partial class Match
 				for (int t = 0; t < 2; t++)
 					// when a client has left (MatchOnline.cs), the one who stays wins and is told why the game ended
 					if (t != left)
-						clients[t].send(EndGame, (byte)(left < 0 ? 0 : 1), Rewards.chest(teams[t], left >= 0 || totals[t].points > totals[1 - t].points));
+						clients[t].send(EndGame, (byte)(left < 0 ? 0 : 1), Rewards.chest(teams[t], won(t)));
 		}
 	}
 }
