@@ -346,6 +346,7 @@ public class confirmarCompraVentaGC : newSprite
                     _mcPack.visible = false;
                     _mcObjeto3d.visible = false;
                     _mcTatoo.visible = false;
+                    _mcCarta.visible = true;
                     _mcCarta.userValue = _id;
 
                     // If the card is unknown, m_price and m_sellPrice keep their values from the

@@ -302,9 +302,8 @@ public class trofeosGC : newSprite
 				chr_aux.visible = true;
 				chr_aux.getChildByName("txtNombreTrofeo").text = (_this.userValue as defTrofeo).nombre;
 
-				// This lookup is done from the window root, not from the big-trophy panel, so on
-				// the own tab it can find the "mcCantidad" hidden in trofeos().
-				chr_aux = getChildByName("mcCantidad");
+				// The big trophy's own count box, hidden in trofeos(); the other tab's has none.
+				chr_aux = chr_aux.getChildByName("mcCantidad");
 				if (chr_aux != null)
 				{
 					chr_aux.visible = true;

@@ -63,12 +63,12 @@ public class SquadTests : Scene
 		for (int i = 0; i < 3; i++)
 			Assert.Equal(figures[i], text(box + "estadisticas.mcTotales.txtV" + i));
 
+		// a trophy won twice: its count under it and in the big trophy's box
+		lock (server::Data.all)
+			team(u).palmares.Add(XElement.Parse("<torneo id='3' cuantos='2' nombre='' trofeo='0'/>"));
 		open(1, 2);
-		XElement won = XElement.Parse(server::Web.consultar_palmares(form(u, "equipo_id", team(u).id.ToString()))).Element("torneo");
-		if (won == null)
-			shows(box + "trofeos.mcNoTrofeo");
-		else
-			Assert.Equal(((int)won.Attribute("cuantos")).ToString("00"), text(box + "trofeos.mcTrofeos.contenedor.mcTrofeo0.txtCantidad"));
+		Assert.Equal("02", text(box + "trofeos.mcTrofeos.contenedor.mcTrofeo0.txtCantidad"));
+		Assert.Equal("02", text(box + "trofeos.mcTrofeos.mcGranTrofeo.mcCantidad.txtCantidad"));
 	}
 
 	[Fact]
@@ -77,7 +77,9 @@ public class SquadTests : Scene
 		string u = menu(), eq = box + "equipar.", pop = "main.mcContenedorPopup.";
 		int bitoons = user(u).bitoones;
 		open(2);
-		// a card dropped on the sale box opens its sale
+		// a card dropped on the sale box opens its sale, with its card after a cloth's sale
+		drag(eq + "mcPestanas.mcItems.mcObjetoIndicador0.mcObjeto", eq + "mcVender");
+		click("main.mcConfirmacion.botCancelar");
 		string card = eq + "mcPestanas.mcCartas.mcCartaIndicador0.mcCarta";
 		click(eq + "mcPestanas.botCartasManager");
 		drag(card, eq + "mcVender");
