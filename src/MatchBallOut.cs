@@ -17,6 +17,8 @@ public class MatchBallOut : State<MatchManager>
 	public override void Enter(MatchManager _match)
 	{
 		_match.posesionTime = 15000;
+		if (inGameGC.instance != null)
+			inGameGC.instance.updateTimers();
 		BasketBall ball = BasketCourt.ball;
 		if (ball.owner != null) ball.doHit(ball.position, Vector3.zero);
 		ball.stateMachine.changeState(BallFoul.instance);

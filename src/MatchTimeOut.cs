@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Play is stopped (time-out, end of a quarter or of the game): the ball is dropped dead and the teams
-/// go to their benches.
+/// Play is stopped (time-out, end of a quarter or of the game): the ball is dropped dead, no answer to
+/// a play is awaited any more and the teams go to their benches.
 /// </summary>
 public class MatchTimeOut : State<MatchManager>
 {
@@ -17,6 +17,7 @@ public class MatchTimeOut : State<MatchManager>
 		BasketBall ball = BasketCourt.ball;
 		if (ball.owner != null) ball.doHit(ball.position, Vector3.zero);
 		ball.stateMachine.changeState(BallFoul.instance);
+		MatchManager.waitResp = false;
 		foreach (BasketTeam team in new BasketTeam[] { BasketTeam.me, BasketTeam.you })
 		{
 			if (!team.net) team.stateMachine.changeState(TeamTimeOut.instance);

@@ -29,11 +29,11 @@ public class PlayerRebound : State<BasketPlayer>
 	{
 		_player.lookAt(BasketCourt.ball.position);
 		if (Utils.Distance2D(BasketCourt.ball.position, _player.position) < 1.5f)
-			_player.stateMachine.changeState(PlayerReboundDo.instance, 2);
+			_player.stateMachine.endState(PlayerReboundDo.instance);
 	}
 
 	public override void OnTimeout(BasketPlayer _player)
 	{
-		_player.stateMachine.changeState(PlayerReboundDo.instance, 2);
+		_player.stateMachine.endState(PlayerReboundDo.instance);
 	}
 }

@@ -76,8 +76,8 @@ partial class Match
 	Client client;
 	int quarterLength;
 	int quarter = 1, clock, possession = possessionLength, attacking, timeOutTeam = -1;
-	// live: the clocks run; over: the game has ended
-	bool live, jumped, over, waitingBreak;
+	// live: the clocks run; over: the game has ended; betweenQuarters: from a quarter's buzzer to the next one's inbound
+	bool live, jumped, over, waitingBreak, betweenQuarters;
 	// a shot: 1 the ball held in the shooter's jump (nobody picks it up), 2 in the air (the clocks wait for it)
 	int shooting;
 	DateTime last;
@@ -108,6 +108,9 @@ partial class Match
 			return;
 		// between two clients (MatchOnline.cs): its own messages; the second client is team 1, replies go to both
 		if (clients != null && online(ref c, id, ref cpu, p))
+			return;
+		// between quarters no play is answered, until the next quarter's inbound
+		if (betweenQuarters && id / 100 == 12 && (waitingBreak || id != WaitToRestart))
 			return;
 		int team = cpu ? 1 : 0;
 		switch (id)
@@ -277,6 +280,7 @@ partial class Match
 				send(id, p);
 				break;
 			case WaitToRestart:
+				betweenQuarters = false;
 				p[5] = (byte)(p[4] / 5);
 				attacking = p[5];
 				send(id, p);
@@ -560,7 +564,7 @@ partial class Match
 		client.send(Statistics, f.ToArray());
 		if (quarter < 4 && left < 0)
 		{
-			waitingBreak = true;
+			waitingBreak = betweenQuarters = true;
 			// the quarters after the tip-off start with the ball of each team in turn
 			attacking = quarter % 2;
 			client.send(EndQuarter, (byte)0, (byte)attacking);

@@ -1,3 +1,5 @@
+extern alias server;
+
 using System.Linq;
 using Xunit;
 
@@ -11,6 +13,7 @@ public class MatchTests : Scene
 	public void APveMatchAgainstTheChosenCpuTeamPlaysToItsEndWithAChangeAtTheBreakThenTheMenusAndTheExitWindowComeBack()
 	{
 		string u = account(), squad = game + "medioTiempo.mcContenedor.plantilla.";
+		everyShotIn();
 		int sixth = team(u).players[5].id;
 		play(u, "botUnJugador");
 		click("main.mcContenedor.PVE.mcOpcionesUnJugador.botEquipo2");
@@ -18,7 +21,12 @@ public class MatchTests : Scene
 		Assert.Equal(19453u, BasketTeam.you.teamID);
 		Assert.Equal(team(u).id, BasketTeam.me.teamID);
 
-		// the first quarter ends: the sixth player for the first at the break
+		// every shot goes in and the user shoots whenever he has the ball; the first quarter ends: the sixth player for the first at the break
+		until(() => {
+			shoot();
+			return find(game + "finPartido.botRealizarCambios") != null;
+		}, 30);
+		string[] last = score("finPartido");
 		click(game + "finPartido.botRealizarCambios", 30);
 		drag(squad + "mcSuplentes.mcJugador5.mcImagenJugador", squad + "mcTitulares.mcJugador0.mcImagenJugador");
 		Assert.Equal(text(squad + "mcTitulares.txtPwp"), text(game + "medioTiempo.txtPwp"));
@@ -26,19 +34,29 @@ public class MatchTests : Scene
 		until(() => MatchManager.instance.quarter == 2 && MatchManager.instance.stateMachine.current == MatchPlay.instance, 30);
 		Assert.Equal(sixth, BasketTeam.me.players[0].descriptor.id);
 		Assert.Equal("2", text(game + "inGame.txtCuarto"));
+		// play goes on from the score of the break
+		Assert.Equal(last, score("inGame"));
 
-		// the next breaks without changes, to the best player of the match; the last break screen has its title
+		// the next breaks without changes, to the best player of the match; the last break screen has its title and
+		// the score that the match server recorded
 		string title = null;
 		until(() => {
+			shoot();
 			newCharacter go = find(game + "finPartido.botContinuar");
 			if (go != null && go.visible && !find(game + "finPartido.mcEsperar").visible) {
 				title = find(game + "finPartido.txtTitulo").text;
+				last = score("finPartido");
 				click(game + "finPartido.botContinuar");
+			}
+			else if (last != null && MatchManager.instance.stateMachine.current == MatchPlay.instance) {
+				Assert.Equal(last, score("inGame"));
+				last = null;
 			}
 			return find(game + "mejorJugador") != null;
 		}, 120);
 		Assert.Equal(4, MatchManager.instance.quarter);
 		Assert.NotEmpty(title);
+		Assert.Equal(recorded(u, 19453), last);
 
 		// a rebound and a pick-up that the match server answers after the end do not restart play
 		MatchManager match = MatchManager.instance;

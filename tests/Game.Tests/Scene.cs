@@ -3,6 +3,7 @@ extern alias server;
 using System;
 using System.Collections;
 using System.Diagnostics;
+using System.Linq;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -194,6 +195,40 @@ public class Scene
 	internal static server::Team team(string _user)
 	{
 		return user(_user).teams[0];
+	}
+
+	// the match server's arbiter lets every shot in
+	class Sure : System.Random
+	{
+		public override double NextDouble() { return 0; }
+	}
+
+	protected static void everyShotIn()
+	{
+		typeof(server::Match).GetField("random", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Sure());
+	}
+
+	/// <summary>
+	/// The user's player, when he has the ball, shoots (S, pressed anew every third frame).
+	/// </summary>
+	protected static void shoot()
+	{
+		if (s_frames % 3 == 0 && BasketCourt.ball.owner != null && BasketCourt.ball.owner == BasketTeam.me.onControl)
+			Input.pressKey(KeyCode.S);
+	}
+
+	// the score that _screen of the match (inGame, finPartido) shows: home, away
+	protected static string[] score(string _screen)
+	{
+		string at = "precargaIngame.mcContenedor." + _screen + ".txtMarcador";
+		return new[] { find(at + "Home").text, find(at + "Away").text };
+	}
+
+	// the score that the match server recorded for the last match of the team of user _home against team _away
+	protected static string[] recorded(string _home, uint _away)
+	{
+		lock (server::Data.all)
+			return new[] { team(_home).results.Last().points.ToString("00"), server::Data.teamById(_away.ToString()).results.Last().points.ToString("00") };
 	}
 
 	/// <summary>
