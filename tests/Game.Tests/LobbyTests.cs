@@ -136,18 +136,9 @@ public class LobbyTests : Scene
 			// each break ends when both go on, and play goes on from its score; every shot goes in and this user
 			// shoots whenever he has the ball: the final screen has the score that the match server recorded
 			until(() => {
-				shoot();
 				if (other.shows("finPartido", "mcEsperar"))
 					other.send("click " + game + "finPartido.botContinuar");
-				if (find(game + "finPartido.mcEsperar") != null && !find(game + "finPartido.mcEsperar").visible) {
-					last = score("finPartido");
-					click(game + "finPartido.botContinuar");
-				}
-				else if (last != null && MatchManager.instance.stateMachine.current == MatchPlay.instance) {
-					Assert.Equal(last, score("inGame"));
-					last = null;
-				}
-				return find(game + "mejorJugador") != null;
+				return playOn(ref last);
 			}, 180);
 		}
 		Assert.Equal(recorded(u, team(v).id), last);

@@ -1,5 +1,3 @@
-extern alias server;
-
 using System.Linq;
 using Xunit;
 
@@ -34,25 +32,14 @@ public class MatchTests : Scene
 		until(() => MatchManager.instance.quarter == 2 && MatchManager.instance.stateMachine.current == MatchPlay.instance, 30);
 		Assert.Equal(sixth, BasketTeam.me.players[0].descriptor.id);
 		Assert.Equal("2", text(game + "inGame.txtCuarto"));
-		// play goes on from the score of the break
-		Assert.Equal(last, score("inGame"));
 
-		// the next breaks without changes, to the best player of the match; the last break screen has its title and
-		// the score that the match server recorded
+		// play goes on from the score of each break; the next breaks without changes, to the best player of the match;
+		// the last break screen has its title and the score that the match server recorded
 		string title = null;
 		until(() => {
-			shoot();
-			newCharacter go = find(game + "finPartido.botContinuar");
-			if (go != null && go.visible && !find(game + "finPartido.mcEsperar").visible) {
+			if (find(game + "finPartido") != null)
 				title = find(game + "finPartido.txtTitulo").text;
-				last = score("finPartido");
-				click(game + "finPartido.botContinuar");
-			}
-			else if (last != null && MatchManager.instance.stateMachine.current == MatchPlay.instance) {
-				Assert.Equal(last, score("inGame"));
-				last = null;
-			}
-			return find(game + "mejorJugador") != null;
+			return playOn(ref last);
 		}, 120);
 		Assert.Equal(4, MatchManager.instance.quarter);
 		Assert.NotEmpty(title);

@@ -217,6 +217,27 @@ public class Scene
 			Input.pressKey(KeyCode.S);
 	}
 
+	/// <summary>
+	/// A frame of a match played on to its end: the user shoots whenever he has the ball; a break screen that lets him
+	/// go on is passed and its score kept (_last), and once play goes on the match shows that score. True once the
+	/// best player of the match shows.
+	/// </summary>
+	protected static bool playOn(ref string[] _last)
+	{
+		string game = "precargaIngame.mcContenedor.";
+		shoot();
+		newCharacter wait = find(game + "finPartido.mcEsperar");
+		if (wait != null && !wait.visible && find(game + "finPartido.botContinuar").visible) {
+			_last = score("finPartido");
+			click(game + "finPartido.botContinuar");
+		}
+		else if (_last != null && MatchManager.instance.stateMachine.current == MatchPlay.instance) {
+			Assert.Equal(_last, score("inGame"));
+			_last = null;
+		}
+		return find(game + "mejorJugador") != null;
+	}
+
 	// the score that _screen of the match (inGame, finPartido) shows: home, away
 	protected static string[] score(string _screen)
 	{
