@@ -8,7 +8,7 @@ using Xunit;
 // in the game's framing (Peer), or, for a match between two, a second client (the host, HostProcess).
 public class LobbyTests : Scene
 {
-	const string home = "main.mcContenedor.inicio.", game = "precargaIngame.mcContenedor.";
+	const string home = "main.mcContenedor.inicio.";
 
 	// another user of the lobby, signed in as _user
 	static Peer peer(string _user)

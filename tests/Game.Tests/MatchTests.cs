@@ -5,8 +5,6 @@ using Xunit;
 // server (quarters of 3 s) as the arbiter; then the menus of the session again.
 public class MatchTests : Scene
 {
-	const string game = "precargaIngame.mcContenedor.";
-
 	[Fact]
 	public void APveMatchAgainstTheChosenCpuTeamPlaysToItsEndWithAChangeAtTheBreakThenTheMenusAndTheExitWindowComeBack()
 	{

@@ -20,6 +20,9 @@ using Xunit;
 /// </summary>
 public class Scene
 {
+	// where the match's screens are
+	protected const string game = "precargaIngame.mcContenedor.";
+
 	static Stopwatch s_clock = Stopwatch.StartNew();
 	static long s_frames;
 
@@ -224,7 +227,6 @@ public class Scene
 	/// </summary>
 	protected static bool playOn(ref string[] _last)
 	{
-		string game = "precargaIngame.mcContenedor.";
 		shoot();
 		newCharacter wait = find(game + "finPartido.mcEsperar");
 		if (wait != null && !wait.visible && find(game + "finPartido.botContinuar").visible) {
@@ -241,7 +243,7 @@ public class Scene
 	// the score that _screen of the match (inGame, finPartido) shows: home, away
 	protected static string[] score(string _screen)
 	{
-		string at = "precargaIngame.mcContenedor." + _screen + ".txtMarcador";
+		string at = game + _screen + ".txtMarcador";
 		return new[] { find(at + "Home").text, find(at + "Away").text };
 	}
 

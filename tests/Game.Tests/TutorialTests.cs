@@ -45,7 +45,7 @@ public class TutorialTests : Scene
 	static void scoreWith(string _indicator)
 	{
 		bool scored = false;
-		click("precargaIngame.mcContenedor.inGame.mcCartasTalentos." + _indicator);
+		click(game + "inGame.mcCartasTalentos." + _indicator);
 		key(KeyCode.S);
 		until(() => !active.haveBall, 2);
 		until(() => (scored |= inBasket(BasketTeam.me.attackBasket)) && shown("mcContinuar") || active.haveBall, 5);
