@@ -234,8 +234,9 @@ public class CPUPlayerControlAttack : State<BasketPlayer>
                 _player.Play("TroteCB");
                 _player.target = _player.team.attackBasket.position2D;
                 m_bPonderateFreeWay = false;
-                return;
             }
+            else
+                m_bPonderateFreeWay = true;
         }
 
         // Being within 0.25 units of the basket on both x and z counts as the end of the drive, so
@@ -248,7 +249,6 @@ public class CPUPlayerControlAttack : State<BasketPlayer>
                 m_bPenetrationFinish = true;
             }
         }
-        m_bPonderateFreeWay = true;
     }
 
     private bool CheckFreeWayToBasketAux(BasketPlayer _player)
@@ -256,12 +256,12 @@ public class CPUPlayerControlAttack : State<BasketPlayer>
         Vector3 end = new Vector3(_player.team.attackBasket.position2D.x, 1, _player.team.attackBasket.position2D.z); ;
         Vector3 origin = _player.transform.position; origin.y = 1;
         float dist = (float)(end - origin).magnitude;
-        // Only the first hit is checked, and an opposing player closer than 1 unit away does not
-        // block the lane.
-        RaycastHit[] raycastHits = Physics.CapsuleCastAll(origin, end, 1f, origin - end, dist / 0.75f);
-        if (raycastHits.Length > 0)
+        // Any opposing player among the hits blocks the lane, unless the carrier is within 1 unit
+        // of the basket.
+        RaycastHit[] raycastHits = Physics.CapsuleCastAll(origin, end, 1f, end - origin, dist / 0.75f);
+        foreach (RaycastHit raycastHit in raycastHits)
         {
-            BasketPlayer bPlayer = raycastHits[0].collider.gameObject.GetComponent("BasketPlayer") as BasketPlayer;
+            BasketPlayer bPlayer = raycastHit.collider.gameObject.GetComponent("BasketPlayer") as BasketPlayer;
             if (bPlayer != null && bPlayer != _player && bPlayer.team != _player.team && dist > 1)
             {
                 
@@ -300,11 +300,11 @@ public class CPUPlayerControlAttack : State<BasketPlayer>
     private bool findASpotToShot(BasketPlayer _player) 
     {
         count = 0;
+        // The array is shuffled once, so each region is tried once in a random order. count only
+        // measures how many passes ran.
+        Utils.Shuffle(array);
         for (int i = 0; i < array.Length; ++i)
         {
-            // The array is reshuffled on every pass through the loop, so a region may be tried
-            // twice or never. count only measures how many passes ran.
-            Utils.Shuffle(array);
             int reg = array[i];
             count++;
 
@@ -490,9 +490,9 @@ public class CPUPlayerControlAttack : State<BasketPlayer>
             //CHECK IF I'M NOT STANDING OR USE SHOT3P CHECK TO ACT				
             Vector3 canasta = new Vector3(player.team.attackBasket.position.x - player.position.x, 0, player.team.attackBasket.position.z - player.position.z).normalized;
 
-            // This is the absolute dot product between facing and the basket direction, so under
-            // 0.5 means facing more than 60 degrees away from the basket.
-            float pruneba = Mathf.Abs(player.transform.forward.x * canasta.x + player.transform.forward.z * canasta.z);
+            // This is the dot product between facing and the basket direction, so under 0.5 means
+            // facing more than 60 degrees away from the basket, or with the back to it.
+            float pruneba = player.transform.forward.x * canasta.x + player.transform.forward.z * canasta.z;
 
             if (pruneba < .5f && player.atTarget == false)
                 player.stateMachine.changeState(PlayerPreShot.instance);
