@@ -24,8 +24,8 @@ internal class CPUSubstitutions
             int benchIdx0 = -1;
             int benchIdx1 = -1;
 
-            // At least 9 players are needed, but case 3 and case 4 use slot 9, and the fallback
-            // can use index 10.
+            // At least 9 players are needed; with 9 or 10, a bench choice past the last slot falls
+            // to the last one.
             if (BasketTeam.you.descriptor.players.Length < 9)
                 return;
 
@@ -56,6 +56,8 @@ internal class CPUSubstitutions
                         benchIdx1 = 8;
                         break;
                 }
+                benchIdx0 = Mathf.Min(benchIdx0, BasketTeam.you.descriptor.players.Length - 1);
+                benchIdx1 = Mathf.Min(benchIdx1, BasketTeam.you.descriptor.players.Length - 1);
 
 
                 MyDebug.Log("Player: " + BasketTeam.you.descriptor.players[i] + " fatigue: " + BasketTeam.you.descriptor.players[i].fatige);
@@ -74,7 +76,7 @@ internal class CPUSubstitutions
                     }
                     else
                     {
-                        SwapPlayers(i, Mathf.Max(benchIdx0, benchIdx1) + 1);
+                        SwapPlayers(i, Mathf.Min(Mathf.Max(benchIdx0, benchIdx1) + 1, BasketTeam.you.descriptor.players.Length - 1));
                     }
                 }
 
