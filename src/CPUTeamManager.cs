@@ -113,10 +113,10 @@ internal class CPUTeamManager
         {
             //0, 0 update 2 and 3
             case 0:
-                // A miss counts as an attempt in both updates, so one miss adds two attempts and
-                // breaks both streaks.
+                // A miss counts as one attempt and breaks both streaks.
                 Update2P(_player, 0);
-                Update3P(_player, 0);
+                if (m_dictionary.ContainsKey(_player.descriptor.id))
+                    m_dictionary[_player.descriptor.id].m_3PRow = 0;
                 break;
             case 2:
                 Update2P(_player, 1);
