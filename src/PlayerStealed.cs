@@ -52,8 +52,8 @@ public class PlayerStealed : State<BasketPlayer>
         m_animState = _player.Play("DefPasoAtras", false);
         m_animState.speed = 0.75f;
 
-        // Target is 4 units opposite the heading, so the victim steps backwards.
-        _player.target  = -_player.heading * 4;
+        // Target is 4 units behind the player, opposite the heading, so the victim steps backwards.
+        _player.target  = _player.position - _player.heading * 4;
 	}
 
 	/// <summary>
