@@ -44,15 +44,15 @@ public class TacticLibrary : ScriptableObject {
 	/// </summary>
 	public void Init()
 	{
-		if (m_ofensivas == null)
+		if (m_ofensivas == null || m_ofensivas.Length == 0)
 		{
 			m_ofensivas = new Tactica[1];
 		}
-		if (m_defensivas == null)
+		if (m_defensivas == null || m_defensivas.Length == 0)
 		{
 			m_defensivas = new Tactica[1];
 		}
-		if (m_otras == null)
+		if (m_otras == null || m_otras.Length == 0)
 		{
 			m_otras = new Tactica[1];
 		}
