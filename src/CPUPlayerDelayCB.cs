@@ -139,9 +139,9 @@ public class CPUPlayerDelayCB : State<BasketPlayer>
     public void Runaway(BasketPlayer _player, BasketPlayer _other)
     {
         Vector2 diffPos = new Vector2(_player.position.x - _other.position.x, _player.position.z - _other.position.z);
-        // MoveTowards starts from the player's xz position and moves up to 20 toward the
-        // perpendicular vector, not away from the other player.
-        Vector2 diffPosPerpVect = Vector2.MoveTowards(_player.position, new Vector2(-diffPos.y, diffPos.x), 20f);
+        // The escape is a step sideways from the player, perpendicular to the line to the other
+        // player and as long as the gap between them (at most 20).
+        Vector2 diffPosPerpVect = Vector2.MoveTowards(new Vector2(0f, 0f), new Vector2(-diffPos.y, diffPos.x), 20f);
         Vector3 escape = new Vector3(diffPosPerpVect.x, 0f, diffPosPerpVect.y);
         _player.target = _player.position + escape;
 
