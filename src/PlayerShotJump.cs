@@ -120,7 +120,7 @@ public class PlayerShotJump : State<BasketPlayer>
                     else if (frame >= good && frame <= great)
                     {
                         if (m_earlyShot) bestValue = 1;
-                        if (ControlPlay.actionB == false)
+                        else if (ControlPlay.actionB == false)
                             bestValue = Mathf.Abs((frame - good) / ((great - good) / 2.0f) - 1);
                     }
                     else if (frame > great)

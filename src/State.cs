@@ -141,7 +141,7 @@ public class StateMachine<entity_type> {
 					{
 						BasketPlayer p = m_owner as BasketPlayer;
 						p.target = nextTarget;
-						if (_state.criticalPosition)
+						if (next.criticalPosition)
 						{
 							// When the gap is over 4.5 units, the player is pulled 60 percent
 							// toward the sent position, e.g. from 0 to 10 lands at 6.
