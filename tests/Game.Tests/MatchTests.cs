@@ -1,3 +1,5 @@
+extern alias server;
+
 using System.Linq;
 using Xunit;
 
@@ -11,11 +13,23 @@ public class MatchTests : Scene
 		string u = account(), squad = game + "medioTiempo.mcContenedor.plantilla.";
 		everyShotIn();
 		int sixth = team(u).players[5].id;
+		// the CPU team has nine players (a bench of four)
+		server::Team cpu;
+		lock (server::Data.all)
+			(cpu = server::Data.teamById("19453")).players.RemoveRange(9, cpu.players.Count - 9);
 		play(u, "botUnJugador");
 		click("main.mcContenedor.PVE.mcOpcionesUnJugador.botEquipo2");
 		until(() => MatchManager.instance != null && MatchManager.instance.stateMachine.current == MatchPlay.instance, 60);
 		Assert.Equal(19453u, BasketTeam.you.teamID);
 		Assert.Equal(team(u).id, BasketTeam.me.teamID);
+		// the CPU's five tire in the first quarter (the match server's fatigue, tenths): fresher players come on at the break
+		byte[] fatigue = new byte[20];
+		for (int i = 0; i < 10; i++)
+		{
+			fatigue[i] = 100;
+			fatigue[10 + i] = (byte)(i / 5 == BasketTeam.you.id ? 60 : 0);
+		}
+		new CMSGARBUpdateFatigeVel { m_fatigeVel = fatigue }.process(CNetwork.instance);
 
 		// every shot goes in and the user shoots whenever he has the ball; the first quarter ends: the sixth player for the first at the break
 		until(() => {
@@ -42,6 +56,8 @@ public class MatchTests : Scene
 		Assert.Equal(4, MatchManager.instance.quarter);
 		Assert.NotEmpty(title);
 		Assert.Equal(recorded(u, 19453), last);
+		lock (server::Data.all)
+			Assert.Contains(cpu.players[5].results, r => r.time > 0);
 
 		// a rebound and a pick-up that the match server answers after the end do not restart play
 		MatchManager match = MatchManager.instance;
