@@ -97,7 +97,7 @@ public class finPartidoGC : newSprite {
 
     private void sendServerInfo(int[] _players, int[] _cards, byte[] _cardsChanged){
         CNetwork.getMessage<CMSGMNGEndTimeOut>().sendData(0, _players, _cards, _cardsChanged, false);
-        MatchManager.instance.sendBeginQuarter();
+        if(MatchManager.instance!=null) MatchManager.instance.sendBeginQuarter();
     }
     private void setData(newCharacter _chr, string _tail, quarterStats _stats){
         // Percentages are 0 when nothing was attempted, avoiding division by zero; 3 of 4 gives
@@ -126,6 +126,7 @@ public class finPartidoGC : newSprite {
     }
 
     private void setBestPlayer(newCharacter _chr, quarterStats _stats){
+        if(MatchManager.instance==null) return;
         teamDescriptor.playerDescriptor ply = MatchManager.instance.getPlayerDescriptorByID(_stats.m_BestPlayerID);
         _chr.getChildByName("mcCara").texture = ply.front;
         _chr.getChildByName("txtNombre").text = ply.modelDescriptor.nick;
@@ -137,7 +138,7 @@ public class finPartidoGC : newSprite {
 
     private void setQuarter(int _quarter, newCharacter _chr, int _home, int _away){
         // Quarters not yet played are hidden.
-        if(_quarter<=MatchManager.instance.quarter) {
+        if(_quarter<=m_cuarto) {
             _chr.visible = true;
             _chr.getChildByName("txtHome").text = _home.ToString();
             _chr.getChildByName("txtAway").text = _away.ToString();
