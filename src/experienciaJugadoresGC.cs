@@ -119,8 +119,8 @@ public class experienciaJugadoresGC : newSprite {
         float x = potX / potY;
         float y = (cur-min) / potY;
 
-        // Only a rising bar animates; otherwise the bar is drawn statically, and in that case
-        // nextPlayer is not called.
+        // Only a rising bar animates; otherwise the bar is drawn statically and the next player
+        // follows at once.
         if(y<x) {
             newCharacter particles = _chr.getChildByName("mcParticles");
             particles.visible = true;
@@ -161,6 +161,7 @@ public class experienciaJugadoresGC : newSprite {
 
         }else{
             resetBarExp(_chr, cur);
+            nextPlayer();
         }
     }
 

@@ -127,9 +127,14 @@ public class LobbyTests : Scene
 	public void TwoClientsWhoBothPlayNowPlayAMatchToItsEndThenTheRewardsAndTheLobbyShow()
 	{
 		string u = account(), v = account();
-		int points = team(u).points;
+		int points = team(u).points, exp = team(u).players[7].exp;
 		string[] last = null;
 		everyShotIn();
+		// the first player at the top level: his bar has no room to rise
+		lock (server::Data.all) {
+			team(u).players[0].exp = 46500;
+			team(u).players[0].level = 30;
+		}
 		using (HostProcess other = new HostProcess()) {
 			playNow(other, u, v);
 
@@ -146,6 +151,9 @@ public class LobbyTests : Scene
 		until(() => find(game + "chestball") != null || find(game + "noChestball") != null);
 		string chest = game + (find(game + "chestball") != null ? "chestball." : "noChestball.");
 		Assert.Equal(Utils.currency(team(u).points - points, Coins.Duddies, true), text(chest + "txtDuddies"));
+		// the players' bars rise one after another, on past the one that stays, to the last one's gain
+		click(chest + "botContinuar");
+		until(() => find(game + "experienciaJugadores.mcModuloJugador7.mcBarra.mcIndicador.txtExp")?.text == (team(u).players[7].exp - exp) + " xp", 30);
 		backToLobby();
 		Assert.Equal(string.Format(newLocalization.getTextByID(10142), team(u).level), text("main.mcCabecera.cabecera.txtLevel"));
 	}
