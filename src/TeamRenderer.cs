@@ -234,8 +234,8 @@ public class TeamRenderer : MonoBehaviour {
 				Texture texture;
 				AssetBundle ab = StreamingDaemon.getPackFile("Equipations");
 				// Each design has three mask layers tinted with the team's three colours, the
-				// second kit using the color2x set. The shorts sit at x = 236 and use the tshirt
-				// number too, not shorts.
+				// second kit using the color2x set. The shorts sit at x = 236 and use the shorts
+				// number.
 				texture = ab.Load("TShirts" + m_currentTeam.tshirt + "_1", typeof(Texture2D)) as Texture2D;
 				cookerMaterial.color = m_secondEquipation ? m_currentTeam.color21 : m_currentTeam.color11;
 				Graphics.DrawTexture(new Rect(0, 0, texture.width * 1f, texture.height * 1f), texture, cookerMaterial);
@@ -245,13 +245,13 @@ public class TeamRenderer : MonoBehaviour {
 				texture = ab.Load("TShirts" + m_currentTeam.tshirt + "_3", typeof(Texture2D)) as Texture2D;
 				cookerMaterial.color = m_secondEquipation ? m_currentTeam.color23 : m_currentTeam.color13;
 				Graphics.DrawTexture(new Rect(0, 0, texture.width * 1f, texture.height * 1f), texture, cookerMaterial);
-				texture = ab.Load("Shorts" + m_currentTeam.tshirt + "_1", typeof(Texture2D)) as Texture2D;
+				texture = ab.Load("Shorts" + m_currentTeam.shorts + "_1", typeof(Texture2D)) as Texture2D;
 				cookerMaterial.color = m_secondEquipation ? m_currentTeam.color21 : m_currentTeam.color11;
 				Graphics.DrawTexture(new Rect(236, 0, texture.width * 1f, texture.height * 1f), texture, cookerMaterial);
-				texture = ab.Load("Shorts" + m_currentTeam.tshirt + "_2", typeof(Texture2D)) as Texture2D;
+				texture = ab.Load("Shorts" + m_currentTeam.shorts + "_2", typeof(Texture2D)) as Texture2D;
 				cookerMaterial.color =  m_secondEquipation ? m_currentTeam.color22 : m_currentTeam.color12;
 				Graphics.DrawTexture(new Rect(236, 0, texture.width * 1f, texture.height * 1f), texture, cookerMaterial);
-				texture = ab.Load("Shorts" + m_currentTeam.tshirt + "_3", typeof(Texture2D)) as Texture2D;
+				texture = ab.Load("Shorts" + m_currentTeam.shorts + "_3", typeof(Texture2D)) as Texture2D;
 				cookerMaterial.color = m_secondEquipation ? m_currentTeam.color23 : m_currentTeam.color13;
 				Graphics.DrawTexture(new Rect(236, 0, texture.width * 1f, texture.height * 1f), texture, cookerMaterial);
 				texture = ab.Load("TShirts_L1", typeof(Texture2D)) as Texture2D;
