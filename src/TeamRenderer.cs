@@ -26,7 +26,8 @@ public class TeamRenderer : MonoBehaviour {
 	/// <summary>
 	/// Repaints every player's texture in place: rebuilds the team kit, then for each of the first
 	/// _max players redraws it over the existing player texture (mode 3). Each player must already
-	/// have a texture, so createTeam must have run first; _max is clamped to the roster size.
+	/// have a texture, so createTeam must have run first; players with id 0, which it skips, are
+	/// skipped here too. _max is clamped to the roster size.
 	/// </summary>
 	public static void forceEquipation(teamDescriptor _team, callback _callback = null, int _max = 100) {
 		
@@ -42,8 +43,10 @@ public class TeamRenderer : MonoBehaviour {
 			m_currentPlayer = m_currentTeam.players[i];
 			// Mode 3 reads the current player's texture and writes back into it, so
 			// m_currentPlayer must be set before each Render.
-			m_teamCreator.m_mode = 3;
-			m_teamCreator.camera.Render();
+			if (m_currentPlayer.id != 0) {
+				m_teamCreator.m_mode = 3;
+				m_teamCreator.camera.Render();
+			}
 		}
 		if (_callback != null) {
 			_callback();
