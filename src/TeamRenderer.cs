@@ -584,6 +584,9 @@ public class TeamRenderer : MonoBehaviour {
 		// left as it was.
 		setPlayerLayer(go, initialLayer);
 		
+		if (_currentPlayer.front != null) {
+			UnityEngine.Object.DestroyImmediate(_currentPlayer.front, true);
+		}
 		_currentPlayer.front = m_currentTexture;
 		
 		go.transform.position = initialPosition;
