@@ -82,19 +82,21 @@ public class experienciaEquipoGC : newSprite {
                     obj.transform.parent = _this.transform;                    
                 }
 
-            },x,updateValue);
+            },new float[]{y,x},updateValue);
         }else{
             particles.visible = false;
         }
     }
 
     /// <summary>
-    /// The tween's param is the end fraction x, so _val*x maps progress onto the experience shown.
+    /// The tween's param is the start and end fractions {y, x}, so progress _val maps onto the
+    /// experience shown from the start value on.
     /// </summary>
     private void updateValue(newCharacter _chr,object _param,float _val){
         int min = Utils.minimaExperiencia(Stats.currentTeam.level);
         int max = Utils.maximaExperiencia(Stats.currentTeam.level);
-        updateCurrentExp((int)( (max-min) * _val*(float)_param ) + min);
+        float[] yx = (float[])_param;
+        updateCurrentExp((int)( (max-min) * (yx[0] + _val*(yx[1]-yx[0])) ) + min);
     }
 
     private void updateCurrentLevel(){
