@@ -26,7 +26,8 @@ public class TeamRenderer : MonoBehaviour {
 	/// <summary>
 	/// Repaints every player's texture in place: rebuilds the team kit, then for each of the first
 	/// _max players redraws it over the existing player texture (mode 3). Each player must already
-	/// have a texture, so createTeam must have run first; _max is clamped to the roster size.
+	/// have a texture, so createTeam must have run first; players with id 0, which it skips, are
+	/// skipped here too. _max is clamped to the roster size.
 	/// </summary>
 	public static void forceEquipation(teamDescriptor _team, callback _callback = null, int _max = 100) {
 		
@@ -42,8 +43,10 @@ public class TeamRenderer : MonoBehaviour {
 			m_currentPlayer = m_currentTeam.players[i];
 			// Mode 3 reads the current player's texture and writes back into it, so
 			// m_currentPlayer must be set before each Render.
-			m_teamCreator.m_mode = 3;
-			m_teamCreator.camera.Render();
+			if (m_currentPlayer.id != 0) {
+				m_teamCreator.m_mode = 3;
+				m_teamCreator.camera.Render();
+			}
 		}
 		if (_callback != null) {
 			_callback();
@@ -234,8 +237,8 @@ public class TeamRenderer : MonoBehaviour {
 				Texture texture;
 				AssetBundle ab = StreamingDaemon.getPackFile("Equipations");
 				// Each design has three mask layers tinted with the team's three colours, the
-				// second kit using the color2x set. The shorts sit at x = 236 and use the tshirt
-				// number too, not shorts.
+				// second kit using the color2x set. The shorts sit at x = 236 and use the shorts
+				// number.
 				texture = ab.Load("TShirts" + m_currentTeam.tshirt + "_1", typeof(Texture2D)) as Texture2D;
 				cookerMaterial.color = m_secondEquipation ? m_currentTeam.color21 : m_currentTeam.color11;
 				Graphics.DrawTexture(new Rect(0, 0, texture.width * 1f, texture.height * 1f), texture, cookerMaterial);
@@ -245,13 +248,13 @@ public class TeamRenderer : MonoBehaviour {
 				texture = ab.Load("TShirts" + m_currentTeam.tshirt + "_3", typeof(Texture2D)) as Texture2D;
 				cookerMaterial.color = m_secondEquipation ? m_currentTeam.color23 : m_currentTeam.color13;
 				Graphics.DrawTexture(new Rect(0, 0, texture.width * 1f, texture.height * 1f), texture, cookerMaterial);
-				texture = ab.Load("Shorts" + m_currentTeam.tshirt + "_1", typeof(Texture2D)) as Texture2D;
+				texture = ab.Load("Shorts" + m_currentTeam.shorts + "_1", typeof(Texture2D)) as Texture2D;
 				cookerMaterial.color = m_secondEquipation ? m_currentTeam.color21 : m_currentTeam.color11;
 				Graphics.DrawTexture(new Rect(236, 0, texture.width * 1f, texture.height * 1f), texture, cookerMaterial);
-				texture = ab.Load("Shorts" + m_currentTeam.tshirt + "_2", typeof(Texture2D)) as Texture2D;
+				texture = ab.Load("Shorts" + m_currentTeam.shorts + "_2", typeof(Texture2D)) as Texture2D;
 				cookerMaterial.color =  m_secondEquipation ? m_currentTeam.color22 : m_currentTeam.color12;
 				Graphics.DrawTexture(new Rect(236, 0, texture.width * 1f, texture.height * 1f), texture, cookerMaterial);
-				texture = ab.Load("Shorts" + m_currentTeam.tshirt + "_3", typeof(Texture2D)) as Texture2D;
+				texture = ab.Load("Shorts" + m_currentTeam.shorts + "_3", typeof(Texture2D)) as Texture2D;
 				cookerMaterial.color = m_secondEquipation ? m_currentTeam.color23 : m_currentTeam.color13;
 				Graphics.DrawTexture(new Rect(236, 0, texture.width * 1f, texture.height * 1f), texture, cookerMaterial);
 				texture = ab.Load("TShirts_L1", typeof(Texture2D)) as Texture2D;
@@ -581,6 +584,9 @@ public class TeamRenderer : MonoBehaviour {
 		// left as it was.
 		setPlayerLayer(go, initialLayer);
 		
+		if (_currentPlayer.front != null) {
+			UnityEngine.Object.DestroyImmediate(_currentPlayer.front, true);
+		}
 		_currentPlayer.front = m_currentTexture;
 		
 		go.transform.position = initialPosition;
