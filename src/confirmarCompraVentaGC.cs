@@ -209,7 +209,10 @@ public class confirmarCompraVentaGC : newSprite
                                                                                      else
                                                                                          Stats.currentTeam.extractCloth( _itemVar );
                                                                                      if(equiparGC.instance != null)
+                                                                                     {
                                                                                          equiparGC.instance.updateItemsVisual();
+                                                                                         equiparGC.instance.updateControlsPageItems();
+                                                                                     }
                                                                                      visible = false;
                                                                                      break;
                                                                                  // Cards are tracked as counts per id, so a deal adds

@@ -748,6 +748,8 @@ public class equiparGC : newSprite
 
     public void updateItemsVisual()
     {
+        // A page left past the end (its last item sold or worn) falls back to the last page.
+        m_pageItems = Math.Min(m_pageItems, Math.Max(0, (Stats.currentTeam.clothes.Count - 1) / 12));
         for (int i = 0; i < 12; i++)
         {
             newCharacter item = getChildByName("mcPestanas.mcItems.mcObjetoIndicador" + i);
@@ -797,6 +799,7 @@ public class equiparGC : newSprite
     }
     private void updateCartasVisual()
     {
+        m_pageCartas = Math.Min(m_pageCartas, Math.Max(0, (m_managerCartas.Count - 1) / 8));
         for (int i = 0; i < 8; i++)
         {
             newCharacter item = getChildByName("mcPestanas.mcCartas.mcCartaIndicador" + i);

@@ -74,9 +74,21 @@ public class SquadTests : Scene
 	[Fact]
 	public void AClothWornATattooRenewedThenRemovedAndATalentPointReachTheServer()
 	{
-		string u = menu(), eq = box + "equipar.", pop = "main.mcContenedorPopup.";
+		string u = account(), eq = box + "equipar.", pop = "main.mcContenedorPopup.", items = eq + "mcPestanas.mcItems.";
+		// ten timed clothes besides the kit's three: the second page holds one
+		lock (server::Data.all)
+			for (int i = 0; i < 10; i++)
+				team(u).clothes.Add(new server::Item { id = 71, uid = ++server::Data.lastId, count = 1, end = System.DateTime.Now.AddDays(15).ToString("yyyyMMddHHmmss") });
+		play(u, "botUnJugador");
 		int bitoons = user(u).bitoones;
 		open(2);
+		// that one sold: the first page shows, with no page to go back to
+		click(items + "botPaginadorDerecho");
+		drag(items + "mcObjetoIndicador0.mcObjeto", eq + "mcVender");
+		click("main.mcConfirmacion.botAceptar");
+		until(() => Stats.currentTeam.clothes.Count == 12);
+		Assert.True(find(items + "mcObjetoIndicador0.mcObjeto").visible);
+		Assert.False(find(items + "botPaginadorIzquierdo").enable);
 		// a card dropped on the sale box opens its sale, with its card after a cloth's sale
 		drag(eq + "mcPestanas.mcItems.mcObjetoIndicador0.mcObjeto", eq + "mcVender");
 		click("main.mcConfirmacion.botCancelar");
@@ -106,6 +118,16 @@ public class SquadTests : Scene
 		// what is worn is saved on leaving: the wardrobe holds what the server's does
 		open(3);
 		until(() => { lock (server::Data.all) return team(u).players[0].slots.Any(s => s.id == cloth) && team(u).clothes.Sum(c => c.count) == Stats.currentTeam.clothes.Sum(c => c.count); });
+
+		// the screen opened again on another player: his outfit is saved
+		open(2);
+		click(eq + "mcPlantilla.mcJugador1");
+		open(3);
+		open(2);
+		cloth = ((teamDescriptor.itemDescriptor)shows(items + "mcObjetoIndicador0.mcObjeto").userValue).id;
+		drag(items + "mcObjetoIndicador0.mcObjeto", eq + "mcFondoJugador");
+		open(3);
+		until(() => { lock (server::Data.all) return team(u).players[1].slots.Any(s => s.id == cloth); });
 	}
 
 	[Fact]
