@@ -189,10 +189,11 @@ public class confirmarCompraVentaGC : newSprite
                                                                                      break;
                                                                                  // For clothing, the inventory is patched locally and
                                                                                  // nothing is fetched again. The descriptor carries
-                                                                                 // the catalog id and the quantity dealt.
+                                                                                 // the catalog id and the quantity dealt, and a sold
+                                                                                 // copy's own uid.
                                                                                  case 2:
                                                                                      mainGC.showLoading = false;
-                                                                                     teamDescriptor.itemDescriptor _itemVar = new teamDescriptor.itemDescriptor{ id = _id, count = m_unids };
+                                                                                     teamDescriptor.itemDescriptor _itemVar = new teamDescriptor.itemDescriptor{ id = _id, uid = !_compra && _item != null ? _item.uid : 0, count = m_unids };
                                                                                      if(_compra)
                                                                                      {
                                                                                          // The instance uid and expiry date are set only when

@@ -82,11 +82,13 @@ public class SquadTests : Scene
 		play(u, "botUnJugador");
 		int bitoons = user(u).bitoones;
 		open(2);
-		// that one sold: the first page shows, with no page to go back to
+		// that one sold: the wardrobe keeps the copies the server keeps, and the first page shows, with no page to go back to
 		click(items + "botPaginadorDerecho");
 		drag(items + "mcObjetoIndicador0.mcObjeto", eq + "mcVender");
 		click("main.mcConfirmacion.botAceptar");
 		until(() => Stats.currentTeam.clothes.Count == 12);
+		lock (server::Data.all)
+			Assert.Equal(team(u).clothes.Select(c => c.uid), Stats.currentTeam.clothes.Select(c => c.uid));
 		Assert.True(find(items + "mcObjetoIndicador0.mcObjeto").visible);
 		Assert.False(find(items + "botPaginadorIzquierdo").enable);
 		// a card dropped on the sale box opens its sale, with its card after a cloth's sale
