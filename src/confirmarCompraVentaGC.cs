@@ -141,7 +141,7 @@ public class confirmarCompraVentaGC : newSprite
                                                                              // The credit is parsed as a float and truncated, so
                                                                              // "120.75" becomes 120 bitoons. The points value
                                                                              // must be a plain integer, or int.Parse throws.
-                                                                             Stats.currentTeam.bitoons = (int)float.Parse(_table["credito"] as string);
+                                                                             Stats.currentTeam.bitoons = (int)float.Parse(_table["credito"] as string, System.Globalization.CultureInfo.InvariantCulture);
                                                                              Stats.currentTeam.duddies = int.Parse(_table["puntos"] as string);
                                                                              
                                                                              // The login info is kept in step with the new

@@ -133,9 +133,9 @@ public class equiparGC : newSprite
         getChildByName("mcPuntosTalento.botAsignarTalento").onPress = delegate (newCharacter _this)
         {
             newRoot.loadMovie("asignarTalento",
-                delegate
+                delegate (newCharacter _popup)
                 {
-                    _this.onUnload = delegate
+                    _popup.onUnload = delegate
                     {
                         // Same null-then-index reset as in updatePlayer, forcing the selected
                         // player widget to refresh after the talent popup closes.
@@ -265,6 +265,12 @@ public class equiparGC : newSprite
                     {
                         item.onDrag = null;
                     }
+                }
+                else
+                {
+                    // An emptied slot keeps no handler of the item it held.
+                    item.onRelease = null;
+                    item.onDrag = null;
                 }
             }
             // Occupied tattoo slots accept only cards, and only while the card tab is shown. Every
@@ -513,8 +519,7 @@ public class equiparGC : newSprite
 
             if (slot != -1)
             {
-                // Slots 0 and 1 ask for confirmation before placing. Each empty slot checked opens
-                // its own popup, so with both empty two popups are shown.
+                // Slots 0 and 1 ask for confirmation before placing, once even with both empty.
                 if (slot == 0 || slot == 1)
                 {
                     if (Stats.currentTeam.players[_idPlayer].slots[0].id == 0)
@@ -530,7 +535,7 @@ public class equiparGC : newSprite
                                 MyDebug.Log("Se pulso cancelar");
                             });
                     }
-                    if (Stats.currentTeam.players[_idPlayer].slots[1].id == 0)
+                    else if (Stats.currentTeam.players[_idPlayer].slots[1].id == 0)
                     {
                         popupGC.instance.showPopup(popupGC.Mode.AceptarCancelar,
                             newLocalization.getTextByID(10081),

@@ -199,7 +199,7 @@ public class renovacionGC : newSprite
             Hashtable response = newWSDaemon.split(_resp, ';');
 
             // Credit is parsed as a float and truncated to an integer.
-            Stats.currentTeam.bitoons = (int)float.Parse(response["credito"] as string);
+            Stats.currentTeam.bitoons = (int)float.Parse(response["credito"] as string, System.Globalization.CultureInfo.InvariantCulture);
             Stats.currentTeam.duddies = int.Parse(response["puntos"] as string);
             Stats.loginInfo["bitoones"] = Stats.currentTeam.bitoons.ToString();
 

@@ -37,6 +37,11 @@ public class tooltipObjetoGC : newSprite
                         getChildByName("mcContenedorHabilidad" + i).visible = false;
                 }
             }
+            else
+            {
+                for (int i = 0; i < 4; ++i)
+                    getChildByName("mcContenedorHabilidad" + i).visible = false;
+            }
 
             // Only owned instances (uid not 0) show an expiry date; zero uses shows a blank date.
             if (itemDesc.uid != 0)
