@@ -141,7 +141,7 @@ public class confirmarCompraVentaGC : newSprite
                                                                              // The credit is parsed as a float and truncated, so
                                                                              // "120.75" becomes 120 bitoons. The points value
                                                                              // must be a plain integer, or int.Parse throws.
-                                                                             Stats.currentTeam.bitoons = (int)float.Parse(_table["credito"] as string);
+                                                                             Stats.currentTeam.bitoons = (int)float.Parse(_table["credito"] as string, System.Globalization.CultureInfo.InvariantCulture);
                                                                              Stats.currentTeam.duddies = int.Parse(_table["puntos"] as string);
                                                                              
                                                                              // The login info is kept in step with the new
@@ -189,10 +189,11 @@ public class confirmarCompraVentaGC : newSprite
                                                                                      break;
                                                                                  // For clothing, the inventory is patched locally and
                                                                                  // nothing is fetched again. The descriptor carries
-                                                                                 // the catalog id and the quantity dealt.
+                                                                                 // the catalog id and the quantity dealt, and a sold
+                                                                                 // copy's own uid.
                                                                                  case 2:
                                                                                      mainGC.showLoading = false;
-                                                                                     teamDescriptor.itemDescriptor _itemVar = new teamDescriptor.itemDescriptor{ id = _id, count = m_unids };
+                                                                                     teamDescriptor.itemDescriptor _itemVar = new teamDescriptor.itemDescriptor{ id = _id, uid = !_compra && _item != null ? _item.uid : 0, count = m_unids };
                                                                                      if(_compra)
                                                                                      {
                                                                                          // The instance uid and expiry date are set only when
@@ -209,7 +210,10 @@ public class confirmarCompraVentaGC : newSprite
                                                                                      else
                                                                                          Stats.currentTeam.extractCloth( _itemVar );
                                                                                      if(equiparGC.instance != null)
+                                                                                     {
                                                                                          equiparGC.instance.updateItemsVisual();
+                                                                                         equiparGC.instance.updateControlsPageItems();
+                                                                                     }
                                                                                      visible = false;
                                                                                      break;
                                                                                  // Cards are tracked as counts per id, so a deal adds
