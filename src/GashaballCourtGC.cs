@@ -24,8 +24,7 @@ public class GashaballCourtGC : newSprite
     {
 	  m_bOnce=false;
 	  m_bOnceDoShot=true;
-      // The court is created only in onPackLoaded. If the pack was already loaded, it is not
-      // instantiated, and the loading flag stays set.
+      // The court is created in onPackLoaded, at once if the pack is already loaded.
       mainGC.showLoading = true;
       if(StreamingDaemon.getPackFile("GashaballCourt") == null)
       {
@@ -33,6 +32,8 @@ public class GashaballCourtGC : newSprite
     	sp.addPackFile("GashaballCourt");
     	sp.close();
       }
+      else
+    	onPackLoaded(null);
       onUnload = delegate(newCharacter _this)
       {
       	Debug.Log("onUnload GashaballCourtGC");
@@ -73,9 +74,10 @@ public class GashaballCourtGC : newSprite
     
     void camSwap(int currentCam)
     {
-		// This relies on at least two objects tagged MainCamera; index 1 is the court camera.
+		// This relies on at least two objects tagged MainCamera; index 1 is the court camera, on
+		// while it is current (1) and off when the root camera is (0).
 		GameObject[] _cams = GameObject.FindGameObjectsWithTag("MainCamera");
-		Camera _mc = _cams[currentCam].GetComponent<Camera>();
+		Camera _mc = _cams[1].GetComponent<Camera>();
         if(currentCam == 1)
         {
             newRoot.root.camera.enabled = false;
