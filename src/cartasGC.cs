@@ -173,9 +173,11 @@ public class cartasGC : newSprite {
 		//movemos la carta a mi mazo
 		if (m_fromSlot != -1) {
 			if(Stats.currentTeam.cardsUsed[m_fromSlot] == 1 ) {
+				m_modificaciones = true;
 				changedCards[m_fromSlot] = 1;
 				Stats.currentTeam.cardsUsed[m_fromSlot] = 0;
 				Stats.currentTeam.removeCardSlot(m_fromSlot);
+				updateQuarters();
 			}
 			else {
 				m_modificaciones = true;
@@ -219,6 +221,7 @@ public class cartasGC : newSprite {
 				changedCards[_from] = 1;
 				Stats.currentTeam.cardsUsed[_from] = 0;
 				Stats.currentTeam.removeCardSlot(_from);
+				updateQuarters();
 				return;
 			}
 			if(Stats.currentTeam.cardsUsed[_to] == 1) {
