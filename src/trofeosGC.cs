@@ -19,8 +19,18 @@ public class trofeosGC : newSprite
 		mainGC.showedWindow = this;
 		mainGC.showLoading = true;
 
+		// Hide module of no tropphies
+		getChildByName("mcNoTrofeo").visible = false;
+
+		// Set module to initial state
+		getChildByName("moduloPestanias").gotoAndStop(0);
+
+		// Show own trophies
+		trofeos();
+
 		// getPalmares needs the "Trophies" pack before it can instantiate models, so when the pack
-		// is absent it runs from the pack's load callback.
+		// is absent it runs from the pack's load callback. It runs after trofeos(), which hides the
+		// slots that showData fills, as showData runs at once when the palmares is cached.
 		if (StreamingDaemon.getPackFile("Trophies") == null)
 		{
 			// Bundle not loaded, load it
@@ -45,15 +55,6 @@ public class trofeosGC : newSprite
 			// loaded.
 			StreamingDaemon.Unload(StreamingDaemon.getPackFile("Trophies"));
 		};
-
-		// Hide module of no tropphies
-		getChildByName("mcNoTrofeo").visible = false;
-
-		// Set module to initial state
-		getChildByName("moduloPestanias").gotoAndStop(0);
-
-		// Show own trophies
-		trofeos();
 	}
 
     void trofeos()
@@ -251,7 +252,7 @@ public class trofeosGC : newSprite
 			getChildByName(_contenedor).visible = true;
 		  	ponTrofeo(i++, copa, Utils.getWeeklyByID(torneoID), cantidad, _contenedor);
 		  }
-		  else if (_contenedor == "mcOtrosTrofeos" && torneoID > 50)
+		  else if (_contenedor == "mcOtrosTrofeos" && torneoID >= 50)
 		  {
 		  	getChildByName("mcNoTrofeo").visible = false;
 			getChildByName(_contenedor).visible = true;
