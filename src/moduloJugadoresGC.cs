@@ -131,10 +131,10 @@ public class moduloJugadoresGC : newSprite
             getChildByName("botPaginadorIzquierdo").enable = true;
 
         // Last page index is ceil(count / 6) - 1, e.g. 13 players gives pages 0..2. With zero
-        // players this is -1, so m_page ends as -1 and every card index is negative.
+        // players this is -1, and m_page stays 0 with every card hidden.
         if (m_page >= Mathf.CeilToInt((float)m_players.Length / 6) - 1)
         {
-            m_page = Mathf.CeilToInt((float)m_players.Length / 6) - 1;
+            m_page = Mathf.Max(0, Mathf.CeilToInt((float)m_players.Length / 6) - 1);
             getChildByName("botPaginadorDerecho").enable = false;
         }
         else if (m_page < Mathf.CeilToInt((float)m_players.Length / 6) - 1)
