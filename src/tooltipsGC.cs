@@ -46,10 +46,6 @@ public class tooltipsGC : newSprite {
 		visible = false;
 	}
 
-	/// <summary>
-	/// The talent tooltip is not hidden with the others, so it can stay visible alongside a later
-	/// tooltip.
-	/// </summary>
 	private void showToolTip() {
 		visible = false;
 		if(m_source == null) {
@@ -64,6 +60,7 @@ public class tooltipsGC : newSprite {
 		m_cartas.visible 	= false;
 		m_objeto.visible 	= false;
 		m_jugador.visible 	= false;
+		m_talentos.visible 	= false;
 
 		if (m_source is cardGC) {
 			 m_toolTip 				= m_cartas;
@@ -107,7 +104,7 @@ public class tooltipsGC : newSprite {
 			if (normalPos.x > mousePos.x) //if still not fits in, stick with the opposite tooltip
 			clampedNormalPos = normalPos;
 		}
-		m_toolTip.transform.position = normalPos;
+		m_toolTip.transform.position = clampedNormalPos;
 		
 	}
 	/// <summary>
