@@ -17,6 +17,10 @@ public class MatchTests : Scene
 		Assert.Equal(19453u, BasketTeam.you.teamID);
 		Assert.Equal(team(u).id, BasketTeam.me.teamID);
 
+		// the first quarter's card is played
+		click(game + "inGame.mcCartasTalentos.mcIndicador0");
+		Assert.Equal(1, Stats.currentTeam.cardsUsed[0]);
+
 		// every shot goes in and the user shoots whenever he has the ball; the first quarter ends: the sixth player for the first at the break
 		until(() => {
 			shoot();
@@ -26,6 +30,11 @@ public class MatchTests : Scene
 		click(game + "finPartido.botRealizarCambios", 30);
 		drag(squad + "mcSuplentes.mcJugador5.mcImagenJugador", squad + "mcTitulares.mcJugador0.mcImagenJugador");
 		Assert.Equal(text(squad + "mcTitulares.txtPwp"), text(game + "medioTiempo.txtPwp"));
+		// the played card dropped back on the owned cards leaves its slot on the screen too
+		click(game + "medioTiempo.botCartas");
+		string cards = game + "medioTiempo.mcContenedor.cartas.";
+		drag(cards + "mcCuarto0.mcCarta0", cards + "mcMisCartas.mcDropMisCartas");
+		Assert.Equal(-1, (int)find(cards + "mcCuarto0.mcCarta0").userValue);
 		click(game + "medioTiempo.botContinuar");
 		until(() => MatchManager.instance.quarter == 2 && MatchManager.instance.stateMachine.current == MatchPlay.instance, 30);
 		Assert.Equal(sixth, BasketTeam.me.players[0].descriptor.id);
