@@ -69,6 +69,20 @@ public class SquadTests : Scene
 		open(1, 2);
 		Assert.Equal("02", text(box + "trofeos.mcTrofeos.contenedor.mcTrofeo0.txtCantidad"));
 		Assert.Equal("02", text(box + "trofeos.mcTrofeos.mcGranTrofeo.mcCantidad.txtCantidad"));
+
+		// a new language restarts the game over the trophies, and back: they show again after a new login
+		for (int i = 0; i < 2; i++) {
+			click(head + "botOpciones");
+			click(popup("opciones") + "botIdioma");
+			click(popup("opciones") + "botAceptar");
+			type(box + "login.txtUser", u);
+			type(box + "login.txtPass", u);
+			click(box + "login.botEntrar");
+			click(box + "miniCabecera.seleccionEQ.botEquipo0");
+			click(box + "miniCabecera.modalidadJuego.botUnJugador");
+			open(1, 2);
+			Assert.Equal("02", text(box + "trofeos.mcTrofeos.contenedor.mcTrofeo0.txtCantidad"));
+		}
 	}
 
 	[Fact]
