@@ -10,9 +10,10 @@ public class trofeosGC : newSprite
 	newObject3DGC	m_mainTroph = null;
 	/// <summary>
 	/// Static, so the palmares survives reopening the window and is fetched from the server only
-	/// while it is still empty.
+	/// while it is still empty or another team's (m_palmaresTeam).
 	/// </summary>
 	public static string m_palmares = string.Empty;
+	static uint m_palmaresTeam;
 	
 	public void onFrame0()
 	{
@@ -176,13 +177,14 @@ public class trofeosGC : newSprite
 	{
 		// An empty cache means no data yet. If the request fails, the loading spinner is hidden
 		// and nothing else happens, so the next open retries.
-		if (m_palmares == string.Empty)
+		if (m_palmares == string.Empty || m_palmaresTeam != Stats.currentTeam.id)
 		{
 			// Not loaded data, request it to server
 			newWSDaemon.callWS("/publicWS/consultar_palmares.jsp",(string _res) => // onDataEvent
 			{
 				// Store retrieved data
 				m_palmares = _res;
+				m_palmaresTeam = Stats.currentTeam.id;
 				
 				showData("mcTrofeos");
 			},

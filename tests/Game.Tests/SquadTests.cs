@@ -70,18 +70,25 @@ public class SquadTests : Scene
 		Assert.Equal("02", text(box + "trofeos.mcTrofeos.contenedor.mcTrofeo0.txtCantidad"));
 		Assert.Equal("02", text(box + "trofeos.mcTrofeos.mcGranTrofeo.mcCantidad.txtCantidad"));
 
-		// a new language restarts the game over the trophies, and back: they show again after a new login
+		// a new language restarts the game over the trophies, and back: they show again after a new login,
+		// then another user's, who has won nothing
+		string[] users = { u, account() };
 		for (int i = 0; i < 2; i++) {
 			click(head + "botOpciones");
 			click(popup("opciones") + "botIdioma");
 			click(popup("opciones") + "botAceptar");
-			type(box + "login.txtUser", u);
-			type(box + "login.txtPass", u);
+			type(box + "login.txtUser", users[i]);
+			type(box + "login.txtPass", users[i]);
 			click(box + "login.botEntrar");
+			if (i == 1)
+				click("main.mcContenedorPopup.eula.botAceptar");
 			click(box + "miniCabecera.seleccionEQ.botEquipo0");
 			click(box + "miniCabecera.modalidadJuego.botUnJugador");
 			open(1, 2);
-			Assert.Equal("02", text(box + "trofeos.mcTrofeos.contenedor.mcTrofeo0.txtCantidad"));
+			if (i == 0)
+				Assert.Equal("02", text(box + "trofeos.mcTrofeos.contenedor.mcTrofeo0.txtCantidad"));
+			else
+				shows(box + "trofeos.mcNoTrofeo");
 		}
 	}
 
