@@ -10,17 +10,28 @@ public class trofeosGC : newSprite
 	newObject3DGC	m_mainTroph = null;
 	/// <summary>
 	/// Static, so the palmares survives reopening the window and is fetched from the server only
-	/// while it is still empty.
+	/// while it is still empty or another team's (m_palmaresTeam).
 	/// </summary>
 	public static string m_palmares = string.Empty;
+	static uint m_palmaresTeam;
 	
 	public void onFrame0()
 	{
 		mainGC.showedWindow = this;
 		mainGC.showLoading = true;
 
+		// Hide module of no tropphies
+		getChildByName("mcNoTrofeo").visible = false;
+
+		// Set module to initial state
+		getChildByName("moduloPestanias").gotoAndStop(0);
+
+		// Show own trophies
+		trofeos();
+
 		// getPalmares needs the "Trophies" pack before it can instantiate models, so when the pack
-		// is absent it runs from the pack's load callback.
+		// is absent it runs from the pack's load callback. It runs after trofeos(), which hides the
+		// slots that showData fills, as showData runs at once when the palmares is cached.
 		if (StreamingDaemon.getPackFile("Trophies") == null)
 		{
 			// Bundle not loaded, load it
@@ -45,15 +56,6 @@ public class trofeosGC : newSprite
 			// loaded.
 			StreamingDaemon.Unload(StreamingDaemon.getPackFile("Trophies"));
 		};
-
-		// Hide module of no tropphies
-		getChildByName("mcNoTrofeo").visible = false;
-
-		// Set module to initial state
-		getChildByName("moduloPestanias").gotoAndStop(0);
-
-		// Show own trophies
-		trofeos();
 	}
 
     void trofeos()
@@ -175,13 +177,14 @@ public class trofeosGC : newSprite
 	{
 		// An empty cache means no data yet. If the request fails, the loading spinner is hidden
 		// and nothing else happens, so the next open retries.
-		if (m_palmares == string.Empty)
+		if (m_palmares == string.Empty || m_palmaresTeam != Stats.currentTeam.id)
 		{
 			// Not loaded data, request it to server
 			newWSDaemon.callWS("/publicWS/consultar_palmares.jsp",(string _res) => // onDataEvent
 			{
 				// Store retrieved data
 				m_palmares = _res;
+				m_palmaresTeam = Stats.currentTeam.id;
 				
 				showData("mcTrofeos");
 			},
@@ -251,7 +254,7 @@ public class trofeosGC : newSprite
 			getChildByName(_contenedor).visible = true;
 		  	ponTrofeo(i++, copa, Utils.getWeeklyByID(torneoID), cantidad, _contenedor);
 		  }
-		  else if (_contenedor == "mcOtrosTrofeos" && torneoID > 50)
+		  else if (_contenedor == "mcOtrosTrofeos" && torneoID >= 50)
 		  {
 		  	getChildByName("mcNoTrofeo").visible = false;
 			getChildByName(_contenedor).visible = true;
