@@ -444,7 +444,9 @@ public class chatGC : newSprite
 			if ( rival.opponent_id == (_user.teamID) && !_user.advised ) {
                 instance.addSystemLine( "\x16AE" + string.Format( newLocalization.getTextByID (10208 ), _user.userName) );
                 _user.advised = true;
-				_user.slotChat.getChildByName("mcVersus").visible = true;
+				// A user beyond the visible page has no slot yet; his slot shows the mark once made.
+				if (_user.slotChat != null)
+					_user.slotChat.getChildByName("mcVersus").visible = true;
 				_user.torneoName = rival.tourney_name;
 				_user.torneoRound = (uint)rival.tourney_round;
 				break;

@@ -32,8 +32,14 @@ public class LobbyTests : Scene
 		string u = account(), v = account();
 		lobby(u);
 		until(() => text(home + "mcPartidos.txtPartidosEnCurso") == server::Match.playing().Count.ToString("0000"));
+		// nine users ahead in the list's order (by name): the rivals who come in later have no slot on its page, and are told as rivals
+		Peer[] ahead = Enumerable.Range(0, 9).Select(i => { string f = account(); lock (server::Data.all) user(f).nick = "A" + user(f).id; return peer(f); }).ToArray();
 		Peer other = peer(v);
 		until(() => chat().Contains(string.Format(newLocalization.getTextByID(10118), user(v).nick.ToUpper())));
+		until(() => chat().Contains(string.Format(newLocalization.getTextByID(10208), user(v).nick.ToUpper())));
+		server::Team rival = server::Data.teams.First(t => t.owner != null && t != team(u));
+		Peer first = peer(rival.owner.user);
+		until(() => chat().Contains(string.Format(newLocalization.getTextByID(10208), rival.owner.nick.ToUpper())));
 
 		type(home + "mcChat.inputTexto", "hola\n");
 		until(() => chat().Contains("hola"));
@@ -44,9 +50,15 @@ public class LobbyTests : Scene
 		until(() => chat().Contains("buenas"));
 
 		click(home + "mcPartidos.botWBCLive");
-		server::Team rival = server::Data.teams.First(t => t.owner != null && t != team(u));
-		string row = popup("partidos") + "mcPartidoPendiente0.txtNombre";
-		until(() => text(row).StartsWith(rival.name));
+		string row = popup("partidos") + "mcPartidoPendiente0.";
+		until(() => text(row + "txtNombre").StartsWith(rival.name));
+
+		// play now on the fixture of a rival in the room invites him; he says no
+		click(row + "botJugarAhora");
+		Assert.Equal(user(u).id, first.next(914).ReadUInt32());
+		first.client.send(908);
+		until(() => !find(home + "mcDesafio").visible);
+		first.client.close();
 
 		// play now, then out of the room through the exit window and in again: each user once, a fresh chat, no search
 		click(home + "mcPartidos.botJugarAhora");
@@ -61,6 +73,8 @@ public class LobbyTests : Scene
 		Assert.DoesNotContain("hola", chat());
 		Assert.False(find(home + "mcPartidos.mcBuscandoOponente").visible);
 		other.client.close();
+		foreach (Peer p in ahead)
+			p.client.close();
 	}
 
 	[Fact]
