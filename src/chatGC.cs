@@ -162,8 +162,8 @@ public class chatGC : newSprite
 													}
 													else
 													{
-														string cte = getChildByName("inputTexto").text + "00#";
-														CNetwork.getMessage<CMSGChatPrivado>().sendValues( (uint)(m_privados.userValue as tabPrivadoGC).userID, getChildByName("inputTexto").text + "00#" );
+														string cte = txt + "00#";
+														CNetwork.getMessage<CMSGChatPrivado>().sendValues( (uint)(m_privados.userValue as tabPrivadoGC).userID, cte );
 													}
 													
 													getChildByName("inputTexto").text = string.Empty;
