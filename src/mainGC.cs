@@ -256,6 +256,7 @@ public class mainGC : newSprite
 					newRoot.loadMovie("cabecera", new newCharacter.mouseEvent(delegate(newCharacter _this)
 					{
 						CNetwork.getMessage<CMSGLobbyNewUser>().sendValues(Stats.currentTeam.id, newWSDaemon.session);
+						mainGC.showLoading = false;
 					}), mainGC.mc_cabecera);
 				}), new NetCallbackType(delegate
 				{

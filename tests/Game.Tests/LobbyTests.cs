@@ -161,6 +161,7 @@ public class LobbyTests : Scene
 		string chest = game + (find(game + "chestball") != null ? "chestball." : "noChestball.");
 		Assert.Equal(Utils.currency(team(u).points - points, Coins.Duddies, true), text(chest + "txtDuddies"));
 		backToLobby();
+		Assert.False(find("main.mcLoading").visible);
 		Assert.Equal(string.Format(newLocalization.getTextByID(10142), team(u).level), text("main.mcCabecera.cabecera.txtLevel"));
 	}
 
