@@ -21,7 +21,7 @@ public class lobbyGC : newSprite
 		SortedList<string, string> sortedStr = new SortedList<string, string>();
 		for (int i = 0; i < lobbyURIS.Length; i++)
 		{
-			sortedStr.Add(pings[i] + "#" + lobbyURIS[i], lobbyURIS[i] + "|" + users[i]);
+			sortedStr.Add(pings[i].ToString("D10") + "#" + lobbyURIS[i], lobbyURIS[i] + "|" + users[i]);
 		}
 		for (int j = 0; j < 9; j++)
 		{
@@ -96,7 +96,7 @@ public class lobbyGC : newSprite
 
 	public void onPing(int _ping, object _user)
 	{
-		(_user as newCharacter).getChildByName("txtUsuariosConectados").text = _ping + " ms";
+		(_user as newCharacter).getChildByName("txtDescripcionSala").text = _ping + " ms";
 		(_user as newCharacter).getChildByName("botEntrar").enable = true;
 	}
 	public void hideLobby()
