@@ -50,9 +50,8 @@ public static class xmlTools
 	static public float Float(string _attr)
 	{
 		string value = String(_attr);
-		// float.Parse uses the current culture, so a value such as "1.5" can misparse when the
-		// culture uses a comma for decimals.
-		return value == string.Empty ? 0.0f : float.Parse(value);
+		// The files write decimals with a point, whatever the culture.
+		return value == string.Empty ? 0.0f : float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
 	}
 	
 	static public string String(string _attr)
