@@ -142,9 +142,8 @@ public class newSprite : newCharacter
 		if (gameObject.active) {
 			if (m_play)
 				nextFrame();
-			else
-				foreach (newCharacter chr in m_childs)
-					chr.doFrame();
+			foreach (newCharacter chr in m_childs)
+				chr.doFrame();
 			
 			doColor();
 		}
