@@ -190,7 +190,7 @@ public class newText : newCharacter
 	/// </summary>
 	private void splitInLinesByCharacter(string _text, MeshRenderer _mr, TextMesh _tm) {
 		_text = _text.Replace('\x0001', '\n');
-		int ml = 0, l = 0;
+		int ml = -1, l = 0;
 		m_stringBuilder.Length = 0;
 		for (int i = 0; i < _text.Length; i++) {
 			int mtl = m_stringBuilder.Length;
