@@ -70,7 +70,7 @@ public class AllocMem : MonoBehaviour {
 		// Works kinda at the moment, but the currently allocated and the peak is as currently in use + collectAlloc
 		if(showInEditor) {
 			allocMem += collectAlloc;
-			peakAlloc += collectAlloc;
+			peakAlloc = allocMem > peakAlloc ? allocMem : peakAlloc;
 		}
 		#endif
 		
