@@ -24,8 +24,7 @@ public class MatchTests : Scene
 		Assert.Equal(team(u).id, BasketTeam.me.teamID);
 		// the CPU's five tire in the first quarter (the match server's fatigue, tenths): fresher players come on at the break
 		byte[] fatigue = new byte[20];
-		for (int i = 0; i < 10; i++)
-		{
+		for (int i = 0; i < 10; i++) {
 			fatigue[i] = 100;
 			fatigue[10 + i] = (byte)(i / 5 == BasketTeam.you.id ? 60 : 0);
 		}
