@@ -40,8 +40,8 @@ public class Consola : MonoBehaviour
 		// Do no over pint on the game
 		m_nextRefresh = Time.realtimeSinceStartup + 0.5f;
 		
-		string [] aux = condition.Split ('\n');
-		foreach(string item in aux)
+		string [] lines = condition.Split ('\n');
+		foreach(string item in lines)
 		{
 			if (m_lines.Count > Stats.maxChatLines)
 				m_lines.RemoveAt(0);

@@ -112,9 +112,9 @@ public static class Utils
 		for (int i = _list.Count - 1; i > 0; i--)
 		{
 			int j = Random.Range(0, i + 1);
-			T aux = _list[i];
+			T item = _list[i];
 			_list[i] = _list[j];
-			_list[j] = aux;
+			_list[j] = item;
 		}
 	}
 	#endregion

@@ -43,7 +43,7 @@ public class newSprite : newCharacter
 	
 	//fammi calcolare quanto sei grande
 	public override Rect getRect(bool _reset = true) {
-		Vector3 po = transform.position;
+		Vector3 pos = transform.position;
 		// Moving to the origin makes the union relative to this sprite. Nested calls pass false so
 		// children are measured in the parent's frame.
 		if (_reset) 
@@ -63,7 +63,7 @@ public class newSprite : newCharacter
 				fin.yMax = current.yMax;
 		}
 		if (_reset)
-			transform.position = po;
+			transform.position = pos;
 		return fin;
 	}
 	
@@ -301,13 +301,13 @@ public class newSprite : newCharacter
 		
 		// Removing a child changes m_childs, so the scan stops at the first removal and starts
 		// over until a full pass finds no child marked deletePending.
-		bool osticazzo = true;
-		while (osticazzo) {
-			osticazzo = false;
+		bool removed = true;
+		while (removed) {
+			removed = false;
 			foreach (newCharacter chr in m_childs) {
 				if (chr.isFlag(dirtyFlags.deletePending)) {
 					chr.remove();
-					osticazzo = true;
+					removed = true;
 					break;
 				}
 			}

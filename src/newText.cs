@@ -110,7 +110,7 @@ public class newText : newCharacter
 		set {
 			isDirty = true;
 			m_text = value;
-			bool gago = gameObject.active;
+			bool wasActive = gameObject.active;
 			// The object is forced active because splitting measures through the TextMesh renderer
 			// bounds.
 			gameObject.active = true;
@@ -123,7 +123,7 @@ public class newText : newCharacter
 				m_lines.Add(((m_flagsTxt & 1) == 1) ? new String('▪', m_text.Length < 16 ? m_text.Length : 16) : m_text);
 			}
 			updateMultilines();
-			gameObject.active = gago;
+			gameObject.active = wasActive;
 		}
 	}
 	
