@@ -149,12 +149,12 @@ public class newText : newCharacter
 	private void splitInLinesBySpace(string _text, MeshRenderer _mr, TextMesh _tm) {
 		// Marker \x0001 and newline become "\r" glued to the preceding word, so a word containing
 		// "\r" ends its line after being added.
-		string[] t = _text.Replace('\x0001', '\n').Replace("\n", "\r ").Split(' ');
+		string[] words = _text.Replace('\x0001', '\n').Replace("\n", "\r ").Split(' ');
 		m_stringBuilder.Length = 0;
 		m_stringBuilderOk.Length = 0;
-		for (int i = 0; i < t.Length; i++)  {
+		for (int i = 0; i < words.Length; i++)  {
 			int ml = m_stringBuilder.Length;
-			m_stringBuilder.Append(t[i] + " ");
+			m_stringBuilder.Append(words[i] + " ");
 			_tm.text = m_stringBuilder.ToString();
 			
 			// Positive means the rendered text is wider than the bounds scaled by the parent
@@ -162,8 +162,8 @@ public class newText : newCharacter
 			float size = _mr.bounds.size.x - m_bounds.width * m_localScale;
 			
 			if (size <= 0) {
-				m_stringBuilderOk.Append(t[i] + " ");
-				if (t[i].Contains("\r")) {
+				m_stringBuilderOk.Append(words[i] + " ");
+				if (words[i].Contains("\r")) {
 					addLine(m_stringBuilderOk.ToString());
 					m_stringBuilder.Length = 0;
 					m_stringBuilderOk.Length = 0;
@@ -176,7 +176,7 @@ public class newText : newCharacter
 				i--;
 			} else {
 				// A single word wider than the whole line is broken by character instead.
-				splitInLinesByCharacter(t[i], _mr, _tm);
+				splitInLinesByCharacter(words[i], _mr, _tm);
 			}
 		}
 		if (m_stringBuilderOk.Length != 0) {
@@ -190,20 +190,20 @@ public class newText : newCharacter
 	/// </summary>
 	private void splitInLinesByCharacter(string _text, MeshRenderer _mr, TextMesh _tm) {
 		_text = _text.Replace('\x0001', '\n');
-		int ml = -1, l = 0;
+		int lastBreak = -1, l = 0;
 		m_stringBuilder.Length = 0;
 		for (int i = 0; i < _text.Length; i++) {
-			int mtl = m_stringBuilder.Length;
+			int oldLength = m_stringBuilder.Length;
 			m_stringBuilder.Append(_text[i].ToString());
 			_tm.text = m_stringBuilder.ToString();
 			float size = _mr.bounds.size.x - m_bounds.width * m_localScale;
 			if (size >= 0) {
 				// One character alone already overflows. Without a mesh, or with an overflow under
 				// 5 units, it is kept as its own line. Otherwise it is dropped.
-				if (i != ml + 1) {
+				if (i != lastBreak + 1) {
 					i--;
-					m_stringBuilder = m_stringBuilder.Remove(mtl, m_stringBuilder.Length - mtl);
-					ml = i;
+					m_stringBuilder = m_stringBuilder.Remove(oldLength, m_stringBuilder.Length - oldLength);
+					lastBreak = i;
 					addLine(m_stringBuilder.ToString());
 					m_stringBuilder.Length = 0;
 				} else {
@@ -211,9 +211,9 @@ public class newText : newCharacter
 						addLine(m_stringBuilder.ToString());
 						m_stringBuilder.Length = 0;
 					} else {
-						m_stringBuilder = m_stringBuilder.Remove(mtl, m_stringBuilder.Length - mtl);
+						m_stringBuilder = m_stringBuilder.Remove(oldLength, m_stringBuilder.Length - oldLength);
 					}
-					ml = i;
+					lastBreak = i;
 				}
 			}
 			l++;
@@ -269,13 +269,13 @@ public class newText : newCharacter
 		TextMesh tm = gameObject.GetComponent<TextMesh>();
 		m_stringBuilder.Length = 0;
 		for (int i = m_lineStart; i < m_lineMax && i < m_lines.Count; i++) {
-			char[] a = m_lines[i].ToCharArray();
+			char[] chars = m_lines[i].ToCharArray();
 			// Colour marker characters in U+16A0..U+16FF are swapped for '\x000C' so they take a
 			// slot in the mesh without showing a glyph. LateUpdate reads the markers from m_lines.
-			for (int y = 0; y < a.Length; y++)
-				if (a[y] >= 0x16A0 && a[y] <= 0x16FF)
-					a[y] = '\x000C';
-			m_stringBuilder.Append(new string(a) + '\n');
+			for (int y = 0; y < chars.Length; y++)
+				if (chars[y] >= 0x16A0 && chars[y] <= 0x16FF)
+					chars[y] = '\x000C';
+			m_stringBuilder.Append(new string(chars) + '\n');
 		}
 		tm.text = m_stringBuilder.ToString();
 		gameObject.active = active;
