@@ -153,7 +153,6 @@ public class newText : newCharacter
 		m_stringBuilder.Length = 0;
 		m_stringBuilderOk.Length = 0;
 		for (int i = 0; i < words.Length; i++)  {
-			int ml = m_stringBuilder.Length;
 			m_stringBuilder.Append(words[i] + " ");
 			_tm.text = m_stringBuilder.ToString();
 			
@@ -190,7 +189,7 @@ public class newText : newCharacter
 	/// </summary>
 	private void splitInLinesByCharacter(string _text, MeshRenderer _mr, TextMesh _tm) {
 		_text = _text.Replace('\x0001', '\n');
-		int lastBreak = -1, l = 0;
+		int lastBreak = -1;
 		m_stringBuilder.Length = 0;
 		for (int i = 0; i < _text.Length; i++) {
 			int oldLength = m_stringBuilder.Length;
@@ -216,7 +215,6 @@ public class newText : newCharacter
 					lastBreak = i;
 				}
 			}
-			l++;
 		}
 		if (m_stringBuilder.Length != 0) {
 			addLine(m_stringBuilder.ToString());
