@@ -23,9 +23,9 @@ public static class xmlTools
 	
 		// Expects at least six hex digits, RRGGBB, so "FF8000" gives (1, 0.5, 0). A shorter value
 		// throws, and any alpha digits are ignored.
-		return new UnityEngine.Color((float)(System.Convert.ToUInt32(value.Substring(0, 2), 16)) / 255.0f,
-							         (float)(System.Convert.ToUInt32(value.Substring(2, 2), 16) / 255.0f),
-							         (float)(System.Convert.ToUInt32(value.Substring(4, 2), 16) / 255.0f)); 
+		return new UnityEngine.Color(System.Convert.ToUInt32(value.Substring(0, 2), 16) / 255.0f,
+							         System.Convert.ToUInt32(value.Substring(2, 2), 16) / 255.0f,
+							         System.Convert.ToUInt32(value.Substring(4, 2), 16) / 255.0f); 
 	}
 
 	static public int Int(string _attr)
@@ -44,7 +44,7 @@ public static class xmlTools
 	static public uint UInt(string _attr)
 	{
 		string value = String(_attr);
-		return (uint)(value == string.Empty ? 0 : uint.Parse(value));
+		return value == string.Empty ? 0 : uint.Parse(value);
 	}
 	
 	static public float Float(string _attr)
