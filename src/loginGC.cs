@@ -69,7 +69,7 @@ public class loginGC : newSprite
 		this.txtPass = (this.getChildByName("txtPass") as newText);
 		this.mcPlyrIzq = (this.getChildByName("PLYR_izq") as newSprite);
 		this.mcPlyrDer = (this.getChildByName("PLYR_der") as newSprite);
-		this.bot_salir.transform.position += newRoot.alingDesp;
+		this.bot_salir.transform.position += newRoot.alignDesp;
 		if (Application.isWebPlayer)
 		{
 			this.bot_salir.visible = false;

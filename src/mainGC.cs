@@ -73,7 +73,7 @@ public class mainGC : newSprite
 		MusicDaemon.instance.playMusic(1);
 		RenderSettings.ambientLight = new UnityEngine.Color(81f / 255f, 86f / 255f, 103f / 255f);
 		newCharacter newCharacter = base.getChildByName("botExpandir");
-		newCharacter.transform.position += newRoot.alingDesp;
+		newCharacter.transform.position += newRoot.alignDesp;
 		newCharacter.onRelease = new newCharacter.mouseEvent(delegate(newCharacter _this)
 		{
 			Screen.fullScreen = !Screen.fullScreen;

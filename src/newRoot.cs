@@ -30,7 +30,7 @@ public class newRoot : MonoBehaviour
 	/// <summary>
 	/// What moves a corner button from the 1024x768 design to the screen's corner.
 	/// </summary>
-	public static Vector3 alingDesp {
+	public static Vector3 alignDesp {
 		get { return new Vector3((Screen.width - 1024) / 2f, (Screen.height - 768) / 2f, 0); }
 	}
 
