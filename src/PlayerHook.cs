@@ -52,8 +52,8 @@ public class PlayerHook : State<BasketPlayer>
         player.moveMode = false;
         // Dot product with the player's right vector: positive means the basket is to the right,
         // giving the left-hand hook.
-        float bestAngle = Vector3.Dot( player.team.attackBasket.position - player.position, player.transform.right );
-        if( bestAngle > 0 ) m_anmState = player.Play( "TiroGanchoIzq", false );
+        float side = Vector3.Dot( player.team.attackBasket.position - player.position, player.transform.right );
+        if( side > 0 ) m_anmState = player.Play( "TiroGanchoIzq", false );
         else                m_anmState = player.Play( "TiroGanchoDer", false );
         // Only the local side sends; the final value tells this shot apart from the fade-away,
         // which sends 1.

@@ -66,18 +66,18 @@ public class PlayerLayUp : State<BasketPlayer>
 		// Collisions stay off for the whole move and are restored in Exit.
 		_player.allowCollisions = false;
 		string  animation;
-		float bestAngle  = _player.team.attackBasket.getSide( _player.position );
-		float bestSQDist = _player.team.attackBasket.getSQDistance( _player.position );
+		float side  = _player.team.attackBasket.getSide( _player.position );
+		float sqDist = _player.team.attackBasket.getSQDistance( _player.position );
 
 		// Close case: within 1.5 on X and 3 units overall (squared 9). Under 1.5 units (squared
 		// 2.25) gives the under-basket shot.
-		if( _player.team.attackBasket.getXDistance( _player.position ) < 1.5f && bestSQDist < 9 ){
+		if( _player.team.attackBasket.getXDistance( _player.position ) < 1.5f && sqDist < 9 ){
             // Facing is forced along the basket's right axis, flipped by team direction, so both
             // ends play mirrored.
             _player.forceDirection(-_player.team.attackBasket.transform.right * _player.team.direction);
-			if( bestSQDist < 1.5f*1.5f )
+			if( sqDist < 1.5f*1.5f )
 			     animation = "TiroBajoCesta";
-			else if( bestAngle >= 0)
+			else if( side >= 0)
                 animation = "BandejaDer";
 			else animation = "BandejaIzq";
             // Value 1 marks the close lay-up, 2 the stepping one; this is what the network message
@@ -85,7 +85,7 @@ public class PlayerLayUp : State<BasketPlayer>
             value = 1;
 		}else{
 			_player.lookAt( _player.team.attackBasket.position, true );
-			if( bestAngle >= 0 )
+			if( side >= 0 )
                 animation = "BandejaDerPaso";
 			else animation = "BandejaIzqPaso";
             value = 2;

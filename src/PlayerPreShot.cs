@@ -68,8 +68,8 @@ public class PlayerPreShot : State<BasketPlayer>
 		direccion.y = 0;
 		direccion.Normalize();
 		// Horizontal dot with the right vector: at or above zero means the basket is to the right.
-		float bestAngle    = player.transform.right.x*direccion.x + player.transform.right.z*direccion.z;
-		if (bestAngle>=0)  m_animState = player.Play( "AntelacionTiroDer", false );
+		float side    = player.transform.right.x*direccion.x + player.transform.right.z*direccion.z;
+		if (side>=0)  m_animState = player.Play( "AntelacionTiroDer", false );
 		else               m_animState = player.Play( "AntelacionTiroIzq", false );
 		// Reset to 0 so a clip reused from an earlier play restarts from the start.
 		m_animState.time = 0f;
