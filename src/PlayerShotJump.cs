@@ -58,12 +58,12 @@ public class PlayerShotJump : State<BasketPlayer>
 	protected AnimationState m_animState;
 	float m_time;
 	/// <summary>
-	/// Start time for the next Enter, in seconds despite the parameter name; cleared on Enter so a
+	/// Start time for the next Enter, in seconds; cleared on Enter so a
 	/// plain entry begins at 0.
 	/// </summary>
-	public PlayerShotJump setVar(float _frames)
+	public PlayerShotJump setVar(float _time)
 	{
-		m_time = _frames;
+		m_time = _time;
 		return this;
 	}
 
@@ -100,7 +100,7 @@ public class PlayerShotJump : State<BasketPlayer>
             else
             {
                 // 100 is the "no release yet" sentinel; any other value sends the shot this frame.
-                float bestValue = 100f;
+                float penalty = 100f;
                 float good = 11f;
                 float great = 21f;
                 // Example: time 0.64 s gives frame 16, the window centre.
@@ -119,14 +119,14 @@ public class PlayerShotJump : State<BasketPlayer>
                     }
                     else if (frame >= good && frame <= great)
                     {
-                        if (m_earlyShot) bestValue = 1;
+                        if (m_earlyShot) penalty = 1;
                         else if (ControlPlay.actionB == false)
-                            bestValue = Mathf.Abs((frame - good) / ((great - good) / 2.0f) - 1);
+                            penalty = Mathf.Abs((frame - good) / ((great - good) / 2.0f) - 1);
                     }
                     else if (frame > great)
                     {
                         // Holding past frame 21 forces the worst value.
-                        bestValue = 1;
+                        penalty = 1;
                     }
                 }
                 else
@@ -136,12 +136,12 @@ public class PlayerShotJump : State<BasketPlayer>
                     {
                         if (frame >= randomFrame)
                         {
-                            bestValue = Mathf.Abs((frame - good) / ((great - good) / 2.0f) - 1);
+                            penalty = Mathf.Abs((frame - good) / ((great - good) / 2.0f) - 1);
                         }
                     }
                 }
 
-                if (bestValue != 100f)
+                if (penalty != 100f)
                 {
                     // In player-versus-CPU mode the CPU result can be overridden: forced to worst
                     // or best depending on which team the anti-frustration check favours.
@@ -149,18 +149,18 @@ public class PlayerShotJump : State<BasketPlayer>
                     {
                         if (Blackboard.instance.AntiFrustration(_player.cover.team, _player.team))
                         {
-                            bestValue = 1;
+                            penalty = 1;
                             MyDebug.Log("*** *** ANTIFRUSTRATION CPU WINNING: MODE ON!!");
                         }
                         else if (Blackboard.instance.AntiFrustration(_player.team, _player.cover.team))
                         {
-                            bestValue = 0;
+                            penalty = 0;
                             MyDebug.Log("*** *** ANTIFRUSTRATION CPU LOSING: MODE ON!!");
                         }
                     }
 
                     // The quality value is sent before switching to the release state.
-                    if(!_player.net)CNetwork.getMessage<CMSGARBShot>().sendData(_player.id, bestValue, 0);
+                    if(!_player.net)CNetwork.getMessage<CMSGARBShot>().sendData(_player.id, penalty, 0);
                     _player.stateMachine.changeState(PlayerShot.instance);
                 }
             }
