@@ -64,10 +64,10 @@ public class PlayerJumpBall : State<BasketPlayer>
 		m_animState.speed = 0.6f;
         // The receiver is team slot 3 about a quarter of the time, else slot 2; the team needs at
         // least four players.
-        BasketPlayer m_receiver = Random.value > 0.75f? _player.team.players[3] : _player.team.players[2];       
+        BasketPlayer receiver = Random.value > 0.75f? _player.team.players[3] : _player.team.players[2];       
         
 		// Only the local side picks and sends the receiver, so both ends agree on one choice.
-		if (!_player.net) CNetwork.getMessage<CMSGARBJumpHitBall>().sendData(_player.id, m_receiver.id, m_value);
+		if (!_player.net) CNetwork.getMessage<CMSGARBJumpHitBall>().sendData(_player.id, receiver.id, m_value);
 	}
 
 	/// <summary>
