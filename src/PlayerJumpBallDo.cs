@@ -72,15 +72,13 @@ public class PlayerJumpBallDo : State<BasketPlayer>
 		}
 		else
 		{
-			float best = 0.4f;
 			// Ball is tapped once, 0.4 s into the jump; the flag prevents repeats.
-			if(m_animState.time > best  && m_waitShot)
+			if(m_animState.time > 0.4f && m_waitShot)
 			{
                 m_waitShot = false;
-                float p                 = 1.27f;  
                 
                 // Pass targets a point 1.27 up and 1 ahead in the receiver's local space.
-                BasketCourt.ball.doPass(BasketCourt.ball.transform.position, m_receiver.transform.TransformPoint(0, p, 1));  
+                BasketCourt.ball.doPass(BasketCourt.ball.transform.position, m_receiver.transform.TransformPoint(0, 1.27f, 1));  
                 m_receiver.stateMachine.changeState(PlayerWaitBall.instance.setValue("RecepcionAlta"), 1);
                 // Cleared so a stale receiver is not reused by a later entry.
                 m_receiver = null;

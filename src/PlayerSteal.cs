@@ -64,10 +64,9 @@ public class PlayerSteal : State<BasketPlayer>
         if (BasketCourt.ball.owner != null)
             {
                 if (m_stealed == null) m_stealed = BasketCourt.ball.owner;
-                State<BasketPlayer> tmp = m_stealed.stateMachine.current;
 
                 //Solo si el jugador que tenemos cerca tiene la pelota, estamos cerca y si no está en el rebote
-                    if (tmp != PlayerReboundDo.instance && _player.getUAngle(m_stealed.position) < 75f)
+                    if (m_stealed.stateMachine.current != PlayerReboundDo.instance && _player.getUAngle(m_stealed.position) < 75f)
                     {
                         // And closer than 3 units.
                         if ((_player.position - m_stealed.position).magnitude < 3f)

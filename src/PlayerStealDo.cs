@@ -75,8 +75,7 @@ public class PlayerStealDo : State<BasketPlayer>
 			_player.stateMachine.endState( PlayerControlNeutro.instance );
 		}else{
 			// Effect point at frame 6 of a 25 frames-per-second clip, 0.24 s.
-			float tm        = 6f/25f; //frame de inicio de efecto	
-			if(m_animState.time > tm && m_waitSteal){
+			if(m_animState.time > 6f/25f && m_waitSteal){ //frame de inicio de efecto
                 m_waitSteal   = false;
                 // Only the controlled player moves on to the chase; others run the clip to the
                 // end.
