@@ -162,8 +162,7 @@ public class chatGC : newSprite
 													}
 													else
 													{
-														string cte = txt + "00#";
-														CNetwork.getMessage<CMSGChatPrivado>().sendValues( (uint)(m_privados.userValue as tabPrivadoGC).userID, cte );
+														CNetwork.getMessage<CMSGChatPrivado>().sendValues( (uint)(m_privados.userValue as tabPrivadoGC).userID, txt + "00#" );
 													}
 													
 													getChildByName("inputTexto").text = string.Empty;

@@ -69,8 +69,7 @@ public class infoUserGC : newSprite
 			// Names longer than 24 characters are cut to 23 plus "...".
 			if (info.torneoName.Length > 24)
 			{
-				string newName = info.torneoName.Substring(0,23) + "...";
-				torneoTxt.getChildByName ("txtTorneo").text = newName;	// hay que cortar caracteres adicionales.
+				torneoTxt.getChildByName ("txtTorneo").text = info.torneoName.Substring(0,23) + "...";	// hay que cortar caracteres adicionales.
 			}
 			else
 				torneoTxt.getChildByName ("txtTorneo").text = info.torneoName;

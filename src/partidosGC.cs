@@ -104,8 +104,7 @@ public class partidosGC : newSprite {
         };
         // All live and pending rows start hidden; only rows filled later are shown.
         for (int i = 0; i < 8; ++i) {
-            newCharacter mc = getChildByName("mcPartido" + i);
-            mc.visible = false;
+            getChildByName("mcPartido" + i).visible = false;
         }
         for (int i = 0; i < 3; ++i) {
             getChildByName("mcPartidoPendiente" + i).visible = false;
@@ -121,8 +120,6 @@ public class partidosGC : newSprite {
         };
 
         //Mis partidos
-
-        newCharacter row = getChildByName("mcPartidoPendiente0");
 
         getChildByName("mcPartidoPendiente0.botJugarAhora").onRelease = delegate(newCharacter _this) {
             // The button's userValue is set by fillMisPartidos only when the opponent is online and

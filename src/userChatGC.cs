@@ -8,8 +8,7 @@ public class userChatGC : newSprite {
 
     //-------------------------------------------------------
     protected override void onUserValueChange(object _old, object _new) {
-        chatUserInfo info = _new as chatUserInfo;
-        updateValues(info);
+        updateValues(_new as chatUserInfo);
     }
 
     //-------------------------------------------------------
