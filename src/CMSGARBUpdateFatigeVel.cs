@@ -29,8 +29,8 @@ public class CMSGARBUpdateFatigeVel : CMSGBase
             {
                 if (MatchManager.instance.players[i] != null)
                 {
-                    MatchManager.instance.players[i].fatigeVel = ((float)m_fatigeVel[i]) / 100.0f;
-                    MatchManager.instance.players[i].descriptor.fatige = ((float)m_fatigeVel[i + 10]) / 10.0f;
+                    MatchManager.instance.players[i].fatigeVel = m_fatigeVel[i] / 100.0f;
+                    MatchManager.instance.players[i].descriptor.fatige = m_fatigeVel[i + 10] / 10.0f;
                 }
             }
         }

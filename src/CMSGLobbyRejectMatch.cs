@@ -23,7 +23,7 @@ public class CMSGLobbyRejectMatch : CMSGBase
         if (mainGC.mc_contenedorPopup != null)
         {
             newCharacter _mc = mainGC.mc_contenedorPopup.getChildByName("reto");
-            if (_mc != null) ((newCharacter)_mc as retoGC).unloadMovie();
+            if (_mc != null) (_mc as retoGC).unloadMovie();
         }
     }
 

@@ -684,7 +684,7 @@ public class CMSGARBRebound : CMSGBase
     {
         MatchManager.waitResp = true;
         m_rebounder = 0;
-        m_teamType = (byte)0;
+        m_teamType = 0;
         m_ball_pos = ballPos;
         m_ball_dir = ballDir;
         m_max_dist = 4;

@@ -162,7 +162,7 @@ public class chatGC : newSprite
 													}
 													else
 													{
-														CNetwork.getMessage<CMSGChatPrivado>().sendValues( (uint)(m_privados.userValue as tabPrivadoGC).userID, txt + "00#" );
+														CNetwork.getMessage<CMSGChatPrivado>().sendValues( (m_privados.userValue as tabPrivadoGC).userID, txt + "00#" );
 													}
 													
 													getChildByName("inputTexto").text = string.Empty;

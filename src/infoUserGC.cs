@@ -54,7 +54,7 @@ public class infoUserGC : newSprite
 		if (info.weeklyTourney != 0 && info.weeklyTourney == chatGC.me.weeklyTourney && info.division == chatGC.me.division && chatGC.me != info)
 		{
 			getChildByName("mcWeekly").visible = true;
-			getChildByName("mcWeekly.txtWeekly").text = Utils.getWeeklyByID((uint)chatGC.me.weeklyTourney);
+			getChildByName("mcWeekly.txtWeekly").text = Utils.getWeeklyByID(chatGC.me.weeklyTourney);
 		}
 		else
 		{

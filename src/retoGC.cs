@@ -43,7 +43,7 @@ public class retoGC : newSprite {
             getChildByName("mcVelo").onRollOver = delegate(newCharacter _this) {
             };
 
-            getChildByName("mcLatenciaHome.txtLatencia").userValue = (object)250;
+            getChildByName("mcLatenciaHome.txtLatencia").userValue = 250;
             getChildByName("mcLogoHome").texture = Stats.logoType;
             getChildByName("txtUsuarioHome").text = ((string)Stats.loginInfo["nickUsuario"]).ToUpper();
             getChildByName("mcReputacionHome").userValue = (ushort)int.Parse((string)Stats.loginInfo["reputacionUsuario"]);
@@ -53,7 +53,7 @@ public class retoGC : newSprite {
             // pwp is kept times 100; integer division shows 1234 as 12.
             getChildByName("txtPwpHome").text = string.Format(newLocalization.getTextByID(10141), Stats.currentTeam.pwp / 100);
 
-            getChildByName("mcLatenciaVisitante.txtLatencia").userValue = (object)250;
+            getChildByName("mcLatenciaVisitante.txtLatencia").userValue = 250;
             getChildByName("txtUsuarioVisitante").text = inicioGC.currentChallenger.userName.ToUpper();
             getChildByName("mcReputacionVisitante").userValue = inicioGC.currentChallenger.rep;
             getChildByName("txtNombreEquipoVisitante").text = inicioGC.currentTeamChallenger.name;
