@@ -178,9 +178,9 @@ public class CMSGARBBlockJump : CMSGBase
             // An affected value of 0 targets effect id 0. A value of 1 targets the blocker, and
             // only when the blocker was found.
             if (m_affected == 0)
-                effectManager.doEffect(0, m_effect, new int[] { 0 }, 2);
+                effectManager.doEffect(EffectGC.type.court, m_effect, new int[] { 0 }, 2);
             else if (m_affected == 1 && _net_blocker != null)
-                effectManager.doEffect(0, m_effect, new int[] { _net_blocker.descriptor.id }, 2);
+                effectManager.doEffect(EffectGC.type.court, m_effect, new int[] { _net_blocker.descriptor.id }, 2);
         }
 
         // A success value of 0xff puts the blocker in PlayerBlockJump. Any other value, including
@@ -842,15 +842,15 @@ public class CMSGARBShot : CMSGBase
 
         if (m_effectBola != 0)
         {
-            effectManager.doEffect(0, m_effectBola, new int[] { 0 }, 2);
+            effectManager.doEffect(EffectGC.type.court, m_effectBola, new int[] { 0 }, 2);
         }
         if (m_effect != 0)
         {
             // An affected value of 255 targets effect id -3 instead of the shooter.
             if (m_affected == 255)
-                effectManager.doEffect(0, m_effect, new int[] { -3 }, 2);
+                effectManager.doEffect(EffectGC.type.court, m_effect, new int[] { -3 }, 2);
             else
-                effectManager.doEffect(0, m_effect, new int[] { _player.descriptor.id }, 2);
+                effectManager.doEffect(EffectGC.type.court, m_effect, new int[] { _player.descriptor.id }, 2);
         }
     }
 

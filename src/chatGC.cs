@@ -96,7 +96,7 @@ public class chatGC : newSprite
 		m_userScrollbar.onChange = delegate( int _index ) {
 			updateUsers();
 		};
-		m_userScrollbar.pageSize = 9;
+		m_userScrollbar.pageSize = maxSlots;
 
 		mc_RadioButtonsOrden = ( getChildByName("mcRadioButtonsOrden") as selectionGroupGC );
 
@@ -319,7 +319,7 @@ public class chatGC : newSprite
 	public void addChatLine( uint _userID, string _line )	// _line == mensaje + NNN
 	{
 		// History is capped at 20 lines; the oldest is dropped first.
-		if( m_histoChat.Count >= 20 )
+		if( m_histoChat.Count >= Stats.maxChatLines )
 			m_histoChat.RemoveAt( 0 );
 			
 		// quitamos el NNN del final
@@ -338,7 +338,7 @@ public class chatGC : newSprite
 	{
 		if( !Stats.systemMessages )
 			return;
-		if( m_histoChat.Count >= 20 )
+		if( m_histoChat.Count >= Stats.maxChatLines )
 			m_histoChat.RemoveAt( 0 );
 
 		m_histoChat.Add( _line );
@@ -366,7 +366,7 @@ public class chatGC : newSprite
 			return;
 		// Scroll range is users beyond the 9 visible slots; it is negative when fewer than 9 users
 		// are present.
-		m_userScrollbar.countMax = m_users.Count - 9;
+		m_userScrollbar.countMax = m_users.Count - maxSlots;
 
 		order(currentOrder);
 

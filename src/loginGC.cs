@@ -201,9 +201,9 @@ public class loginGC : newSprite
 			"pass",
 			pass,
 			"version",
-			4000.ToString(),
+			Stats.version.ToString(),
 			"juego",
-			1.ToString()
+			Stats.idJuego.ToString()
 		});
 	}
 	public void goTeamSelector()
