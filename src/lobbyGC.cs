@@ -25,45 +25,45 @@ public class lobbyGC : newSprite
 		}
 		for (int j = 0; j < 9; j++)
 		{
-			newCharacter newCharacter = base.getChildByName("mcModuloSala" + j);
+			newCharacter sala = base.getChildByName("mcModuloSala" + j);
 			if (j < sortedStr.Count)
 			{
 				string[] splitData = sortedStr.Values[j].Split(new char[]
 				{
 					'|'
 				});
-				newCharacter.userValue = splitData[0];
+				sala.userValue = splitData[0];
 				string[] splitZone = splitData[1].Split(new char[]
 				{
 					':'
 				});
-				newCharacter.getChildByName("txtNombreSala").text = splitZone[1].ToUpper();
+				sala.getChildByName("txtNombreSala").text = splitZone[1].ToUpper();
 				int ping = int.Parse(sortedStr.Keys[j].Split(new char[]
 				{
 					'#'
 				})[0]);
-				newCharacter.getChildByName("txtDescripcionSala").text = ping + " ms";
-				newCharacter.visible = true;
-				newCharacter.getChildByName("txtUsuariosConectados").text = string.Format(newLocalization.getTextByID(10210), splitData[2]);
-				newCharacter.getChildByName("botEntrar").enable = (ping < 500);
+				sala.getChildByName("txtDescripcionSala").text = ping + " ms";
+				sala.visible = true;
+				sala.getChildByName("txtUsuariosConectados").text = string.Format(newLocalization.getTextByID(10210), splitData[2]);
+				sala.getChildByName("botEntrar").enable = (ping < 500);
 				if (ping == 9999)
 				{
-					newCharacter.getChildByName("mcBarra.mcBarraVerde").visible = false;
-					newCharacter.getChildByName("mcBarra.mcBarraRoja").visible = true;
-					newCharacter.enable = false;
+					sala.getChildByName("mcBarra.mcBarraVerde").visible = false;
+					sala.getChildByName("mcBarra.mcBarraRoja").visible = true;
+					sala.enable = false;
 				}
 				else
 				{
-					newCharacter.getChildByName("mcBarra.mcBarraVerde").visible = true;
-					newCharacter.getChildByName("mcBarra.mcBarraRoja").visible = false;
-					newCharacter.enable = true;
+					sala.getChildByName("mcBarra.mcBarraVerde").visible = true;
+					sala.getChildByName("mcBarra.mcBarraRoja").visible = false;
+					sala.enable = true;
 				}
 			}
 			else
 			{
-				newCharacter.visible = false;
+				sala.visible = false;
 			}
-			newCharacter.getChildByName("botEntrar").onRelease = new newCharacter.mouseEvent(delegate(newCharacter _this)
+			sala.getChildByName("botEntrar").onRelease = new newCharacter.mouseEvent(delegate(newCharacter _this)
 			{
 				mainGC.showLoading = true;
 				Stats.URLLobby = (_this.parent.userValue as string);

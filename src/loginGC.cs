@@ -132,14 +132,14 @@ public class loginGC : newSprite
 			{
 				Stats.difTime = default(TimeSpan);
 			}
-			int num = (Stats.loginInfo["lobbys"] as string[]).Length;
-			int[] value = new int[num];
-			for (int i = 0; i < num; i++)
+			int lobbyCount = (Stats.loginInfo["lobbys"] as string[]).Length;
+			int[] pings = new int[lobbyCount];
+			for (int i = 0; i < lobbyCount; i++)
 			{
-				value[i] = 9999;
+				pings[i] = 9999;
 			}
-			Stats.loginInfo["pings"] = value;
-			Stats.loginInfo["users"] = new int[num];
+			Stats.loginInfo["pings"] = pings;
+			Stats.loginInfo["users"] = new int[lobbyCount];
 			CNetwork.doPings();
 			newWSDaemon.session = (Stats.loginInfo["idsesion"] as string);
 			Stats.userID = uint.Parse(Stats.loginInfo["idUsuario"] as string);
@@ -208,10 +208,10 @@ public class loginGC : newSprite
 	}
 	public void goTeamSelector()
 	{
-		string[] array = (Stats.loginInfo["equipos"] as string[]);
-		if (array.Length != 0)
+		string[] equipos = (Stats.loginInfo["equipos"] as string[]);
+		if (equipos.Length != 0)
 		{
-			newRoot.loadMovie("miniCabecera", new newCharacter.mouseEvent(delegate(newCharacter newCharacter)
+			newRoot.loadMovie("miniCabecera", new newCharacter.mouseEvent(delegate(newCharacter _chr)
 			{
 				mainGC.showLoading = false;
 				mainGC.mc_popup.hidePopup();

@@ -72,13 +72,13 @@ public class mainGC : newSprite
 		Screen.showCursor = true;
 		MusicDaemon.instance.playMusic(1);
 		RenderSettings.ambientLight = new UnityEngine.Color(81f / 255f, 86f / 255f, 103f / 255f);
-		newCharacter newCharacter = base.getChildByName("botExpandir");
-		newCharacter.transform.position += newRoot.alingDesp;
-		newCharacter.onRelease = new newCharacter.mouseEvent(delegate(newCharacter _this)
+		newCharacter botExpandir = base.getChildByName("botExpandir");
+		botExpandir.transform.position += newRoot.alingDesp;
+		botExpandir.onRelease = new newCharacter.mouseEvent(delegate(newCharacter _this)
 		{
 			Screen.fullScreen = !Screen.fullScreen;
 		});
-		newCharacter.visible = false;
+		botExpandir.visible = false;
 		mainGC.mc_PrimerFondo = (base.getChildByName("mcPrimerFondo") as newSprite);
 		mainGC.mc_ventanaSalir = (base.getChildByName("mcVentanaSalir") as newSprite);
 		mainGC.mc_ventanaSalir.visible = false;
