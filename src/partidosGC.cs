@@ -51,18 +51,18 @@ public class partidosGC : newSprite {
                             newCharacter item = getChildByName("mcPartido" + idx);
 
                             xmlTools.currentNode = node;
-                            int l1 = xmlTools.Int("puntos1");
-                            int l2 = xmlTools.Int("puntos2");
+                            int puntos1 = xmlTools.Int("puntos1");
+                            int puntos2 = xmlTools.Int("puntos2");
                             // The state value is shown plus one, so state 0 shows as 1.
                             item.getChildByName("txtCuarto").text = (xmlTools.Int("estado") + 1).ToString();
                             item.getChildByName("txtLocal").text = xmlTools.String("nombre1");
-                            item.getChildByName("txtMarcadorLocal").text = l1.ToString();
+                            item.getChildByName("txtMarcadorLocal").text = puntos1.ToString();
                             item.getChildByName("txtVisitante").text = xmlTools.String("nombre2");
-                            item.getChildByName("txtMarcadorVisitante").text = l2.ToString();
+                            item.getChildByName("txtMarcadorVisitante").text = puntos2.ToString();
                             // Exactly one of win-home, win-away and draw is visible.
-                            item.getChildByName("mcMarcador.mcGanaLocal").visible = l1 > l2;
-                            item.getChildByName("mcMarcador.mcGanaVisitante").visible = l1 < l2;
-                            item.getChildByName("mcMarcador.mcEmpate").visible = l1 == l2;
+                            item.getChildByName("mcMarcador.mcGanaLocal").visible = puntos1 > puntos2;
+                            item.getChildByName("mcMarcador.mcGanaVisitante").visible = puntos1 < puntos2;
+                            item.getChildByName("mcMarcador.mcEmpate").visible = puntos1 == puntos2;
                             item.visible = true;
                             idx++;
                             if (idx == 8) {

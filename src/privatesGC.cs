@@ -112,9 +112,9 @@ public class privatesGC : selectionGroupGC {
 
         // The same list is reused and returned, so the next call overwrites an earlier result.
         m_lista.Clear();
-        foreach (var i in m_histoChat) {
-            if (i.m_id == _id) {
-                m_lista.Add(i.m_string);
+        foreach (var entry in m_histoChat) {
+            if (entry.m_id == _id) {
+                m_lista.Add(entry.m_string);
             }
         }
         return m_lista;

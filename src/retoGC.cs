@@ -69,29 +69,29 @@ public class retoGC : newSprite {
 
             getChildByName("txtTipoPartido").text = inicioGC.challengeInfo.m_tipo_partido == 2 ? tournamentName : (tipos[inicioGC.challengeInfo.m_tipo_partido] + " - " + duracion[inicioGC.challengeInfo.m_duracion]);
 
-            newCharacter bottom = getChildByName("botCancelar");
+            newCharacter button = getChildByName("botCancelar");
             // Both buttons stay disabled until the opponent logo has loaded.
-            bottom.enable = false;
-            bottom.onRelease = delegate(newCharacter _this) {
+            button.enable = false;
+            button.onRelease = delegate(newCharacter _this) {
                 CNetwork.getMessage<CMSGLobbyRejectMatch>().send(false);
                 unloadMovie();
             };
             // When m_retador is 1 the accept button is hidden and cancel is moved to x 419.
             if (inicioGC.challengeInfo.m_retador == 1) {
-                var p = bottom.transform.localPosition;
+                var p = button.transform.localPosition;
                 p.x = 419f;
 
-                bottom.transform.localPosition = p;
+                button.transform.localPosition = p;
             }
 
-            bottom = getChildByName("botAceptar");
-            bottom.enable = false;
-            bottom.onRelease = delegate(newCharacter _this) {
+            button = getChildByName("botAceptar");
+            button.enable = false;
+            button.onRelease = delegate(newCharacter _this) {
                 _this.enable = false;
                 CNetwork.getMessage<CMSGLobbyAcceptMatch>().send(false);
             };
             if (inicioGC.challengeInfo.m_retador == 1) {
-                bottom.visible = false;
+                button.visible = false;
             }
 
             getChildByName("mcLogoVisitante").loadURL("/equipos/publico/" + Utils.idToURL(inicioGC.currentChallenger.teamID) + ".png", delegate(Texture2D _txt, object _param) {
