@@ -39,7 +39,7 @@ public class CMSGARBSteal : CMSGBase
         }
         player = MatchManager.instance.getPlayerByID(m_stealer);
         CMSGARBShot.m_actorDescriptor = player.descriptor;
-        BasketPlayer p = MatchManager.instance.getPlayerByID(m_stealed);
+        BasketPlayer robbed = MatchManager.instance.getPlayerByID(m_stealed);
 
         if (m_effect != 0)
         {
@@ -51,9 +51,9 @@ public class CMSGARBSteal : CMSGBase
             {
                 effectManager.doEffect(EffectGC.type.court, m_effect, new int[] { player.descriptor.id}, 2.0f);
             }
-            else if (p != null)
+            else if (robbed != null)
             {
-                effectManager.doEffect(EffectGC.type.court, m_effect, new int[] { (p.descriptor.id) }, 2.0f);
+                effectManager.doEffect(EffectGC.type.court, m_effect, new int[] { robbed.descriptor.id }, 2.0f);
             }
         }
 
@@ -78,7 +78,7 @@ public class CMSGARBSteal : CMSGBase
                 }
                 player.faltas = m_faltas;
                 player.team.descriptor.teamFouls = m_teamFouls;
-                MatchManager.instance.onFoul(player, p, 0);
+                MatchManager.instance.onFoul(player, robbed, 0);
 
                 break;
             }
@@ -91,7 +91,7 @@ public class CMSGARBSteal : CMSGBase
                 player.faltas = m_faltas;
                 player.team.descriptor.teamFouls = m_teamFouls;
                 BasketCourt.ball.stateMachine.changeState(BallFoul.instance);
-                MatchManager.instance.onFoul(player, p, m_shotsAmmount);
+                MatchManager.instance.onFoul(player, robbed, m_shotsAmmount);
                 break;
             }
             case 128:

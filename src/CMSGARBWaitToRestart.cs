@@ -20,11 +20,11 @@ public class CMSGARBWaitToRestart : CMSGBase
     //RECIBE!
     public override void process(CNetwork _net)
     {
-        BasketPlayer T = MatchManager.instance.getPlayerByID(m_waiter);
-        MyDebug.Log("RECIBO: CMSGARBWaitToRestart " + T.name);
-        MatchManager.instance.attackingTeam = T.team;
-        T.lookAt(T.team.attackBasket.position, true, false);
-        T.stateMachine.changeState(PlayerWaitToRestartCB.instance);
+        BasketPlayer player = MatchManager.instance.getPlayerByID(m_waiter);
+        MyDebug.Log("RECIBO: CMSGARBWaitToRestart " + player.name);
+        MatchManager.instance.attackingTeam = player.team;
+        player.lookAt(player.team.attackBasket.position, true, false);
+        player.stateMachine.changeState(PlayerWaitToRestartCB.instance);
     }
 
     /// <summary>
