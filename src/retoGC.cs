@@ -43,7 +43,7 @@ public class retoGC : newSprite {
             getChildByName("mcVelo").onRollOver = delegate(newCharacter _this) {
             };
 
-            getChildByName("mcLatenciaHome.txtLatencia").userValue = (object)250;
+            getChildByName("mcLatenciaHome.txtLatencia").userValue = 250;
             getChildByName("mcLogoHome").texture = Stats.logoType;
             getChildByName("txtUsuarioHome").text = ((string)Stats.loginInfo["nickUsuario"]).ToUpper();
             getChildByName("mcReputacionHome").userValue = (ushort)int.Parse((string)Stats.loginInfo["reputacionUsuario"]);
@@ -53,7 +53,7 @@ public class retoGC : newSprite {
             // pwp is kept times 100; integer division shows 1234 as 12.
             getChildByName("txtPwpHome").text = string.Format(newLocalization.getTextByID(10141), Stats.currentTeam.pwp / 100);
 
-            getChildByName("mcLatenciaVisitante.txtLatencia").userValue = (object)250;
+            getChildByName("mcLatenciaVisitante.txtLatencia").userValue = 250;
             getChildByName("txtUsuarioVisitante").text = inicioGC.currentChallenger.userName.ToUpper();
             getChildByName("mcReputacionVisitante").userValue = inicioGC.currentChallenger.rep;
             getChildByName("txtNombreEquipoVisitante").text = inicioGC.currentTeamChallenger.name;
@@ -69,29 +69,29 @@ public class retoGC : newSprite {
 
             getChildByName("txtTipoPartido").text = inicioGC.challengeInfo.m_tipo_partido == 2 ? tournamentName : (tipos[inicioGC.challengeInfo.m_tipo_partido] + " - " + duracion[inicioGC.challengeInfo.m_duracion]);
 
-            newCharacter bottom = getChildByName("botCancelar");
+            newCharacter button = getChildByName("botCancelar");
             // Both buttons stay disabled until the opponent logo has loaded.
-            bottom.enable = false;
-            bottom.onRelease = delegate(newCharacter _this) {
+            button.enable = false;
+            button.onRelease = delegate(newCharacter _this) {
                 CNetwork.getMessage<CMSGLobbyRejectMatch>().send(false);
                 unloadMovie();
             };
             // When m_retador is 1 the accept button is hidden and cancel is moved to x 419.
             if (inicioGC.challengeInfo.m_retador == 1) {
-                var p = bottom.transform.localPosition;
+                var p = button.transform.localPosition;
                 p.x = 419f;
 
-                bottom.transform.localPosition = p;
+                button.transform.localPosition = p;
             }
 
-            bottom = getChildByName("botAceptar");
-            bottom.enable = false;
-            bottom.onRelease = delegate(newCharacter _this) {
+            button = getChildByName("botAceptar");
+            button.enable = false;
+            button.onRelease = delegate(newCharacter _this) {
                 _this.enable = false;
                 CNetwork.getMessage<CMSGLobbyAcceptMatch>().send(false);
             };
             if (inicioGC.challengeInfo.m_retador == 1) {
-                bottom.visible = false;
+                button.visible = false;
             }
 
             getChildByName("mcLogoVisitante").loadURL("/equipos/publico/" + Utils.idToURL(inicioGC.currentChallenger.teamID) + ".png", delegate(Texture2D _txt, object _param) {
