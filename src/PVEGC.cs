@@ -111,8 +111,7 @@ public class PVEGC : newSprite
 			}
 			else
 			{
-				int ii = i-5;
-				player = mc_suplentes.getChildByName( "mcJugador" + ii ) as playerGC;
+				player = mc_suplentes.getChildByName( "mcJugador" + (i-5) ) as playerGC;
 				player.userValue = i;
 			}
 		}

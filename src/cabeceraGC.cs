@@ -105,9 +105,9 @@ public class cabeceraGC : newSprite {
 						selectButtonGC _botM = mc_BotoneraSecundaria.getChildByName("botOpcion" + j) as selectButtonGC;
 						_botM.text = newLocalization.getTextByID(10161 + _currentSection * 5 + j);
 						_botM.userValue = _currentSection * 5 + j;
-						_botM.onRelease = delegate(newCharacter _this2) {int _eachOpt = (int)_this2.userValue;
+						_botM.onRelease = delegate(newCharacter _this2) {
 							
-							doOption(_eachOpt);
+							doOption((int)_this2.userValue);
 						};
 						if(j == 0){
 							_botM.onRelease(_botM);

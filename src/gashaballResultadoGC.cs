@@ -172,8 +172,7 @@ public class gashaballResultadoGC : newSprite
         {
           mc.visible = true;
           newCharacter txtDuracion = mc.getChildByName("txtDuracion");
-          clothDescriptor? icd2 = cd;
-          txtDuracion.text = icd2.Value.usosDias.ToString();
+          txtDuracion.text = cd.Value.usosDias.ToString();
         }
         else
         {

@@ -172,8 +172,7 @@ public class plantillaGC : newSprite
 			{
 				bp.enabled = true;
 			}
-			float fsc = sc;
-			jugador3D.transform.localScale = Vector3.one * fsc;
+			jugador3D.transform.localScale = Vector3.one * sc;
 			jugador3D.play = UnityEngine.Random.value > 0.5f ? "IdleRelax02" : "IdleRelax";
 
 			newCharacter mc_imagenJugador = jugador.getChildByName("mcImagenJugador");
