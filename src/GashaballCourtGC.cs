@@ -61,7 +61,6 @@ public class GashaballCourtGC : newSprite
       mainGC.showLoading = false;
       m_GashaCourt = Instantiate(  StreamingDaemon.getPackFile("GashaballCourt").mainAsset) as GameObject;
       m_GashaCourt.name="GashaballCourt";
-      teamDescriptor td = Stats.currentTeam;
       // Always uses the player at index 1 of the current team.
       teamDescriptor.playerDescriptor pd = Stats.currentTeam.players[  ID_PLAYER ];
 	  m_player_go = Instantiate(pd.gameObject) as GameObject;

@@ -28,7 +28,6 @@ public class gashaballResultadoGC : newSprite
 		// button is pressed.
 		m_court = Instantiate(  StreamingDaemon.getPackFile("GashaballCourt").mainAsset) as GameObject;
       	m_court.name="GashaballCourt";
-	    teamDescriptor td = Stats.currentTeam;
 	    teamDescriptor.playerDescriptor pd = Stats.currentTeam.players[  ID_PLAYER ];
 	    m_player = Instantiate(pd.gameObject) as GameObject;
 	    // the squad's models are kept hidden (inactive) between renders; the clone must live to play
