@@ -10,9 +10,9 @@ public class TPlayerLevel{
 
 public class TChestBall{
     public int type;
-    public int awardsAmmount;
+    public int awardsAmount;
     public int awardedExperience;
-    public int startingDudies;
+    public int startingDuddies;
     public int currentLevel;
     public int currentExperience;
     public TSlots[] slots;
@@ -35,14 +35,14 @@ public class TChestBall{
 
         // Slots start at index 6 as pairs. With 10 fields, (10-6)/2 gives 2 slots; an odd trailing
         // field makes the loop read past the array.
-        awardsAmmount = (paramsLength-awardsStartingFrom) / 2;
+        awardsAmount = (paramsLength-awardsStartingFrom) / 2;
         type = int.Parse(chestballParams[awardsStartingFrom-5]);
         awardedExperience = int.Parse(chestballParams[awardsStartingFrom-4]);
-        startingDudies = int.Parse(chestballParams[awardsStartingFrom-3]);
+        startingDuddies = int.Parse(chestballParams[awardsStartingFrom-3]);
         currentLevel = int.Parse(chestballParams[awardsStartingFrom-2]);
         currentExperience = int.Parse(chestballParams[awardsStartingFrom-1]);
 
-        slots = new TSlots[awardsAmmount];
+        slots = new TSlots[awardsAmount];
         
         for(int j=awardsStartingFrom;j<paramsLength;j+=2) {
             slots[(j-awardsStartingFrom)/2].slotType = int.Parse(chestballParams[j]);
@@ -114,11 +114,11 @@ public class chestballGC :newSprite {
 
             getChildByName("txtDuddies").text = Utils.currency(getDuddies(),Coins.Duddies,true);
 
-            // The layout has nine prize slots; slots beyond awardsAmmount stay stopped, so more
+            // The layout has nine prize slots; slots beyond awardsAmount stay stopped, so more
             // than nine awards are not shown.
             for(int i=0;i<9;++i){
                 newCharacter mcChestball = getChildByName("mcChestball"+i);
-                if(i<m_chestball.awardsAmmount){
+                if(i<m_chestball.awardsAmount){
                     mcChestball.userValue = m_chestball.slots[i];
                     mcChestball.play();
                 }else{
@@ -160,8 +160,8 @@ public class chestballGC :newSprite {
     /// + 250 = 850.
     /// </summary>
     private int getDuddies(){
-        int total = m_chestball.startingDudies;
-        for(int i=0;i<m_chestball.awardsAmmount;++i){
+        int total = m_chestball.startingDuddies;
+        for(int i=0;i<m_chestball.awardsAmount;++i){
             if(m_chestball.slots[i].slotType == 101) {
                 total+=m_chestball.slots[i].slotModel;
             }

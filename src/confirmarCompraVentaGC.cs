@@ -912,7 +912,7 @@ public class confirmarCompraVentaGC : newSprite
                                                     delegate(string _resp4) 
                                                     {
                                                         //Actualiza ropa
-                                                        teamDescriptor.parseInvetoryDescriptor(_resp4, Stats.currentTeam);
+                                                        teamDescriptor.parseInventoryDescriptor(_resp4, Stats.currentTeam);
                                                         mainGC.showLoading = false;
                                                     },
                                                     new newWSDaemon.WSErrorEvent(delegate(int _err, string _msg) { mainGC.showLoading = false;

@@ -610,11 +610,11 @@ public class equiparGC : newSprite
     private void dropCardOnPlayer(int _id, int _idPlayer, int _slot = -1)
     {
 
-        bool hasTatto = Stats.currentTeam.players[_idPlayer].slots[0].id != 0 ||
+        bool hasTattoo = Stats.currentTeam.players[_idPlayer].slots[0].id != 0 ||
             Stats.currentTeam.players[_idPlayer].slots[1].id != 0;
         // Only card 10003 does anything here, and only when a tattoo slot (0 or 1) is occupied; it
         // opens the tattoo-removal popup.
-        if (_id == 10003 && hasTatto)
+        if (_id == 10003 && hasTattoo)
         {
             newRoot.loadMovie("quitarTatoo", null, mainGC.mc_contenedorPopup);
         }
@@ -622,9 +622,9 @@ public class equiparGC : newSprite
 
     private void dropCardOnSlot(int _id, int _idPlayer)
     {
-        bool hasTatto = Stats.currentTeam.players[m_current].slots[0].id != 0 ||
+        bool hasTattoo = Stats.currentTeam.players[m_current].slots[0].id != 0 ||
             Stats.currentTeam.players[m_current].slots[1].id != 0;
-        if (_id == 10003 && hasTatto)
+        if (_id == 10003 && hasTattoo)
         {
             newRoot.loadMovie("quitarTatoo", null, mainGC.mc_contenedorPopup);
         }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class noChestballGC :newSprite {
     public void onFrame0(){
-        getChildByName("txtDuddies").text = Utils.currency(chestballGC.m_chestball.startingDudies,Coins.Duddies,true);
+        getChildByName("txtDuddies").text = Utils.currency(chestballGC.m_chestball.startingDuddies,Coins.Duddies,true);
         
         // Same routing as the chest screen: player experience only when per-player levels exist
         // outside PvE.

@@ -71,7 +71,7 @@ public class seleccionEQGC : newSprite
 			newWSDaemon.callWS("/publicWS/consultar_carta_equipo.jsp", delegate(string _cards) {
 				teamDescriptor.parseCardsDescriptor(_cards, Stats.currentTeam);
 				newWSDaemon.callWS("/publicWS/consultar_armario_equipo.jsp", delegate(string _clothes) {
-					teamDescriptor.parseInvetoryDescriptor(_clothes, Stats.currentTeam);
+					teamDescriptor.parseInventoryDescriptor(_clothes, Stats.currentTeam);
 					TeamRenderer.createTeam(Stats.currentTeam, false, delegate {
 						LogoRenderer.createLogo(_teamID, delegate {
 							Stats.logoType = LogoRenderer.getLogo(_teamID);

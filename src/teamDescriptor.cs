@@ -396,7 +396,7 @@ public class teamDescriptor
 	/// Reply of consultar_armario_equipo.jsp: ropa=list of items "id:uid:count:caduca" (not the
 	/// ones worn).
 	/// </summary>
-	public static void parseInvetoryDescriptor(string _text, teamDescriptor _team)
+	public static void parseInventoryDescriptor(string _text, teamDescriptor _team)
 	{
 		Hashtable t = newWSDaemon.split(_text, ';');
 		_team.clothes.Clear();

@@ -88,18 +88,18 @@ public class tooltipsGC : newSprite {
 		
 		Rect r = m_toolTip.getRect(true);
 		float width  = r.width;
-		float heigth = r.height;
+		float height = r.height;
 		
 		Vector3 mousePos 	= newRoot.instance.getWorldMouse;
 		Vector3 normalPos 	= m_toolTip.transform.position;
 		normalPos.x = mousePos.x - width;
-		normalPos.y = mousePos.y + heigth;
+		normalPos.y = mousePos.y + height;
 		// First try to place the tooltip left of and above the cursor, clamped to the viewport.
 		Vector3 clampedNormalPos = normalPos = clampPosition(normalPos);
 		// If clamping pushed it over the cursor, retry to the right with a 10 unit gap.
 		if (normalPos.x + width > mousePos.x) {
 			normalPos.x = mousePos.x + 10 ;
-			normalPos.y = mousePos.y + heigth;
+			normalPos.y = mousePos.y + height;
 			normalPos = clampPosition(normalPos);
 			if (normalPos.x > mousePos.x) //if still not fits in, stick with the opposite tooltip
 			clampedNormalPos = normalPos;

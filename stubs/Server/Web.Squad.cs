@@ -213,7 +213,7 @@ static partial class Web
 	}
 
 	/// <summary>
-	/// equipo_id: the clothes not worn (teamDescriptor.parseInvetoryDescriptor).
+	/// equipo_id: the clothes not worn (teamDescriptor.parseInventoryDescriptor).
 	/// </summary>
 	internal static string consultar_armario_equipo(Dictionary<string, string> f)
 	{
