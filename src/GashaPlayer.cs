@@ -195,12 +195,12 @@ public class GashaPlayer : MonoBehaviour
 
 		// This solves the projectile range equation, v² = g·d / (2cos²θ(tanθ − h/d)). If the
 		// bracket goes negative, h is dropped so the square root stays real.
-		float tmp = Mathf.Tan(initialAngle) - (zeroX) / distance;
-		if(tmp < 0)
+		float bracket = Mathf.Tan(initialAngle) - (zeroX) / distance;
+		if(bracket < 0)
 		{
-			tmp = Mathf.Tan(initialAngle);
+			bracket = Mathf.Tan(initialAngle);
 		}
-		float denominator = 2 * Mathf.Cos(initialAngle) * Mathf.Cos(initialAngle) * tmp;
+		float denominator = 2 * Mathf.Cos(initialAngle) * Mathf.Cos(initialAngle) * bracket;
 
 		float velocity = Mathf.Sqrt(gravity * distance / denominator);
 

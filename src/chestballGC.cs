@@ -60,11 +60,11 @@ public class TChestBall{
             playerLevel = new TPlayerLevel[awardsTotal];
 
             for(int j=0;j<len;j+=3){
-                TPlayerLevel pp = new TPlayerLevel();
-                pp.id = int.Parse(playersParams[j+0]);
-                pp.nivelFinal = int.Parse(playersParams[j+1]);
-                pp.expFinal = int.Parse(playersParams[j+2]);
-                playerLevel[j/3] = pp;
+                TPlayerLevel player = new TPlayerLevel();
+                player.id = int.Parse(playersParams[j+0]);
+                player.nivelFinal = int.Parse(playersParams[j+1]);
+                player.expFinal = int.Parse(playersParams[j+2]);
+                playerLevel[j/3] = player;
               }                
         }
 
@@ -97,7 +97,7 @@ public class chestballGC :newSprite {
 	public void onFrame0() {
         BasketCourt.court.playChestBall();
 
-       StreamingPack cam = new StreamingPack("Stats", delegate(object _userData) {
+       StreamingPack pack = new StreamingPack("Stats", delegate(object _userData) {
            newRoot.loadMovie("tooltips", null, null);
        
             // Type 0 has no chest art frame, so the clips are stopped instead; type n shows frame
@@ -151,8 +151,8 @@ public class chestballGC :newSprite {
                 };
             }
         }, null, null);
-        cam.addPackFile("PlayersFront",null);
-        cam.close();
+        pack.addPackFile("PlayersFront",null);
+        pack.close();
     }
 
     /// <summary>

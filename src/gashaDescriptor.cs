@@ -25,7 +25,7 @@ public struct gashaDescriptor
 	static public void loadDescriptors()
 	{
 		// Start:
-		float a = Time.realtimeSinceStartup;
+		float startTime = Time.realtimeSinceStartup;
 		m_descriptors = new Dictionary<int, gashaDescriptor>();
 
 		TextAsset xmlFile = StreamingDaemon.getPackFile("BBDD").Load("Tienda", typeof(TextAsset)) as TextAsset;
@@ -90,7 +90,7 @@ public struct gashaDescriptor
 			}
 		}
 
-		MyDebug.Log("Tiempo empleado en la carga de packs:" + (Time.realtimeSinceStartup - a));
+		MyDebug.Log("Tiempo empleado en la carga de packs:" + (Time.realtimeSinceStartup - startTime));
 	}
 	
 	static public Dictionary<int, gashaDescriptor> descriptors

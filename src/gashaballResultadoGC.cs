@@ -82,15 +82,15 @@ public class gashaballResultadoGC : newSprite
       for (int i=0; i<4; i++)
       {
         mc = getChildByName("mcIndicadorHabilidad" + i);
-        clothDescriptor.Modifier om = icd.modifiers[i];
-        if (om.property != 0)
+        clothDescriptor.Modifier mod = icd.modifiers[i];
+        if (mod.property != 0)
         {
           mc.visible = true;
-          mc.getChildByName("txtIndicador").text = tooltipObjetoGC.getValor(om.modifier, om.value);
-          mc.getChildByName("txtHabilidad").text = tooltipObjetoGC.getPropiedad(om.property);
-          mc.getChildByName("mcIndicadorVerde").visible = (om.value >= 0);
+          mc.getChildByName("txtIndicador").text = tooltipObjetoGC.getValor(mod.modifier, mod.value);
+          mc.getChildByName("txtHabilidad").text = tooltipObjetoGC.getPropiedad(mod.property);
+          mc.getChildByName("mcIndicadorVerde").visible = (mod.value >= 0);
           // A value of zero shows both the green and the red indicator.
-          mc.getChildByName("mcIndicadorRojo").visible = (om.value <= 0);
+          mc.getChildByName("mcIndicadorRojo").visible = (mod.value <= 0);
         }
         else
         {

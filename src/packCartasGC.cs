@@ -17,11 +17,11 @@ public class packCartasGC : newSprite
 
         getChildByName("botAceptar").onRelease = cerrarPackCartas;
 
-        newCharacter x = getChildByName("botCerrar");
+        newCharacter botCerrar = getChildByName("botCerrar");
         // The close button is optional in the layout.
-        if (x != null)
+        if (botCerrar != null)
         {
-            x.onRelease = cerrarPackCartas;
+            botCerrar.onRelease = cerrarPackCartas;
         }
 
         for (int i = 0; i < 6; ++i)

@@ -23,7 +23,7 @@ public struct packDescriptor
 	static public void loadDescriptors()
 	{
 		// Start:
-		float a = Time.realtimeSinceStartup;
+		float startTime = Time.realtimeSinceStartup;
 		m_descriptors = new Dictionary<int, packDescriptor>();
 
 		TextAsset xmlFile = StreamingDaemon.getPackFile("BBDD").Load("Tienda", typeof(TextAsset)) as TextAsset;
@@ -66,7 +66,7 @@ public struct packDescriptor
 			}
 		}
 
-		MyDebug.Log("Tiempo empleado en la carga de packs:" + (Time.realtimeSinceStartup - a));
+		MyDebug.Log("Tiempo empleado en la carga de packs:" + (Time.realtimeSinceStartup - startTime));
 	}
 	
 	static public Dictionary<int, packDescriptor> descriptors
