@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class cabeceraGC : newSprite {
 	
-	private string mc = "inicio";
+	private string m_inicio = "inicio";
 	
 	private newText txt_NombreUsuario;
 	private newText txt_Prineren;
@@ -240,12 +240,12 @@ public class cabeceraGC : newSprite {
 	/// </summary>
 	private string getInicio() {
 		if (Stats.gameMode == Mode.online) {
-		    mc = "inicio";
+		    m_inicio = "inicio";
 		}
 		else if(Stats.gameMode == Mode.pve) {
-		    mc = "PVE";
+		    m_inicio = "PVE";
 		}
-		return mc;
+		return m_inicio;
 	}
 
 	/// <summary>

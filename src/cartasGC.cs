@@ -100,21 +100,21 @@ public class cartasGC : newSprite {
 		for (int i = 0; i < m_maxMisCartas; i++) {
 			newCharacter _carta = m_mazo.getChildByName("mcCarta"+i);
 			// List index for this cell, e.g. page 1 with 12 cells starts at entry 12.
-			int _page = (m_page * m_maxMisCartas) + i;
+			int _index = (m_page * m_maxMisCartas) + i;
 			cardGC _cartaGC = _carta.getChildByName("mcCarta") as cardGC;
-			if (_page < m_filtroCartas.Count) {
+			if (_index < m_filtroCartas.Count) {
 				_carta.visible = true;
 				// Dragging from the owned list marks the source as none (-1), so drops treat the
 				// card as new.
 				_cartaGC.onDrag = delegate(ref newCharacter c) {m_fromSlot = -1;};
 				_cartaGC.onDrop = delegate(newCharacter c0, newCharacter c1) {onDropMazo(c0, c1);};
 				
-				_cartaGC.userValue = m_filtroCartas[_page].id;			
+				_cartaGC.userValue = m_filtroCartas[_index].id;			
 						
 				newCharacter mcCounter = _carta.getChildByName("mcCounter");
-				if (m_filtroCartas[_page].count > 1) {
+				if (m_filtroCartas[_index].count > 1) {
 					mcCounter .visible =true;
-					mcCounter.getChildByName("txtCantidad").text = m_filtroCartas[_page].count.ToString();
+					mcCounter.getChildByName("txtCantidad").text = m_filtroCartas[_index].count.ToString();
 				}
 				else {
 					mcCounter .visible =false;

@@ -315,9 +315,9 @@ public class equiparGC : newSprite
         {
             if (newRoot.mouseFocus == null && !newRoot.isDragging)
             {
-                if (!m_bRoot)
+                if (!m_bRotating)
                 {
-                    m_bRoot = true;
+                    m_bRotating = true;
                     m_posRot = Input.mousePosition;
                 }
                 else
@@ -336,7 +336,7 @@ public class equiparGC : newSprite
         }
         else
         {
-            m_bRoot = false;
+            m_bRotating = false;
         }
         // Clears itemDragged one frame after a drag ends.
         if (newRoot.isDragging == false && itemDragged != null)
@@ -367,7 +367,7 @@ public class equiparGC : newSprite
             }
         }
     }
-    private bool m_bRoot = false;
+    private bool m_bRotating = false;
     private Vector3 m_posRot;
     private int m_playerIdx = 0;
 
@@ -620,7 +620,7 @@ public class equiparGC : newSprite
         }
     }
 
-    private void dropCardOnSlot(int _id, int _idPlayer)
+    private void dropCardOnSlot(int _id, int _slot)
     {
         bool hasTattoo = Stats.currentTeam.players[m_current].slots[0].id != 0 ||
             Stats.currentTeam.players[m_current].slots[1].id != 0;
@@ -896,11 +896,11 @@ public class equiparGC : newSprite
             }
         }
     }
-    public void sendPlayer(int numJugador, int m_jugador_id)
+    public void sendPlayer(int numJugador, int idJugador)
     {
         mainGC.showLoading = true;
         WWWForm _posts = new WWWForm();
-        _posts.AddField("jugador_id", m_jugador_id);
+        _posts.AddField("jugador_id", idJugador);
 
         // Server field names in slot-index order: slot 0 is sent as "slot7", slot 1 as "slot6",
         // slot 2 as "slot2", and so on, so reordering this array changes which server field each

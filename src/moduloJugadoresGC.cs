@@ -287,7 +287,7 @@ public class moduloJugadoresGC : newSprite
         }
     }
 
-    bool m_bRoot = false;
+    bool m_bRotating = false;
     Vector3 m_posRot;
 
     /// <summary>
@@ -301,9 +301,9 @@ public class moduloJugadoresGC : newSprite
             if (newRoot.mouseFocus == null)
             {
                 // First frame of a drag only records the start point so there is no jump.
-                if (!m_bRoot)
+                if (!m_bRotating)
                 {
-                    m_bRoot = true;
+                    m_bRotating = true;
                     m_posRot = Input.mousePosition;
                 }
                 else
@@ -321,6 +321,6 @@ public class moduloJugadoresGC : newSprite
             }
         }
         else
-            m_bRoot = false;
+            m_bRotating = false;
     }
 }
