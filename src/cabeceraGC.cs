@@ -178,7 +178,7 @@ public class cabeceraGC : newSprite {
 	/// </summary>
 	private void Update() {
 		getChildByName("mcLatencia").userValue = Mathf.RoundToInt(CMSGPing.m_ping * 1000f);
-		bool high = CMSGPing.m_ping >= 0.25f;
+		bool high = CMSGPing.m_ping >= Stats.maxLatency;
 		if(m_hasLat != high) {
 			m_hasLat = high;
 			CMSGChatAccion.latencia(high);
