@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class cabeceraGC : newSprite {
 	
-	private string mc = "inicio";
+	private string m_inicio = "inicio";
 	
 	private newText txt_NombreUsuario;
 	private newText txt_Prineren;
@@ -105,9 +105,9 @@ public class cabeceraGC : newSprite {
 						selectButtonGC _botM = mc_BotoneraSecundaria.getChildByName("botOpcion" + j) as selectButtonGC;
 						_botM.text = newLocalization.getTextByID(10161 + _currentSection * 5 + j);
 						_botM.userValue = _currentSection * 5 + j;
-						_botM.onRelease = delegate(newCharacter _this2) {int _eachOpt = (int)_this2.userValue;
+						_botM.onRelease = delegate(newCharacter _this2) {
 							
-							doOption(_eachOpt);
+							doOption((int)_this2.userValue);
 						};
 						if(j == 0){
 							_botM.onRelease(_botM);
@@ -178,7 +178,7 @@ public class cabeceraGC : newSprite {
 	/// </summary>
 	private void Update() {
 		getChildByName("mcLatencia").userValue = Mathf.RoundToInt(CMSGPing.m_ping * 1000f);
-		bool high = CMSGPing.m_ping >= 0.25f;
+		bool high = CMSGPing.m_ping >= Stats.maxLatency;
 		if(m_hasLat != high) {
 			m_hasLat = high;
 			CMSGChatAccion.latencia(high);
@@ -240,12 +240,12 @@ public class cabeceraGC : newSprite {
 	/// </summary>
 	private string getInicio() {
 		if (Stats.gameMode == Mode.online) {
-		    mc = "inicio";
+		    m_inicio = "inicio";
 		}
 		else if(Stats.gameMode == Mode.pve) {
-		    mc = "PVE";
+		    m_inicio = "PVE";
 		}
-		return mc;
+		return m_inicio;
 	}
 
 	/// <summary>

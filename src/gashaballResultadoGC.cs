@@ -28,7 +28,6 @@ public class gashaballResultadoGC : newSprite
 		// button is pressed.
 		m_court = Instantiate(  StreamingDaemon.getPackFile("GashaballCourt").mainAsset) as GameObject;
       	m_court.name="GashaballCourt";
-	    teamDescriptor td = Stats.currentTeam;
 	    teamDescriptor.playerDescriptor pd = Stats.currentTeam.players[  ID_PLAYER ];
 	    m_player = Instantiate(pd.gameObject) as GameObject;
 	    // the squad's models are kept hidden (inactive) between renders; the clone must live to play
@@ -83,15 +82,15 @@ public class gashaballResultadoGC : newSprite
       for (int i=0; i<4; i++)
       {
         mc = getChildByName("mcIndicadorHabilidad" + i);
-        clothDescriptor.Modifier om = icd.modifiers[i];
-        if (om.property != 0)
+        clothDescriptor.Modifier mod = icd.modifiers[i];
+        if (mod.property != 0)
         {
           mc.visible = true;
-          mc.getChildByName("txtIndicador").text = tooltipObjetoGC.getValor(om.modifier, om.value);
-          mc.getChildByName("txtHabilidad").text = tooltipObjetoGC.getPropiedad(om.property);
-          mc.getChildByName("mcIndicadorVerde").visible = (om.value >= 0);
+          mc.getChildByName("txtIndicador").text = tooltipObjetoGC.getValor(mod.modifier, mod.value);
+          mc.getChildByName("txtHabilidad").text = tooltipObjetoGC.getPropiedad(mod.property);
+          mc.getChildByName("mcIndicadorVerde").visible = (mod.value >= 0);
           // A value of zero shows both the green and the red indicator.
-          mc.getChildByName("mcIndicadorRojo").visible = (om.value <= 0);
+          mc.getChildByName("mcIndicadorRojo").visible = (mod.value <= 0);
         }
         else
         {
@@ -172,8 +171,7 @@ public class gashaballResultadoGC : newSprite
         {
           mc.visible = true;
           newCharacter txtDuracion = mc.getChildByName("txtDuracion");
-          clothDescriptor? icd2 = cd;
-          txtDuracion.text = icd2.Value.usosDias.ToString();
+          txtDuracion.text = cd.Value.usosDias.ToString();
         }
         else
         {
