@@ -33,7 +33,7 @@ public class MatchManager : MonoBehaviour
             else
             {
                 // 0.9 is the normal match speed used everywhere in this class, not 1.
-                Time.timeScale = 0.9f;
+                Time.timeScale = Stats.timeScale;
             }
         }
     }
@@ -46,7 +46,7 @@ public class MatchManager : MonoBehaviour
     // ball refers
     BasketCourt m_court;
 
-    int m_timesOut = 2;
+    int m_timesOut = Stats.timeOuts;
 	public int timesOut
 	{
 		get { return m_timesOut; }
@@ -327,27 +327,27 @@ public class MatchManager : MonoBehaviour
             if ((stateMachine.current == MatchPlay.instance || stateMachine.current == MatchBallOut.instance || stateMachine.current == MatchThrowIn.instance) )
             {
                 //liquid waiting for the server
-                if (waitResp && (Time.realtimeSinceStartup - MatchManager.initWait) > 0.25f)
+                if (waitResp && (Time.realtimeSinceStartup - MatchManager.initWait) > Stats.maxLatency)
                 {
                     // Almost freezes play if the server has not answered within 0.25 s.
                     Time.timeScale = 0.01f;
                 }
                 //liquid waiting for the other player
                 else
-                    if (Stats.gameMode == Mode.online && Time.realtimeSinceStartup - BasketTeam.m_lastNetTime > 0.25f)
+                    if (Stats.gameMode == Mode.online && Time.realtimeSinceStartup - BasketTeam.m_lastNetTime > Stats.maxLatency)
                     {
                         // Decays speed a little each frame while the other player's stamps are
                         // late, so play slows gradually rather than stalling.
                         Time.timeScale *= 0.96f;
                     }
                     else
-                        Time.timeScale = 0.9f;
+                        Time.timeScale = Stats.timeScale;
             }
             else
-                Time.timeScale = 0.9f;
+                Time.timeScale = Stats.timeScale;
         }
         else
-            Time.timeScale = 0.9f;
+            Time.timeScale = Stats.timeScale;
 
         // States run before the teams update and before the network stamp, so the stamp reflects
         // this frame's state.
@@ -715,7 +715,7 @@ public class MatchManager : MonoBehaviour
     public virtual void onBeginGame(int _timeStamp)
     {
         MyDebug.Log("onBeginGame " + _timeStamp);
-        timesOut = 2;
+        timesOut = Stats.timeOuts;
         BasketCourt.court.showTransition(1, delegate
                                          {
                                              instance.stateMachine.changeState(MatchStarterJump.instance);
@@ -727,7 +727,7 @@ public class MatchManager : MonoBehaviour
     public virtual void onBeginQuarter(byte _quarter)
     {
         MyDebug.Log("onBeginQuarter " + _quarter);
-        timesOut = 2;
+        timesOut = Stats.timeOuts;
 
         //activar los indicadores para los talento
         if(timesOut != 0)
@@ -762,7 +762,7 @@ public class MatchManager : MonoBehaviour
         BasketTeam.me.savePlayers();
         BasketTeam.you.savePlayers();
         Stats.startBreakTime = Time.realtimeSinceStartup;
-        Stats.lengthBreakTime = 60;
+        Stats.lengthBreakTime = Stats.breakTime;
 
         MyDebug.Log(" onEndQuarter " + _motivo + " TEAM [" + _teamStarter + "]");
         if (Stats.gameMode == Mode.pve)
@@ -833,7 +833,7 @@ public class MatchManager : MonoBehaviour
         BasketTeam.me.savePlayers();
         BasketTeam.you.savePlayers();
         Stats.startBreakTime = Time.realtimeSinceStartup;
-        Stats.lengthBreakTime = 30;
+        Stats.lengthBreakTime = Stats.timeoutTime;
         instance.pauseNet = true;
         if (BasketTeam.me.id == _team)
         {

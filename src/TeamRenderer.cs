@@ -325,8 +325,8 @@ public class TeamRenderer : MonoBehaviour {
 					fontMaterial.color = Color.white;
 					// Two-digit number, e.g. 7 becomes "07", drawn twice: one at y = 310 scaled
 					// 0.7 and one at y = 100 at full size with the last flag set.
-					NumberRenderer.instance.drawNumber(m_currentPlayer.number.ToString("00"), 120, 310, 1f, 0.7f, false, fontMaterial);
-					NumberRenderer.instance.drawNumber(m_currentPlayer.number.ToString("00"), 120, 100, 1f, 1f, true, fontMaterial);
+					NumberRenderer.instance.drawNumber(m_currentPlayer.number.ToString("00"), Stats.xDorsal, 310, 1f, 0.7f, false, fontMaterial);
+					NumberRenderer.instance.drawNumber(m_currentPlayer.number.ToString("00"), Stats.xDorsal, 100, 1f, 1f, true, fontMaterial);
 
 					m_currentPlayer.texture = new Texture2D(m_width, m_heigth, TextureFormat.RGB565, false);
 					m_currentPlayer.texture.ReadPixels(new Rect(0, 0, m_width, m_heigth), 0, 0, false);
@@ -351,8 +351,8 @@ public class TeamRenderer : MonoBehaviour {
 				m_currentPlayer.texture.filterMode = FilterMode.Bilinear;
 				Graphics.DrawTexture(new Rect(0, 0, m_equipationWidth, m_equipationHeight), m_currentTeam.texture);
 				fontMaterial.color = Color.white;
-				NumberRenderer.instance.drawNumber(m_currentPlayer.number.ToString("00"), 120, 310, 1f, 0.7f, false, fontMaterial);
-				NumberRenderer.instance.drawNumber(m_currentPlayer.number.ToString("00"), 120, 100, 1f, 1f, true, fontMaterial);
+				NumberRenderer.instance.drawNumber(m_currentPlayer.number.ToString("00"), Stats.xDorsal, 310, 1f, 0.7f, false, fontMaterial);
+				NumberRenderer.instance.drawNumber(m_currentPlayer.number.ToString("00"), Stats.xDorsal, 100, 1f, 1f, true, fontMaterial);
 				
 				m_currentPlayer.texture.ReadPixels(new Rect(0, 0, m_width, m_heigth), 0, 0, false);
 				m_currentPlayer.texture.Apply();
