@@ -182,10 +182,10 @@ public class CPUPlayerDelayCB : State<BasketPlayer>
         Vector3 position = _player.target;
         // Court half-extents of 14.7 by 8.08 with a 0.65 player radius. It only checks while the
         // player is in control.
-        return position.x + 0.65f > 14.7f ||
-                position.x - 0.65f < -14.7f ||
-                position.z + 0.65f > 8.08f ||
-                position.z - 0.65f < -8.08f;
+        return position.x + 0.65f > BasketCourt.m_halfLength ||
+                position.x - 0.65f < -BasketCourt.m_halfLength ||
+                position.z + 0.65f > BasketCourt.m_halfWidth ||
+                position.z - 0.65f < -BasketCourt.m_halfWidth;
     }
 
     private bool TestSweep(Rigidbody _rb, Vector3 dir)
