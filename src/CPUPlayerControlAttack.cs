@@ -241,9 +241,9 @@ public class CPUPlayerControlAttack : State<BasketPlayer>
 
         // Being within 0.25 units of the basket on both x and z counts as the end of the drive, so
         // the player stops and shoots next frame.
-        if (Mathf.Abs((float)(_player.transform.position.x - _player.team.attackBasket.position2D.x)) < 0.25f)
+        if (Mathf.Abs(_player.transform.position.x - _player.team.attackBasket.position2D.x) < 0.25f)
         {
-            if (Mathf.Abs((float)(_player.transform.position.z - _player.team.attackBasket.position2D.z)) < 0.25f)
+            if (Mathf.Abs(_player.transform.position.z - _player.team.attackBasket.position2D.z) < 0.25f)
             {
                 _player.target = _player.transform.position;
                 m_bPenetrationFinish = true;
@@ -255,7 +255,7 @@ public class CPUPlayerControlAttack : State<BasketPlayer>
     {
         Vector3 end = new Vector3(_player.team.attackBasket.position2D.x, 1, _player.team.attackBasket.position2D.z); ;
         Vector3 origin = _player.transform.position; origin.y = 1;
-        float dist = (float)(end - origin).magnitude;
+        float dist = (end - origin).magnitude;
         // Any opposing player among the hits blocks the lane, unless the carrier is within 1 unit
         // of the basket.
         RaycastHit[] raycastHits = Physics.CapsuleCastAll(origin, end, 1f, end - origin, dist / 0.75f);

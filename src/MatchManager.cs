@@ -494,7 +494,7 @@ public class MatchManager : MonoBehaviour
             {
                 mcName = "mcPlayerAway";
             }
-            ((inGameGC.instance.getChildByName(mcName) as inGamePlayerGC)).forceUpdate();
+            (inGameGC.instance.getChildByName(mcName) as inGamePlayerGC).forceUpdate();
             instance.stateMachine.changeState(MatchBallOut.instance);
         }
         else
@@ -574,7 +574,7 @@ public class MatchManager : MonoBehaviour
     public virtual bool onTalent(int _idCaster, byte _teamID, int _idSlot, int _idPlayer, int _idTalent)
     {
         // Talent slots are sent after the three card slots, so talent slot 0 goes out as slot 3.
-        CNetwork.getMessage<CMSGMNGActivateItem>().sendData(_idCaster, (byte)((int)_idSlot+3), _teamID, _idTalent);
+        CNetwork.getMessage<CMSGMNGActivateItem>().sendData(_idCaster, (byte)(_idSlot+3), _teamID, _idTalent);
         return false;
     }
 
@@ -776,7 +776,7 @@ public class MatchManager : MonoBehaviour
         instance.attackingTeam = BasketTeam.me.id == _teamStarter ? BasketTeam.me : BasketTeam.you;
 
         medioTiempoGC.m_timeout = 0;
-        newRoot.loadMovie("finPartido", null, precargaIngameGC.container as newSprite);
+        newRoot.loadMovie("finPartido", null, precargaIngameGC.container);
 
         stateMachine.changeState(MatchTimeOut.instance);
 
@@ -813,7 +813,7 @@ public class MatchManager : MonoBehaviour
             finPartidoGC.instance.unloadMovie();
         }
         
-		newRoot.loadMovie("finPartido", null, precargaIngameGC.container as newSprite);
+		newRoot.loadMovie("finPartido", null, precargaIngameGC.container);
         Resources.UnloadUnusedAssets();
         System.GC.Collect();
     }
@@ -846,7 +846,7 @@ public class MatchManager : MonoBehaviour
 
         stateMachine.changeState(MatchTimeOut.instance);
         medioTiempoGC.m_timeout = 1;
-        newRoot.loadMovie("medioTiempo", null, precargaIngameGC.container as newSprite);
+        newRoot.loadMovie("medioTiempo", null, precargaIngameGC.container);
     }
 
     public virtual void onEndTimeOut(CMSGMNGEndTimeOut _data)

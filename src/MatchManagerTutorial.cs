@@ -34,12 +34,12 @@ public class MatchManagerTutorial : MatchManager
     public override void onScoring()
     {
         // El jugador es el 1 del equipo que 0
-        onScore((byte)BasketTeam.me.teamID, (int)CMSGARBShot.m_puntos);
+        onScore((byte)BasketTeam.me.teamID, CMSGARBShot.m_puntos);
     }
 
     public override void onScoringCPU()
     {
-        onScore((byte)BasketTeam.me.teamID, (int)CMSGARBShot.m_puntos);
+        onScore((byte)BasketTeam.me.teamID, CMSGARBShot.m_puntos);
     }
 
     // usar carta

@@ -38,7 +38,7 @@ public class StateFactory{
 					{
 						// On a duplicate id the first class found keeps the slot and the later one
 						// is only logged.
-						MyDebug.Log("EL id "+net_state+" ya existe en "+m_states[net_state]+" y se repite en "+item as object);
+						MyDebug.Log("EL id "+net_state+" ya existe en "+m_states[net_state]+" y se repite en "+item);
 					}
 				}
 			}
