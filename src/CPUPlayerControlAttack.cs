@@ -253,7 +253,7 @@ public class CPUPlayerControlAttack : State<BasketPlayer>
 
     private bool CheckFreeWayToBasketAux(BasketPlayer _player)
     {
-        Vector3 end = new Vector3(_player.team.attackBasket.position2D.x, 1, _player.team.attackBasket.position2D.z); ;
+        Vector3 end = new Vector3(_player.team.attackBasket.position2D.x, 1, _player.team.attackBasket.position2D.z);
         Vector3 origin = _player.transform.position; origin.y = 1;
         float dist = (end - origin).magnitude;
         // Any opposing player among the hits blocks the lane, unless the carrier is within 1 unit

@@ -191,7 +191,6 @@ public class CPUPlayerDelayCB : State<BasketPlayer>
     private bool TestSweep(Rigidbody _rb, Vector3 dir)
     {
         RaycastHit hit;
-        bool ret = _rb.SweepTest(dir, out hit, 5f);
-        return ret;
+        return _rb.SweepTest(dir, out hit, 5f);
     }
 }

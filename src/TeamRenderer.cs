@@ -162,8 +162,6 @@ public class TeamRenderer : MonoBehaviour {
 		m_currentHash = "H" + m_currentTeam.tshirt + m_currentTeam.shorts + m_currentTeam.color11 + m_currentTeam.color12 + m_currentTeam.color13 +
 						m_currentTeam.color21 + m_currentTeam.color22 + m_currentTeam.color23;
 		
-		float time = Time.realtimeSinceStartup;
-		
 		m_teamCreator.updateEquipation();
 		
 		for (int i = 0; i < m_currentMax; i++) {
