@@ -45,7 +45,7 @@ public class BasketPlayer : MonoBehaviour
 	// body type, from the model's prefix
 	public int type;
 	// a ball of his own before the game starts
-	public object aux;
+	public object previewBall;
 
 	private int m_demarcacion = 1;
 	public int demarcacion

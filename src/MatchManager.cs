@@ -306,7 +306,7 @@ public class MatchManager : MonoBehaviour
 		if (Stats.gameMode == Mode.pve && Input.GetKeyDown (KeyCode.Escape)) 
 		{
 			// Mostrar el popup con confirmación antes de salir del partido
-			popupGC.instance.showPopup (popupGC.Mode.AceptarCancelar, newLocalization.getTextByID(10046), _this2 =>
+			popupGC.instance.showPopup (popupGC.Mode.AceptarCancelar, newLocalization.getTextByID(10046), _this =>
             {
                 // Before the game has started the local players may still hold preview balls,
                 // which are destroyed before leaving.
@@ -358,24 +358,24 @@ public class MatchManager : MonoBehaviour
 
         if (instance.stateMachine.current == MatchPlay.instance)
         {
-            int auxTime = currentTime;
+            int previousTime = currentTime;
             currentTime -= (int)(TimeManager.deltaTime * 1000);
 
             // Beeps once as the clock crosses each of the last four seconds; comparing with the
             // previous value makes each beep fire only on the crossing frame.
-            if (auxTime > 4000 && currentTime <= 4000)
+            if (previousTime > 4000 && currentTime <= 4000)
             {
                 BasketCourt.court.beep();
             }
-            else if (auxTime > 3000 && currentTime <= 3000)
+            else if (previousTime > 3000 && currentTime <= 3000)
             {
                 BasketCourt.court.beep();
             }
-            else if (auxTime > 2000 && currentTime <= 2000)
+            else if (previousTime > 2000 && currentTime <= 2000)
             {
                 BasketCourt.court.beep();
             }
-            else if (auxTime > 1000 && currentTime <= 1000)
+            else if (previousTime > 1000 && currentTime <= 1000)
             {
                 BasketCourt.court.beep();
             }
@@ -405,10 +405,10 @@ public class MatchManager : MonoBehaviour
     {
         foreach (BasketPlayer p in team.players)
         {
-            if (p.aux != null)
+            if (p.previewBall != null)
             {
-                GameObject blob = (p.aux as BasketBall).Blob;
-                GameObject ball = (p.aux as BasketBall).gameObject;
+                GameObject blob = (p.previewBall as BasketBall).Blob;
+                GameObject ball = (p.previewBall as BasketBall).gameObject;
 
                 if (blob != null)
                 {
@@ -583,12 +583,12 @@ public class MatchManager : MonoBehaviour
     {
         // Detaches the first effect child from the ball and lets it fade for two seconds instead
         // of vanishing with the ball reset.
-        foreach (Transform tAux in BasketCourt.ball.transform)
+        foreach (Transform child in BasketCourt.ball.transform)
         {
-            if (tAux.name.Contains("Effect"))
+            if (child.name.Contains("Effect"))
             {
-                tAux.parent = null;
-                Destroy(tAux.gameObject, 2f);
+                child.parent = null;
+                Destroy(child.gameObject, 2f);
                 break;
             }
         }
