@@ -131,34 +131,34 @@ internal class CPUTeamManager
 
     public void SortBasketPlayers(ref BasketPlayer[] players, ORDER _order)
     {
-        List<KeyValuePair<int, int>> toAux = new List<KeyValuePair<int, int>>();
+        List<KeyValuePair<int, int>> ranking = new List<KeyValuePair<int, int>>();
 
         foreach (var item in m_dictionary)
         {
             if (_order == ORDER.percentage)
-                toAux.Add(new KeyValuePair<int, int>(item.Value.m_percentage, item.Key));
+                ranking.Add(new KeyValuePair<int, int>(item.Value.m_percentage, item.Key));
             else
-                toAux.Add(new KeyValuePair<int, int>(item.Value.m_2PRow, item.Key));
+                ranking.Add(new KeyValuePair<int, int>(item.Value.m_2PRow, item.Key));
         }
 
         // The sort is descending by key, so the highest percentage or longest 2P streak comes
         // first. Ties keep no guaranteed order.
-        toAux.Sort(new MyComparerTMP());
+        ranking.Sort(new MyComparerTMP());
         
         int i = 0;
-        foreach (var item in toAux)
+        foreach (var item in ranking)
         {
-            var tempplayer = BasketTeam.you.getPlayerByIdUNICO(item.Value);
+            var player = BasketTeam.you.getPlayerByIdUNICO(item.Value);
 
-            if (tempplayer != null)
+            if (player != null)
             {
-                int temp = tempplayer.demarcacion;
+                int demarcacion = player.demarcacion;
 
                 // Only players with demarcacion 1 to 4 are ranked, and demarcacion - 1 indexes
                 // players, so a value of 0 would go out of range.
-                if (temp < 5) 
+                if (demarcacion < 5) 
                 {
-                    players[i] = BasketTeam.you.players[temp-1]; 
+                    players[i] = BasketTeam.you.players[demarcacion-1]; 
                     if (i >= 4)
                         break;
                     ++i; 
