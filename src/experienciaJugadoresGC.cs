@@ -62,21 +62,21 @@ public class experienciaJugadoresGC : newSprite {
         // playerLevel must be non-null here; the earlier screens only route to this one when it is
         // set.
         for(int j=0;j<chestballGC.m_chestball.playerLevel.Length;j++) {
-            TPlayerLevel pp = chestballGC.m_chestball.playerLevel[j];
+            TPlayerLevel playerLevel = chestballGC.m_chestball.playerLevel[j];
             if(chestballGC.m_chestball.playerLevel[j].id == _ply.id ){
                 // If the final exp is below the stored one, the start is set to 10 below the final
                 // so the bar still moves.
-                if(pp.expFinal - _ply.exp < 0 ){
-                    _ply.exp = pp.expFinal - 10;
+                if(playerLevel.expFinal - _ply.exp < 0 ){
+                    _ply.exp = playerLevel.expFinal - 10;
                 }
                 newCharacter habilidad = _chr.getChildByName("mcHabilidad");
-                if(pp.cantidadSubida > 0){
+                if(playerLevel.cantidadSubida > 0){
                     habilidad.userValue = true;
-                    habilidad.getChildByName("txtCantidad").text = pp.cantidadSubida.ToString();
-                    habilidad.getChildByName("txtHabilidad").text = newLocalization.getTextByID(10000 + pp.caracteristicaSubida);
+                    habilidad.getChildByName("txtCantidad").text = playerLevel.cantidadSubida.ToString();
+                    habilidad.getChildByName("txtHabilidad").text = newLocalization.getTextByID(10000 + playerLevel.caracteristicaSubida);
                 }
                 newCharacter chr = _chr.getChildByName("mcBarra");
-                chr.userValue = new int[]{_ply.exp, pp.expFinal};
+                chr.userValue = new int[]{_ply.exp, playerLevel.expFinal};
                 chr.getChildByName("mcIndicador.txtExp").text = "0xp";
                 setBarExp(chr);
                 return true;
