@@ -492,9 +492,9 @@ public class CPUPlayerControlAttack : State<BasketPlayer>
 
             // This is the dot product between facing and the basket direction, so under 0.5 means
             // facing more than 60 degrees away from the basket, or with the back to it.
-            float pruneba = player.transform.forward.x * canasta.x + player.transform.forward.z * canasta.z;
+            float facing = player.transform.forward.x * canasta.x + player.transform.forward.z * canasta.z;
 
-            if (pruneba < .5f && player.atTarget == false)
+            if (facing < .5f && player.atTarget == false)
                 player.stateMachine.changeState(PlayerPreShot.instance);
             else
                 player.stateMachine.changeState(PlayerShotJump.instance);
@@ -557,15 +557,15 @@ public class CPUPlayerControlAttack : State<BasketPlayer>
             }
             else
             {
-                float blockText = 0;
+                float bestBlock = 0;
                 if (player.team.opponent != null)
                 {
                     foreach (BasketPlayer opponent in player.team.opponent.players)
                     {
                         // Only the best blocker within 2 units counts.
-                        if ((player.position - opponent.position).sqrMagnitude < 4f && opponent.descriptor.values[10] > blockText)
+                        if ((player.position - opponent.position).sqrMagnitude < 4f && opponent.descriptor.values[10] > bestBlock)
                         {
-                            blockText = opponent.descriptor.values[10];
+                            bestBlock = opponent.descriptor.values[10];
                         }
                     }
 
@@ -573,7 +573,7 @@ public class CPUPlayerControlAttack : State<BasketPlayer>
                     int myRnd1 = Random.Range(0, 50);
                     int myRnd2 = Random.Range(0, 50);
 
-                    if (blockText + myRnd1 <= player.descriptor.values[3] + myRnd2)
+                    if (bestBlock + myRnd1 <= player.descriptor.values[3] + myRnd2)
                         dunkFlag = true;
                     else
                         dunkFlag = false;

@@ -568,8 +568,8 @@ public class TeamRenderer : MonoBehaviour {
 
 		go.transform.localScale = new Vector3(130f, 130f, 130.1f);
 
-		float testHeight = go.transform.Find("Bip01/Bip01 Pelvis/Bip01 Spine/Bip01 Spine1/Bip01 Neck/Bip01 Head").position.y;
-		float difference = (testHeight - ((m_heigth * 0.5f) + 16f));
+		float headHeight = go.transform.Find("Bip01/Bip01 Pelvis/Bip01 Spine/Bip01 Spine1/Bip01 Neck/Bip01 Head").position.y;
+		float difference = (headHeight - ((m_heigth * 0.5f) + 16f));
 		
 		go.transform.position = new Vector3(m_heigth, m_heigth - difference, -100f);
 
