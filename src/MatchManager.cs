@@ -33,7 +33,7 @@ public class MatchManager : MonoBehaviour
             else
             {
                 // 0.9 is the normal match speed used everywhere in this class, not 1.
-                Time.timeScale = 0.9f;
+                Time.timeScale = Stats.timeScale;
             }
         }
     }
@@ -46,7 +46,7 @@ public class MatchManager : MonoBehaviour
     // ball refers
     BasketCourt m_court;
 
-    int m_timesOut = 2;
+    int m_timesOut = Stats.timeOuts;
 	public int timesOut
 	{
 		get { return m_timesOut; }
@@ -306,7 +306,7 @@ public class MatchManager : MonoBehaviour
 		if (Stats.gameMode == Mode.pve && Input.GetKeyDown (KeyCode.Escape)) 
 		{
 			// Mostrar el popup con confirmación antes de salir del partido
-			popupGC.instance.showPopup (popupGC.Mode.AceptarCancelar, newLocalization.getTextByID(10046), _this2 =>
+			popupGC.instance.showPopup (popupGC.Mode.AceptarCancelar, newLocalization.getTextByID(10046), _this =>
             {
                 // Before the game has started the local players may still hold preview balls,
                 // which are destroyed before leaving.
@@ -327,27 +327,27 @@ public class MatchManager : MonoBehaviour
             if ((stateMachine.current == MatchPlay.instance || stateMachine.current == MatchBallOut.instance || stateMachine.current == MatchThrowIn.instance) )
             {
                 //liquid waiting for the server
-                if (waitResp && (Time.realtimeSinceStartup - MatchManager.initWait) > 0.25f)
+                if (waitResp && (Time.realtimeSinceStartup - MatchManager.initWait) > Stats.maxLatency)
                 {
                     // Almost freezes play if the server has not answered within 0.25 s.
                     Time.timeScale = 0.01f;
                 }
                 //liquid waiting for the other player
                 else
-                    if (Stats.gameMode == Mode.online && Time.realtimeSinceStartup - BasketTeam.m_lastNetTime > 0.25f)
+                    if (Stats.gameMode == Mode.online && Time.realtimeSinceStartup - BasketTeam.m_lastNetTime > Stats.maxLatency)
                     {
                         // Decays speed a little each frame while the other player's stamps are
                         // late, so play slows gradually rather than stalling.
                         Time.timeScale *= 0.96f;
                     }
                     else
-                        Time.timeScale = 0.9f;
+                        Time.timeScale = Stats.timeScale;
             }
             else
-                Time.timeScale = 0.9f;
+                Time.timeScale = Stats.timeScale;
         }
         else
-            Time.timeScale = 0.9f;
+            Time.timeScale = Stats.timeScale;
 
         // States run before the teams update and before the network stamp, so the stamp reflects
         // this frame's state.
@@ -358,24 +358,24 @@ public class MatchManager : MonoBehaviour
 
         if (instance.stateMachine.current == MatchPlay.instance)
         {
-            int auxTime = currentTime;
+            int previousTime = currentTime;
             currentTime -= (int)(TimeManager.deltaTime * 1000);
 
             // Beeps once as the clock crosses each of the last four seconds; comparing with the
             // previous value makes each beep fire only on the crossing frame.
-            if (auxTime > 4000 && currentTime <= 4000)
+            if (previousTime > 4000 && currentTime <= 4000)
             {
                 BasketCourt.court.beep();
             }
-            else if (auxTime > 3000 && currentTime <= 3000)
+            else if (previousTime > 3000 && currentTime <= 3000)
             {
                 BasketCourt.court.beep();
             }
-            else if (auxTime > 2000 && currentTime <= 2000)
+            else if (previousTime > 2000 && currentTime <= 2000)
             {
                 BasketCourt.court.beep();
             }
-            else if (auxTime > 1000 && currentTime <= 1000)
+            else if (previousTime > 1000 && currentTime <= 1000)
             {
                 BasketCourt.court.beep();
             }
@@ -405,10 +405,10 @@ public class MatchManager : MonoBehaviour
     {
         foreach (BasketPlayer p in team.players)
         {
-            if (p.aux != null)
+            if (p.previewBall != null)
             {
-                GameObject blob = (p.aux as BasketBall).Blob;
-                GameObject ball = (p.aux as BasketBall).gameObject;
+                GameObject blob = (p.previewBall as BasketBall).Blob;
+                GameObject ball = (p.previewBall as BasketBall).gameObject;
 
                 if (blob != null)
                 {
@@ -494,7 +494,7 @@ public class MatchManager : MonoBehaviour
             {
                 mcName = "mcPlayerAway";
             }
-            ((inGameGC.instance.getChildByName(mcName) as inGamePlayerGC)).forceUpdate();
+            (inGameGC.instance.getChildByName(mcName) as inGamePlayerGC).forceUpdate();
             instance.stateMachine.changeState(MatchBallOut.instance);
         }
         else
@@ -574,7 +574,7 @@ public class MatchManager : MonoBehaviour
     public virtual bool onTalent(int _idCaster, byte _teamID, int _idSlot, int _idPlayer, int _idTalent)
     {
         // Talent slots are sent after the three card slots, so talent slot 0 goes out as slot 3.
-        CNetwork.getMessage<CMSGMNGActivateItem>().sendData(_idCaster, (byte)((int)_idSlot+3), _teamID, _idTalent);
+        CNetwork.getMessage<CMSGMNGActivateItem>().sendData(_idCaster, (byte)(_idSlot+3), _teamID, _idTalent);
         return false;
     }
 
@@ -583,12 +583,12 @@ public class MatchManager : MonoBehaviour
     {
         // Detaches the first effect child from the ball and lets it fade for two seconds instead
         // of vanishing with the ball reset.
-        foreach (Transform tAux in BasketCourt.ball.transform)
+        foreach (Transform child in BasketCourt.ball.transform)
         {
-            if (tAux.name.Contains("Effect"))
+            if (child.name.Contains("Effect"))
             {
-                tAux.parent = null;
-                Destroy(tAux.gameObject, 2f);
+                child.parent = null;
+                Destroy(child.gameObject, 2f);
                 break;
             }
         }
@@ -715,7 +715,7 @@ public class MatchManager : MonoBehaviour
     public virtual void onBeginGame(int _timeStamp)
     {
         MyDebug.Log("onBeginGame " + _timeStamp);
-        timesOut = 2;
+        timesOut = Stats.timeOuts;
         BasketCourt.court.showTransition(1, delegate
                                          {
                                              instance.stateMachine.changeState(MatchStarterJump.instance);
@@ -727,7 +727,7 @@ public class MatchManager : MonoBehaviour
     public virtual void onBeginQuarter(byte _quarter)
     {
         MyDebug.Log("onBeginQuarter " + _quarter);
-        timesOut = 2;
+        timesOut = Stats.timeOuts;
 
         //activar los indicadores para los talento
         if(timesOut != 0)
@@ -762,7 +762,7 @@ public class MatchManager : MonoBehaviour
         BasketTeam.me.savePlayers();
         BasketTeam.you.savePlayers();
         Stats.startBreakTime = Time.realtimeSinceStartup;
-        Stats.lengthBreakTime = 60;
+        Stats.lengthBreakTime = Stats.breakTime;
 
         MyDebug.Log(" onEndQuarter " + _motivo + " TEAM [" + _teamStarter + "]");
         if (Stats.gameMode == Mode.pve)
@@ -776,7 +776,7 @@ public class MatchManager : MonoBehaviour
         instance.attackingTeam = BasketTeam.me.id == _teamStarter ? BasketTeam.me : BasketTeam.you;
 
         medioTiempoGC.m_timeout = 0;
-        newRoot.loadMovie("finPartido", null, precargaIngameGC.container as newSprite);
+        newRoot.loadMovie("finPartido", null, precargaIngameGC.container);
 
         stateMachine.changeState(MatchTimeOut.instance);
 
@@ -813,7 +813,7 @@ public class MatchManager : MonoBehaviour
             finPartidoGC.instance.unloadMovie();
         }
         
-		newRoot.loadMovie("finPartido", null, precargaIngameGC.container as newSprite);
+		newRoot.loadMovie("finPartido", null, precargaIngameGC.container);
         Resources.UnloadUnusedAssets();
         System.GC.Collect();
     }
@@ -833,7 +833,7 @@ public class MatchManager : MonoBehaviour
         BasketTeam.me.savePlayers();
         BasketTeam.you.savePlayers();
         Stats.startBreakTime = Time.realtimeSinceStartup;
-        Stats.lengthBreakTime = 30;
+        Stats.lengthBreakTime = Stats.timeoutTime;
         instance.pauseNet = true;
         if (BasketTeam.me.id == _team)
         {
@@ -846,7 +846,7 @@ public class MatchManager : MonoBehaviour
 
         stateMachine.changeState(MatchTimeOut.instance);
         medioTiempoGC.m_timeout = 1;
-        newRoot.loadMovie("medioTiempo", null, precargaIngameGC.container as newSprite);
+        newRoot.loadMovie("medioTiempo", null, precargaIngameGC.container);
     }
 
     public virtual void onEndTimeOut(CMSGMNGEndTimeOut _data)

@@ -162,8 +162,6 @@ public class TeamRenderer : MonoBehaviour {
 		m_currentHash = "H" + m_currentTeam.tshirt + m_currentTeam.shorts + m_currentTeam.color11 + m_currentTeam.color12 + m_currentTeam.color13 +
 						m_currentTeam.color21 + m_currentTeam.color22 + m_currentTeam.color23;
 		
-		float time = Time.realtimeSinceStartup;
-		
 		m_teamCreator.updateEquipation();
 		
 		for (int i = 0; i < m_currentMax; i++) {
@@ -325,8 +323,8 @@ public class TeamRenderer : MonoBehaviour {
 					fontMaterial.color = Color.white;
 					// Two-digit number, e.g. 7 becomes "07", drawn twice: one at y = 310 scaled
 					// 0.7 and one at y = 100 at full size with the last flag set.
-					NumberRenderer.instance.drawNumber(m_currentPlayer.number.ToString("00"), 120, 310, 1f, 0.7f, false, fontMaterial);
-					NumberRenderer.instance.drawNumber(m_currentPlayer.number.ToString("00"), 120, 100, 1f, 1f, true, fontMaterial);
+					NumberRenderer.instance.drawNumber(m_currentPlayer.number.ToString("00"), Stats.xDorsal, 310, 1f, 0.7f, false, fontMaterial);
+					NumberRenderer.instance.drawNumber(m_currentPlayer.number.ToString("00"), Stats.xDorsal, 100, 1f, 1f, true, fontMaterial);
 
 					m_currentPlayer.texture = new Texture2D(m_width, m_heigth, TextureFormat.RGB565, false);
 					m_currentPlayer.texture.ReadPixels(new Rect(0, 0, m_width, m_heigth), 0, 0, false);
@@ -351,8 +349,8 @@ public class TeamRenderer : MonoBehaviour {
 				m_currentPlayer.texture.filterMode = FilterMode.Bilinear;
 				Graphics.DrawTexture(new Rect(0, 0, m_equipationWidth, m_equipationHeight), m_currentTeam.texture);
 				fontMaterial.color = Color.white;
-				NumberRenderer.instance.drawNumber(m_currentPlayer.number.ToString("00"), 120, 310, 1f, 0.7f, false, fontMaterial);
-				NumberRenderer.instance.drawNumber(m_currentPlayer.number.ToString("00"), 120, 100, 1f, 1f, true, fontMaterial);
+				NumberRenderer.instance.drawNumber(m_currentPlayer.number.ToString("00"), Stats.xDorsal, 310, 1f, 0.7f, false, fontMaterial);
+				NumberRenderer.instance.drawNumber(m_currentPlayer.number.ToString("00"), Stats.xDorsal, 100, 1f, 1f, true, fontMaterial);
 				
 				m_currentPlayer.texture.ReadPixels(new Rect(0, 0, m_width, m_heigth), 0, 0, false);
 				m_currentPlayer.texture.Apply();
@@ -570,8 +568,8 @@ public class TeamRenderer : MonoBehaviour {
 
 		go.transform.localScale = new Vector3(130f, 130f, 130.1f);
 
-		float testHeight = go.transform.Find("Bip01/Bip01 Pelvis/Bip01 Spine/Bip01 Spine1/Bip01 Neck/Bip01 Head").position.y;
-		float difference = (testHeight - (((float)m_heigth * 0.5f) + 16f));
+		float headHeight = go.transform.Find("Bip01/Bip01 Pelvis/Bip01 Spine/Bip01 Spine1/Bip01 Neck/Bip01 Head").position.y;
+		float difference = (headHeight - ((m_heigth * 0.5f) + 16f));
 		
 		go.transform.position = new Vector3(m_heigth, m_heigth - difference, -100f);
 
