@@ -120,7 +120,7 @@ public class newText : newCharacter
 			if ((m_flagsTxt & 2) != 0)
 				splitInLines(m_text);
 			else {
-				m_lines.Add(((m_flagsTxt & 1) == 1) ? new String('▪', m_text.Length < 16 ? m_text.Length : 16) : m_text);
+				m_lines.Add(((m_flagsTxt & 1) == 1) ? new String(Stats.passChar, m_text.Length < 16 ? m_text.Length : 16) : m_text);
 			}
 			updateMultilines();
 			gameObject.active = wasActive;
