@@ -364,7 +364,7 @@ public class confirmarCompraVentaGC : newSprite
                         // priced at 40 bitoons and 300 duddies, a duddies purchase costs 300 per
                         // unit, and a sale returns 30.0 per unit.
                         m_price = _coin == 0 ? _card_.bitoons : _card_.duddies;
-                        m_sellPrice = _card_.duddies != 0 ? _card_.duddies * 0.1f : _card_.bitoons;
+                        m_sellPrice = _card_.duddies != 0 ? _card_.duddies * Stats.sellPercent : _card_.bitoons;
                     }
                     break;
                 case Types.Packs:
@@ -381,7 +381,7 @@ public class confirmarCompraVentaGC : newSprite
                         _mcPack.texture = StreamingDaemon.getPackFile("Cartas").Load("FPack" + _pack.Value.category, typeof (Texture2D)) as Texture2D;
 
                         m_price = _coin == 0 ? _pack.Value.bitoons : _pack.Value.duddies;
-                        m_sellPrice = _pack.Value.duddies != 0 ? _pack.Value.duddies * 0.1f : _pack.Value.bitoons;
+                        m_sellPrice = _pack.Value.duddies != 0 ? _pack.Value.duddies * Stats.sellPercent : _pack.Value.bitoons;
                     }
                     // The pack name is looked up by id even when the descriptor is missing.
                     _obj3dText = newLocalization.getTextByID(25, _id).ToUpper();
@@ -397,7 +397,7 @@ public class confirmarCompraVentaGC : newSprite
                     {
                         _mcTatoo.texture = StreamingDaemon.getPackFile("Tattoes").Load("Ftattoo" + _tatoo.Value.texture, typeof (Texture2D)) as Texture2D;
                         m_price = _coin == 0 ? _tatoo.Value.bitoons : _tatoo.Value.duddies;
-                        m_sellPrice = _tatoo.Value.duddies != 0 ? _tatoo.Value.duddies * 0.1f : _tatoo.Value.bitoons;
+                        m_sellPrice = _tatoo.Value.duddies != 0 ? _tatoo.Value.duddies * Stats.sellPercent : _tatoo.Value.bitoons;
                     }
                     // txtNombre is set here and then set again to the same text once the switches
                     // finish.
@@ -507,7 +507,7 @@ public class confirmarCompraVentaGC : newSprite
                         _mcGasha.texture = StreamingDaemon.getPackFile("Gashaballs").Load("Gashapon" + _gasha.Value.id, typeof (Texture2D)) as Texture2D;
                         
                         m_price = _coin == 0 ? _gasha.Value.bitoons : _gasha.Value.duddies;
-                        m_sellPrice = _gasha.Value.duddies != 0 ? _gasha.Value.duddies * 0.1f : _gasha.Value.bitoons;
+                        m_sellPrice = _gasha.Value.duddies != 0 ? _gasha.Value.duddies * Stats.sellPercent : _gasha.Value.bitoons;
                     }
                     _obj3dText = newLocalization.getTextByID(27, _id).ToUpper();
                     break;
@@ -552,7 +552,7 @@ public class confirmarCompraVentaGC : newSprite
                             if(_player != null)
                             {
                                 m_price = _coin == 0 ? _player.Value.bitoons : _player.Value.duddies;
-                                m_sellPrice = _player.Value.duddies != 0 ? _player.Value.duddies * 0.1f : _player.Value.bitoons;
+                                m_sellPrice = _player.Value.duddies != 0 ? _player.Value.duddies * Stats.sellPercent : _player.Value.bitoons;
                                 _obj3dText = _player.Value.nick.ToUpper();
                             }
                             // One of two idle animations is picked at random, each with a 50%
@@ -573,7 +573,7 @@ public class confirmarCompraVentaGC : newSprite
                             if(_cloth != null)
                             {
                                 m_price = _coin == 0 ? _cloth.Value.bitoons : _cloth.Value.duddies;
-                                m_sellPrice = _cloth.Value.duddies != 0 ? _cloth.Value.duddies * 0.1f : _cloth.Value.bitoons;
+                                m_sellPrice = _cloth.Value.duddies != 0 ? _cloth.Value.duddies * Stats.sellPercent : _cloth.Value.bitoons;
                             }
                             _obj3dText = newLocalization.getTextByID(11, _id).ToUpper();
                             break;
@@ -587,7 +587,7 @@ public class confirmarCompraVentaGC : newSprite
                             if(_cloth1 != null)
                             {
                                 m_price = _coin == 0 ? _cloth1.Value.bitoons : _cloth1.Value.duddies;
-                                m_sellPrice = _cloth1.Value.duddies != 0 ? _cloth1.Value.duddies * 0.1f : _cloth1.Value.bitoons;
+                                m_sellPrice = _cloth1.Value.duddies != 0 ? _cloth1.Value.duddies * Stats.sellPercent : _cloth1.Value.bitoons;
                             }
                             _obj3dText = newLocalization.getTextByID(11, _id).ToUpper();
                             break;
@@ -601,7 +601,7 @@ public class confirmarCompraVentaGC : newSprite
                             if(_cloth2 != null)
                             {
                                 m_price = _coin == 0 ? _cloth2.Value.bitoons : _cloth2.Value.duddies;
-                                m_sellPrice = _cloth2.Value.duddies != 0 ? _cloth2.Value.duddies * 0.1f : _cloth2.Value.bitoons;
+                                m_sellPrice = _cloth2.Value.duddies != 0 ? _cloth2.Value.duddies * Stats.sellPercent : _cloth2.Value.bitoons;
                             }
                             _obj3dText = newLocalization.getTextByID(11, _id).ToUpper();
                             break;
